@@ -1,0 +1,78 @@
+using UnityEngine;
+using com.calnero.puzzlecafe;
+using Zenject;
+using FluxCore;
+using DG.Tweening;
+
+/// <summary>
+/// Cutscene step that tweens the main camera to a scene locator and completes when the move tween
+/// finishes.
+/// </summary>
+public class CameraToPoint : CutsceneCommand
+{
+    [Inject]
+    LocatorLoader locatorLoader;
+
+    public enum Params
+    {
+        Duration,
+        TargetLocator
+    }
+
+    public Vector3 target;
+
+    public float duration = 2;
+
+    #region implemented abstract members of CutsceneCommand
+
+
+    public override void Start()
+    {
+
+        base.Start();
+        Camera cam = SingletonComponent<SceneResourceHolder>.Instance.GetMainCamera();
+        IsometricCameraController cameraController = cam.GetComponent<IsometricCameraController>();
+
+        // Completion is tied to the tween, so a tween killed before finishing never completes this
+        // step.
+        Tweener moveToTween = cameraController.MoveTo(target, duration);
+        moveToTween.OnComplete(() => Complete());
+    }
+
+
+
+    public override void Complete()
+    {
+        base.Complete();
+    }
+
+    public override CutsceneCommandResponse GetCommandResponse()
+    {
+        return null;
+    }
+
+    public override void ProcessCommandData()
+    {
+        if (commandData == null) return;
+        // Duration is required here, since float.Parse throws on the empty string GetParam returns
+        // for a missing key.
+        duration = float.Parse(commandData.GetParam(Params.Duration.ToString()));
+
+        string targetLocatorData = commandData.GetParam(Params.TargetLocator.ToString());
+        LocatorData locatorData = JsonSupport.LoadFromString<LocatorData>(targetLocatorData);
+        // The locator is looked up once, at parse time, so the target is the position the locator
+        // had then.
+        GameObject targetLocator = locatorLoader.GetLocator(locatorData).gameObject;
+
+        if (targetLocator == null)
+        {
+            Debug.LogError("CameraToPoint cutscene command , targetLocator :" + targetLocatorData + " not found on the scene");
+            return;
+        }
+        // If the locator was not found, target keeps its previous value (zero by default) and
+        // Start still moves the camera there.
+        target = targetLocator.transform.position;
+    }
+
+    #endregion
+}

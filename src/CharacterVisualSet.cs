@@ -1,0 +1,65 @@
+using com.calnero.puzzlecafe;
+using FluxCore.DataGenerator;
+using com.calnero.quests;
+using System.Collections.Generic;
+using RSG;
+using Zenject;
+
+/// <summary>
+/// Runs every task command in the named visual task group and completes when the group promise
+/// resolves.
+/// </summary>
+public class CharacterVisualSet : CutsceneCommand 
+{
+    public enum Params
+    {
+        TaskGroupId
+    }
+
+    [Inject]
+    TaskCommandController taskCommandController;
+
+    public string visualTaskGroupName = string.Empty;
+
+    #region implemented abstract members of CutsceneCommand
+    public override void Start()
+    {
+
+        base.Start();
+
+        IPromise promise = TaskCommandController.ExecuteCommandGroup(GetCommandList());
+        // Only the resolve path is handled; a rejected promise leaves the step incomplete.
+        promise.Then(()=> Complete());
+
+    }
+
+    public override void Complete()
+    {
+        base.Complete();
+    }
+    public override CutsceneCommandResponse GetCommandResponse()
+    {
+        return null;
+    }
+
+    public override void ProcessCommandData()
+    {
+        if(commandData == null)return;
+        visualTaskGroupName = commandData.GetParam(Params.TaskGroupId.ToString());
+    }
+    #endregion
+
+    public List<TaskCommand> GetCommandList()
+    {
+        return taskCommandController.GetTaskCommandListOfGroup(visualTaskGroupName);
+    }
+
+    /// <summary>
+    /// Overload for a caller-chosen group; it ignores the parsed field.
+    /// </summary>
+    public List<TaskCommand> GetCommandList(string visualTaskGroupName)
+    {
+
+        return taskCommandController.GetTaskCommandListOfGroup(visualTaskGroupName);
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Editor panel for a CharacterWave step. It holds only a free-text character name.
+/// </summary>
+public class CharacterWaveInfoUIController : MonoBehaviour, ICutsceneCommandInfoUIController
+{
+    public InputField characterName;
+
+    /// <summary>
+    /// Stores the name as typed, under the CharacterName key.
+    /// </summary>
+    public CutsceneCommandData GetCommandData()
+    {
+        var commandData = new CutsceneCommandData();
+        commandData.commandType = typeof(CharacterWave);
+
+        var target = characterName.text;
+        commandData.AddParam(CharacterWave.Params.CharacterName.ToString(), target);
+
+        return commandData;
+    }
+
+    public void SetCommandData(CutsceneCommandData commandData)
+    {
+        characterName.text = commandData.GetParam(CharacterWave.Params.CharacterName.ToString());
+    }
+
+    public GameObject GetGameObject()
+    {
+        return gameObject;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Timed loop state driven by the base class.
+/// </summary>
+public class ClapState : LoopableAnimationStateBehaviour
+{
+}

@@ -1,0 +1,67 @@
+using com.calnero.puzzlecafe;
+using FluxCore.DataGenerator;
+using com.calnero.quests;
+using System.Collections.Generic;
+using RSG;
+using Zenject;
+
+/// <summary>
+/// Runs only the unlock commands of a task group, completing when they finish.
+/// </summary>
+public class GenericUnlockSet : CutsceneCommand 
+{
+    public enum Params
+    {
+        TaskGroupId
+    }
+
+    [Inject]
+    TaskCommandController taskCommandController;
+
+    public string visualTaskGroupName = string.Empty;
+
+    #region implemented abstract members of CutsceneCommand
+    public override void Start()
+    {
+
+        base.Start();
+
+        IPromise promise = TaskCommandController.ExecuteCommandGroup(GetCommandList());
+        // A rejected promise never completes this step.
+        promise.Then(()=> Complete());
+
+    }
+
+    public override void Complete()
+    {
+        base.Complete();
+    }
+    public override CutsceneCommandResponse GetCommandResponse()
+    {
+        return null;
+    }
+
+    public override void ProcessCommandData()
+    {
+        if(commandData == null)return;
+        visualTaskGroupName = commandData.GetParam(Params.TaskGroupId.ToString());
+    }
+    #endregion
+
+    public List<TaskCommand> GetCommandList()
+    {
+        List<TaskCommand> unlockCommands = new List<TaskCommand>();
+
+        List<TaskCommand> result =  taskCommandController.GetTaskCommandListOfGroup(visualTaskGroupName);
+        foreach (TaskCommand taskCommand in result)
+        {
+            // Other command types in the group are skipped.
+            if(taskCommand is UnlockCommand)
+            {
+                unlockCommands.Add(taskCommand);
+            }
+        }
+
+        return unlockCommands;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain state; props come from the base class.
+/// </summary>
+public class IdleState : GenericAnimationStateBehaviour
+{
+    
+}

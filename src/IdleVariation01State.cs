@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain state; props come from the base class.
+/// </summary>
+public class IdleVariation01State : GenericAnimationStateBehaviour
+{
+}

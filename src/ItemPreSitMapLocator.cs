@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for a spot a guest uses before sitting.
+/// </summary>
+public class ItemPreSitMapLocator : ReservableMapLocator
+{
+}

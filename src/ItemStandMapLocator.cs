@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for a standing spot; added for children named "Stand".
+/// </summary>
+public class ItemStandMapLocator : ReservableMapLocator
+{
+}

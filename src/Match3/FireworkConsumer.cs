@@ -1,0 +1,489 @@
+using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using FluxCore;
+using UnityEngine;
+
+namespace Match3
+{
+	public class FireworkConsumer : IPowerUpConsumer
+	{
+		public FireworkConsumer()
+		{
+			
+		}
+
+		public void ConsumeFireworkPowerUp(SquarePosition position, DropType fireworkType, bool checkGravity = true, Action boardComplete = null)
+		{
+			PowerUpManager.Instance.powerUpAnimationHelper.AnimateFireworkPowerUpEffect(fireworkType, position);
+			this.ConsumeFirework(position, fireworkType, checkGravity, boardComplete);
+		}
+
+		private void ConsumeFirework(SquarePosition position, DropType fireworkType, bool checkGravity = true, Action boardComplete = null)
+		{
+			List<SquarePosition> positionsToRemove = this.GetFireworkTriggerPositions(position, fireworkType);
+			SquarePosition self = position;
+			// The source and every target cell are locked up front under tags derived from the
+			// source, so gravity and other consumers leave them alone until each one is reached.
+			// Each unlock must use the same tag.
+			BoardManager.Instance.LockSquare(position, self + "ConsumeFireworkSelf");
+			BoardManager.Instance.LockSquares(positionsToRemove, self + "ConsumeFirework");
+			List<SquarePosition> shakePositions = new List<SquarePosition>();
+			// Horizontal lines shake the cells above and below each cleared cell, and vertical
+			// lines shake the ones to the left and right.
+			if (fireworkType == DropType.FireworkHorizontal)
+			{
+				shakePositions.Add(SquarePosition.Up);
+			}
+			if (fireworkType == DropType.FireworkHorizontal)
+			{
+				shakePositions.Add(SquarePosition.Down);
+			}
+			if (fireworkType == DropType.FireworkVertical)
+			{
+				shakePositions.Add(SquarePosition.Left);
+			}
+			if (fireworkType == DropType.FireworkVertical)
+			{
+				shakePositions.Add(SquarePosition.Right);
+			}
+			int triggeredCount = 0;
+			int completeTriggeredCount = 0;
+			bool failLeft = false;
+			bool failRight = false;
+			List<GameObject> fireworks = new List<GameObject>();
+			fireworks = PowerUpManager.Instance.powerUpAnimationHelper.AnimateFirework(fireworkType, position, delegate
+			{
+				BoardManager.Instance.UnlockSquare(position, self + "ConsumeFireworkSelf");
+				if (checkGravity && fireworkType == DropType.FireworkHorizontal)
+				{
+					GravityManager.Instance.CheckSquareGravity(position);
+				}
+			}, delegate(int index, int direction)
+			{
+				// Once one side has hit a blocking obstacle, every later step on that side is
+				// dropped, including the unlock, gravity and counting work below.
+				if (index < 0 && failLeft)
+				{
+					
+				}
+				else if (index > 0 && failRight)
+				{
+					
+				}
+				else
+				{
+					// The source cell is locked until the first step on either side arrives, so
+					// nothing drops into it while the firework leaves.
+					if (Mathf.Abs(index) == 1)
+					{
+						BoardManager.Instance.UnlockSquare(position, self + "ConsumeFireworkSelf");
+						BoardManager.Instance.AnimateSquareView(position);
+					}
+					SquarePosition squarePosition = (fireworkType != DropType.FireworkVertical) ? SquarePosition.Right : SquarePosition.Up;
+					int col = position.col + squarePosition.col * index;
+					int row = position.row + squarePosition.row * index;
+					if (BoardManager.Instance.ValidatePosition(col, row))
+					{
+						SquarePosition positionToRemove = SquarePosition.New(col, row);
+						int col2 = position.col + squarePosition.col * (index + direction);
+						int row2 = position.row + squarePosition.row * (index + direction);
+						SquarePosition squarePosition2 = SquarePosition.New(col2, row2);
+						// Only cells precomputed by GetFireworkTriggerPositions are cleared, so a
+						// step that runs past a blocking obstacle or off a hole square does
+						// nothing here even though the animation keeps reporting indices.
+						if (positionsToRemove.Find((SquarePosition p) => p.Equals(positionToRemove)) != null)
+						{
+							BoardManager.Instance.UnlockSquare(positionToRemove, self + "ConsumeFirework");
+							ObstacleModel priorObstacle = ObstacleManager.Instance.GetPriorObstacle(positionToRemove);
+							TriggerByFirework(position, positionToRemove, delegate
+							{
+								// The origin's second pass is the one excluded from the completion
+								// count. Excluding it keeps completeTriggeredCount from
+								// overshooting positionsToRemove.Count, which the vertical gravity
+								// check compares against exactly.
+								if (index == 0 && direction == -1)
+								{
+									
+								}
+								else
+								{
+									completeTriggeredCount++;
+									if (checkGravity && fireworkType == DropType.FireworkHorizontal)
+									{
+										GravityManager.Instance.CheckSquareGravity(positionToRemove);
+									}
+									else if (completeTriggeredCount == positionsToRemove.Count && checkGravity && fireworkType == DropType.FireworkVertical)
+									{
+										positionsToRemove.Add(position);
+										GravityManager.Instance.CheckSquareGravities(positionsToRemove);
+									}
+								}
+							});
+							// The origin cell is reported twice, once per direction. Only the pass
+							// with direction -1 triggers it and its neighbours, so the source cell
+							// is not hit twice.
+							if (index == 0)
+							{
+								if (direction == -1)
+								{
+									TriggerRouter.Trigger(positionToRemove, TriggerSource.PowerUp);
+									TriggerRouter.TriggerAround(positionToRemove, TriggerSource.DropDestroy);
+								}
+							}
+							else
+							{
+								TriggerRouter.Trigger(positionToRemove, TriggerSource.PowerUp);
+							}
+							WallManager.Instance.DecreaseWallBetween(positionToRemove, squarePosition2);
+							if (index == 0)
+							{
+								// At the origin both edges are worn down: the wall toward
+								// index+direction and the wall one step the other way, so the two
+								// halves of the line open both sides of the source cell.
+								WallManager.Instance.DecreaseWallBetween(positionToRemove, squarePosition2 - squarePosition * 2);
+							}
+							BoardManager.Instance.AnimateSquareView(positionToRemove);
+							foreach (SquarePosition diffPos in shakePositions)
+							{
+								this.ShakeFireworkClose(positionToRemove, diffPos);
+							}
+							triggeredCount++;
+							// boardComplete fires once, when the number of triggered cells reaches
+							// the precomputed count. If a blocked side never reports some cells,
+							// it may never fire.
+							if (triggeredCount == positionsToRemove.Count && boardComplete != null)
+							{
+								boardComplete();
+							}
+							// A blocking obstacle is still triggered and counted, then stops that
+							// side: later steps with the same sign of index are ignored through
+							// failLeft or failRight, and the matching projectile is shown failing.
+							// fireworks[0] is taken as the left-moving one and fireworks[1] as the
+							// right-moving one.
+							if (priorObstacle != null && priorObstacle.blockFirework)
+							{
+								if (index < 0)
+								{
+									failLeft = true;
+									PowerUpManager.Instance.powerUpAnimationHelper.FailFirework(fireworks[0]);
+								}
+								else if (index > 0)
+								{
+									failRight = true;
+									PowerUpManager.Instance.powerUpAnimationHelper.FailFirework(fireworks[1]);
+								}
+							}
+						}
+					}
+					// If the line has no valid cells, for example when the source is a hole,
+					// boardComplete is still raised on the first step so combo counters are not
+					// left waiting.
+					if (index == 1 && positionsToRemove.Count == 0 && boardComplete != null)
+					{
+						boardComplete();
+					}
+				}
+			}, delegate
+			{
+				
+			});
+		}
+
+		public void ConsumeFireworkFirework(SquarePosition primaryPosition, SquarePosition secondaryPosition, SquarePosition comboPosition)
+		{
+			PowerUpManager.Instance.powerUpAnimationHelper.AnimateFireworkFirework(primaryPosition, secondaryPosition, delegate
+			{
+				// Two fireworks side by side in a row (row difference 0) add a vertical blast at
+				// the primary cell; stacked in a column, a horizontal one. A cross is always fired
+				// at comboPosition as well.
+				SquarePosition squarePosition = primaryPosition - secondaryPosition;
+				if (squarePosition.row == 0)
+				{
+					this.ConsumeFirework(primaryPosition, DropType.FireworkVertical, true, null);
+				}
+				else if (squarePosition.col == 0)
+				{
+					this.ConsumeFirework(primaryPosition, DropType.FireworkHorizontal, true, null);
+				}
+				this.ConsumeFirework(comboPosition, DropType.FireworkHorizontal, true, null);
+				this.ConsumeFirework(comboPosition, DropType.FireworkVertical, true, null);
+			});
+		}
+
+		public void ConsumeBombFirework(SquarePosition primaryPosition, SquarePosition secondaryPosition, SquarePosition comboPosition)
+		{
+			List<SquarePosition> bombFireworkPositions = this.GetBombFireworkPositions(secondaryPosition);
+			// Three horizontal and three vertical lines are launched. Combo gravity runs only when
+			// both counters reach 3, so each of the six completion callbacks must be reached
+			// exactly once.
+			int finishedHorizontalCount = 0;
+			int finishedVerticalCount = 0;
+			PowerUpManager.Instance.powerUpAnimationHelper.AnimateComboBombFirework(secondaryPosition, secondaryPosition - primaryPosition, delegate
+			{
+				// checkGravity is false on every line so cells do not fall mid-combo;
+				// TriggerGravityBombFireworkCombo settles everything afterwards.
+				this.ConsumeFirework(secondaryPosition, DropType.FireworkHorizontal, false, delegate
+				{
+					finishedHorizontalCount++;
+					if (finishedVerticalCount == 3 && finishedHorizontalCount == 3)
+					{
+						this.TriggerGravityBombFireworkCombo(secondaryPosition);
+					}
+				});
+			}, delegate
+			{
+				PowerUpManager.Instance.TriggerByPowerUp(secondaryPosition + SquarePosition.Up, "ConsumeBombFirework", false);
+				PowerUpManager.Instance.TriggerByPowerUp(secondaryPosition + SquarePosition.Down, "ConsumeBombFirework", false);
+				this.ConsumeFirework(secondaryPosition + SquarePosition.Up, DropType.FireworkHorizontal, false, delegate
+				{
+					finishedHorizontalCount++;
+					if (finishedVerticalCount == 3 && finishedHorizontalCount == 3)
+					{
+						this.TriggerGravityBombFireworkCombo(secondaryPosition);
+					}
+				});
+				this.ConsumeFirework(secondaryPosition + SquarePosition.Down, DropType.FireworkHorizontal, false, delegate
+				{
+					finishedHorizontalCount++;
+					if (finishedVerticalCount == 3 && finishedHorizontalCount == 3)
+					{
+						this.TriggerGravityBombFireworkCombo(secondaryPosition);
+					}
+				});
+			}, delegate
+			{
+				this.ConsumeFirework(secondaryPosition, DropType.FireworkVertical, false, delegate
+				{
+					finishedVerticalCount++;
+					if (finishedVerticalCount == 3 && finishedHorizontalCount == 3)
+					{
+						this.TriggerGravityBombFireworkCombo(secondaryPosition);
+					}
+				});
+			}, delegate
+			{
+				this.ConsumeFirework(secondaryPosition + SquarePosition.Left, DropType.FireworkVertical, false, delegate
+				{
+					finishedVerticalCount++;
+					if (finishedVerticalCount == 3 && finishedHorizontalCount == 3)
+					{
+						this.TriggerGravityBombFireworkCombo(secondaryPosition);
+					}
+				});
+				this.ConsumeFirework(secondaryPosition + SquarePosition.Right, DropType.FireworkVertical, false, delegate
+				{
+					finishedVerticalCount++;
+					if (finishedVerticalCount == 3 && finishedHorizontalCount == 3)
+					{
+						this.TriggerGravityBombFireworkCombo(secondaryPosition);
+					}
+				});
+			}, delegate
+			{
+				
+			});
+		}
+
+		private void TriggerByFirework(SquarePosition self, SquarePosition position, Action gravityCallback)
+		{
+			// A locked cell is skipped, but gravityCallback still runs on every path so the
+			// caller's counts stay consistent.
+			if (!BoardManager.Instance.IsLocked(position))
+			{
+				SquareModel square = BoardManager.Instance.GetSquare(position);
+				if (PowerUpManager.Instance.IsPowerUp(position))
+				{
+					// A power-up in the line is set off only if it has settled and is not covered
+					// by an obstacle; otherwise it is left in place.
+					if (GravityManager.Instance.IsStable(position) && !square.HasObstacle())
+					{
+						PowerUpManager.Instance.UsePowerUp(position);
+					}
+					gravityCallback();
+				}
+				else if (square.HasDrop() && !square.HasObstacle() && square.container.drop.affectedByPowerUp)
+				{
+					TargetManager.Instance.CreateDropTween(square.pos, square.container.drop.type, 0f, 0f);
+					BoardManager.Instance.LockSquare(position, position + "ConsumeFireworkRemoveDrop");
+					ContainerController containerController = ContainerManager.Instance.GetContainerController(square);
+					DropType type = square.container.drop.type;
+					// The container leaves the model at once but the view is destroyed only after
+					// its animation, keyed by the returned guid. Gravity waits for that.
+					var containerGuid = ContainerManager.Instance.RemoveContainerAt(square);
+					// When the target counter cannot take this drop type, the drop plays the
+					// directional firework destroy using its offset from the source. Otherwise it
+					// is removed at once, presumably because CreateDropTween animates it toward
+					// the target.
+					if (!TargetManager.Instance.CanAdd(type))
+					{
+						containerController.dropController.AnimateFireworkDestroy(position.col - self.col, position.row - self.row, delegate
+						{
+							BoardManager.Instance.UnlockSquare(position, position + "ConsumeFireworkRemoveDrop");
+						}, () =>
+						{
+							ContainerManager.Instance.DestroyContainerOf(containerGuid);
+							gravityCallback();
+						});
+					}
+					else
+					{
+						containerController.dropController.ImmediateDestroy(delegate
+						{
+							BoardManager.Instance.UnlockSquare(position, position + "ConsumeFireworkRemoveDrop");
+						}, () =>
+						{
+							ContainerManager.Instance.DestroyContainerOf(containerGuid);
+							gravityCallback();
+						});
+					}
+					TriggerRouter.TriggerAround(position, TriggerSource.DropDestroy);
+				}
+				else
+				{
+					gravityCallback();
+				}
+			}
+			else
+			{
+				gravityCallback();
+			}
+		}
+
+		private void TriggerGravityBombFireworkCombo(SquarePosition centerPosition)
+		{
+			// The 0.7 second wait gives the last destroy animations time to end before gravity,
+			// and the affected cells are gathered again from the board as it is at that moment.
+			DOTween.Sequence().AppendInterval(0.7f).OnComplete(delegate
+			{
+				List<SquarePosition> list = this.GetFireworkTriggerPositions(centerPosition, DropType.FireworkHorizontal);
+				list.Add(centerPosition);
+				list.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Up, DropType.FireworkHorizontal));
+				list.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Down, DropType.FireworkHorizontal));
+				list.AddRange(this.GetFireworkTriggerPositions(centerPosition, DropType.FireworkVertical));
+				list.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Left, DropType.FireworkVertical));
+				list.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Right, DropType.FireworkVertical));
+				GravityManager.Instance.CheckSquareGravities(list);
+			});
+		}
+
+		public void ShakeFireworkClose(SquarePosition center, SquarePosition diffPos)
+		{
+			SquarePosition squarePosition = center + diffPos;
+			if (BoardManager.Instance.ValidatePosition(squarePosition))
+			{
+				SquareModel square = BoardManager.Instance.GetSquare(squarePosition);
+				ContainerController containerController = ContainerManager.Instance.GetContainerController(square);
+				if (containerController != null && square.HasDrop() && !square.HasObstacle())
+				{
+					containerController.dropController.AnimateFireworkShake(squarePosition, diffPos.col, diffPos.row, delegate
+					{
+						
+					});
+				}
+			}
+		}
+
+		private List<SquarePosition> GetFireworkTriggerPositions(SquarePosition self, DropType primaryType)
+		{
+			List<SquarePosition> list = new List<SquarePosition>();
+			list.Add(self);
+			// Each direction walks out from self until the board edge. The first cell with a
+			// blocking obstacle is included and then ends that side. For example, with width 8 and
+			// col 5, up to 2 steps go right and 5 go left.
+			if (primaryType == DropType.FireworkHorizontal)
+			{
+				int num = LevelManager.Instance.currentLevel.width - self.col - 1;
+				int col = self.col;
+				SquarePosition squarePosition = SquarePosition.New(self.col, self.row);
+				for (int i = 0; i < num; i++)
+				{
+					squarePosition += SquarePosition.Right;
+					list.Add(squarePosition);
+					if (BoardManager.Instance.GetSquare(squarePosition).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(squarePosition).blockFirework)
+					{
+						break;
+					}
+				}
+				SquarePosition squarePosition2 = SquarePosition.New(self.col, self.row);
+				for (int j = 0; j < col; j++)
+				{
+					squarePosition2 += SquarePosition.Left;
+					list.Add(squarePosition2);
+					if (BoardManager.Instance.GetSquare(squarePosition2).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(squarePosition2).blockFirework)
+					{
+						break;
+					}
+				}
+			}
+			else if (primaryType == DropType.FireworkVertical)
+			{
+				int num2 = LevelManager.Instance.currentLevel.height - self.row - 1;
+				int row = self.row;
+				SquarePosition squarePosition3 = SquarePosition.New(self.col, self.row);
+				for (int k = 0; k < num2; k++)
+				{
+					squarePosition3 += SquarePosition.Up;
+					list.Add(squarePosition3);
+					if (BoardManager.Instance.GetSquare(squarePosition3).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(squarePosition3).blockFirework)
+					{
+						break;
+					}
+				}
+				SquarePosition squarePosition4 = SquarePosition.New(self.col, self.row);
+				for (int l = 0; l < row; l++)
+				{
+					squarePosition4 += SquarePosition.Down;
+					list.Add(squarePosition4);
+					if (BoardManager.Instance.GetSquare(squarePosition4).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(squarePosition4).blockFirework)
+					{
+						break;
+					}
+				}
+			}
+			List<SquarePosition> list2 = new List<SquarePosition>();
+			foreach (SquarePosition squarePosition5 in list)
+			{
+				// Out-of-board and SquareType.None cells are dropped here, after the walk, so
+				// holes do not stop the line.
+				if (BoardManager.Instance.ValidatePosition(squarePosition5) && BoardManager.Instance.GetSquare(squarePosition5).type != SquareType.None)
+				{
+					list2.Add(squarePosition5);
+				}
+			}
+			return list2;
+		}
+
+		/// <summary>
+		/// The 3x3 block around self, limited to real squares. Its result is not read by
+		/// ConsumeBombFirework.
+		/// </summary>
+		private List<SquarePosition> GetBombFireworkPositions(SquarePosition self)
+		{
+			List<SquarePosition> list = new List<SquarePosition>();
+			list.Add(self);
+			list.Add(self + SquarePosition.Up);
+			list.Add(self + SquarePosition.TopLeft);
+			list.Add(self + SquarePosition.TopRight);
+			list.Add(self + SquarePosition.Left);
+			list.Add(self + SquarePosition.Right);
+			list.Add(self + SquarePosition.BottomLeft);
+			list.Add(self + SquarePosition.BottomRight);
+			list.Add(self + SquarePosition.Down);
+			List<SquarePosition> list2 = new List<SquarePosition>();
+			foreach (SquarePosition squarePosition in list)
+			{
+				if (BoardManager.Instance.ValidatePosition(squarePosition) && BoardManager.Instance.GetSquare(squarePosition).type != SquareType.None)
+				{
+					list2.Add(squarePosition);
+				}
+			}
+			return list2;
+		}
+
+		public void Clear()
+		{
+
+		}
+	}
+}

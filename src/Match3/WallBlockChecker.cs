@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+namespace Match3 {
+	public class WallBlockChecker : IWallBlockChecker {
+		Dictionary<SquarePosition, Dictionary<SquarePosition, WallModel>> wallModels = new Dictionary<SquarePosition, Dictionary<SquarePosition, WallModel>>();
+
+		/// <summary>
+		/// The dictionary is kept by reference, so changes made by the owner are seen here.
+		/// </summary>
+		public WallBlockChecker(Dictionary<SquarePosition, Dictionary<SquarePosition, WallModel>> wallModels) {
+			this.wallModels = wallModels;
+		}
+
+		#region Wall Blocking 
+
+		SquarePosition diff;
+		int wallCount;
+
+		/// <summary>
+		/// For straight neighbours this is one lookup. For diagonals the move is blocked when two
+		/// walls close it off, either as an L around one endpoint or as parallel walls on both.
+		/// </summary>
+		public bool IsWallBlockingBetween(SquarePosition p, SquarePosition s) {
+			wallCount = 0;
+			diff = p - s;
+			if (diff.col == 0 || diff.row == 0) {
+				return GetWallBetween(p, s) != null;
+			}
+
+			if (GetWallBetween(p, p + SquarePosition.Down * diff.row) != null && GetWallBetween(p, p + SquarePosition.Left * diff.col) != null)
+				return true;
+			if (GetWallBetween(s, s + SquarePosition.Up * diff.row) != null && GetWallBetween(s, s + SquarePosition.Right * diff.col) != null)
+				return true;
+			if (GetWallBetween(p, p + SquarePosition.Down * diff.row) != null && GetWallBetween(s, s + SquarePosition.Up * diff.row) != null)
+				return true;
+			if (GetWallBetween(p, p + SquarePosition.Left * diff.col) != null && GetWallBetween(s, s + SquarePosition.Right * diff.col) != null)
+				return true;
+
+			return false;
+		}
+
+		public WallModel GetWallBetween(SquarePosition primaryPosition, SquarePosition secondaryPosition) {
+			// Lookup is directional: a wall stored under p→s is not found for s→p unless the
+			// caller stores both keys.
+			if (wallModels.ContainsKey(primaryPosition) && wallModels[primaryPosition].ContainsKey(secondaryPosition)) {
+				var wall= wallModels[primaryPosition][secondaryPosition];
+				return wall;
+			}
+			return null;
+		}
+
+		#endregion
+	}
+}

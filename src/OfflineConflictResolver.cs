@@ -1,0 +1,75 @@
+using System.Collections;
+using System.Collections.Generic;
+using FluxCore;
+using FluxCore.DataGenerator;
+using FluxCore.DataProcessing.AdvancedStorage;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Zenject;
+
+public class OfflineConflictResolver : SingletonComponent<OfflineConflictResolver>
+{
+    [Inject]
+    private PopupManager popupManager;
+    [Inject]
+    private FluxManager fluxManager;
+    [Inject]
+    private DataManager dataManager;
+
+    #region Unity Lifecycle
+    private void Start()
+    {
+        // Subscribed in Start with no matching unsubscribe, so the handlers stay attached for this
+        // object's lifetime.
+        fluxManager.OnFluxAppuidConflict += OnAppuidConflict;
+        DataManager.DataSelectionFunction += OnDataConflict;
+    }
+    #endregion
+
+    #region Conflict Callbacks
+    private void OnDataConflict(Dictionary<string, SerializableData> lc, Dictionary<string, SerializableData> rc, System.Action<bool> callback)
+    {
+        // The callback reaches the popup unchanged and is only invoked once the main scene is
+        // active and no cutscene runs.
+        StartCoroutine(WaitScene(() =>
+        {
+            popupManager.Show<LoadDataSelectionPopup>(new LoadDataSelectionPopupData("LoadDataSelectionPopup", lc, rc, callback));
+        }));
+    }
+
+    private void OnAppuidConflict(string appuid)
+    {
+        if (dataManager.IsReady())
+        {
+            // Upload is stopped only once the data manager is ready; an earlier conflict leaves
+            // sending unchanged.
+            dataManager.enableSendData = false;
+        }
+
+        string localAppuuidText = SingletonComponent<FluxManager>.Instance.HasLocalAPPUID() ? SingletonComponent<FluxManager>.Instance.GetLocalAPPUID() : "no id found";
+        LogManager.sendLogErrorEvent("OnAppuidConflict. Online Id: " + appuid + ", Local Id: " + localAppuuidText);
+
+        StartCoroutine(WaitScene(() =>
+        {
+            // Clearing the stored user id before the popup means the next launch starts without
+            // the clashing local id.
+            PlayerPrefs.DeleteKey("FluxAppUserID");
+            popupManager.Show<ConfirmationPopup>(new ConfirmationPopupData(
+                "ConfirmationPopup",
+                "ui.popup.confirmation.appuid.conflict.restart.title",
+                "ui.popup.confirmation.appuid.conflict.restart.definition",
+                null,
+                () => { Application.Quit(); },
+                "ui.popup.confirmation.appuid.conflict.button.ok",
+                null, string.Empty, false, null, null, null
+            ));
+        }));
+    }
+    #endregion
+    // We wait for the main scene and any running cutscene to avoid overlapping while waiting for the user response.
+    private IEnumerator WaitScene(System.Action callback)
+    {
+        yield return new WaitUntil(() => { return SceneManager.GetActiveScene().name == "MainScene" && !CutsceneManager.Instance.IsAnyCutsceneRunning(); });
+        callback.Invoke();
+    }
+}

@@ -1,0 +1,153 @@
+using FluxCore;
+using Newtonsoft.Json;
+using PuzzleCafe;
+using PuzzleCafe.Installer;
+using UnityEngine;
+using Zenject;
+
+/// <summary>
+/// Installs the bindings the cutscene editor scene needs, mirroring the main scene so cutscene
+/// commands resolve the same managers here as in play.
+/// </summary>
+public class CutsceneEditorSceneInstaller : MonoInstaller<MainSceneInstaller>
+{
+    public override void InstallBindings()
+    {
+        // Zenject creates a new GameObject with this component when the binding is first resolved;
+        // NonLazy forces that during install rather than on first injection.
+        Container.Bind<CustomerManager>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+        Container.Bind<CharacterManager>().AsSingle().NonLazy();
+        Container.Bind<SeatingManager>().AsSingle().NonLazy();
+        // FromInstance reads the singleton's Instance while bindings are installed, so that
+        // component must already exist when this installer runs.
+        Container.Bind<CustomerGroupManager>().FromInstance(SingletonComponent<CustomerGroupManager>.Instance).AsSingle().NonLazy();
+        // Bindings only need to be declared before the container resolves; installing
+        // sub-installers mid-list does not change resolution order.
+        Installer<TaskCommandInstaller>.Install(Container);
+        Installer<CutsceneInstaller>.Install(Container);
+        Container.Bind<ItemDataManager>().AsSingle().NonLazy();
+        Container.Bind<AreaDataManager>().AsSingle().NonLazy();
+        Container.BindInterfacesAndSelfTo<com.calnero.puzzlecafe.AreaLoader>().AsSingle().NonLazy();
+        Container.Bind<LocatorLoader>().AsSingle().NonLazy();
+        Container.Bind<SkinSetDataManager>().AsSingle().NonLazy();
+        // Not AsSingle, so each injection looks up a PromtOverlay in the scene hierarchy and needs
+        // one present there.
+        Container.Bind<PromtOverlay>().FromComponentInHierarchy();
+        Container.Bind<CSECutsceneDataHandler>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.Bind<CSETaskDataHandler>().FromNewComponentOnNewGameObject().AsSingle();
+        // FromMethod defers to SingletonComponent's Inject, which the container calls when the
+        // binding is resolved rather than when it is declared.
+        Container.Bind<DialogManager>().FromMethod(SingletonComponent<DialogManager>.Inject).AsSingle().NonLazy();
+
+
+
+        // Signals must be declared in this container before any handler subscribes or any command
+        // fires them, otherwise Zenject throws when they are used.
+        Container.DeclareSignal<SkinSelectionSignal>();
+        Container.DeclareSignal<NameEnterSignal>();
+        Container.DeclareSignal<PetNameEnterSignal>();
+        Container.DeclareSignal<CutsceneSignal>();
+        // Lets code build a GameObjectInjector for a given GameObject at runtime instead of one
+        // shared instance.
+        Container.BindFactory<GameObject, GameObjectInjector, GameObjectInjector.Factory>();
+
+
+
+        Container.Bind<GameObjectInjector>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+        Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+        Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+
+        Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.Bind<ExtendedQuestManager>().FromMethod(SingletonComponent<ExtendedQuestManager>.Inject).AsSingle().NonLazy();
+        
+        Container.Bind<ItemInteractionManager>().FromMethod(SingletonComponent<ItemInteractionManager>.Inject).AsSingle().NonLazy();
+    }
+}
+
+namespace PuzzleCafe.Installer
+{
+    /// <summary>
+    /// Shared by the main and editor scenes so both resolve the same cutscene command set.
+    /// </summary>
+    public class CutsceneInstaller : Installer<CutsceneInstaller>
+    {
+        public override void InstallBindings()
+        {
+            Container.Bind<CutsceneManager>().AsSingle().NonLazy();
+            Container.Bind<CutsceneDataManager>().AsSingle().NonLazy();
+            Container.BindFactory<GameObject, CSECommandContainerController, CSECommandContainerController.Factory>();
+            // Commands are created by string key through this factory.
+            Container.BindFactory<string, CutsceneCommand, CutsceneCommand.Factory>();
+            // Each command is transient so every use gets a fresh instance with its own state;
+            // NonLazy instantiates one per binding at install time, which checks their
+            // dependencies early.
+            Container.Bind<CameraToPoint>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CameraZoomTo>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterCreateAndSet>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterDestroy>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterLookAt>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterWalkTo>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterCustomWalkTo>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterWalkToWithCamera>().FromNew().AsTransient().NonLazy();
+            Container.Bind<ItemVisualSet>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterVisualSet>().FromNew().AsTransient().NonLazy();
+            Container.Bind<StartDialog>().FromNew().AsTransient().NonLazy();
+            Container.Bind<StartMatch3>().FromNew().AsTransient().NonLazy();
+            Container.Bind<StartSkinSelection>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterWave>().FromNew().AsTransient().NonLazy();
+            Container.Bind<StartSkinSetSelection>().FromNew().AsTransient().NonLazy();
+            Container.Bind<NewTaskIntroduce>().FromNew().AsTransient().NonLazy();
+            Container.Bind<PlayerNameEnter>().FromNew().AsTransient().NonLazy();
+            Container.Bind<PetNameEnter>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterPlayAnimation>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterRotate>().FromNew().AsTransient().NonLazy();
+            Container.Bind<SomeTimeLaterTransition>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterSetDialogAnimation>().FromNew().AsTransient().NonLazy();
+            Container.Bind<StartFoodUnlockProcess>().FromNew().AsTransient().NonLazy();
+            Container.Bind<GenericUnlockSet>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterSit>().FromNew().AsTransient().NonLazy();
+            Container.Bind<PlayCustomMapAnimation>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CutsceneWait>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterSpeechBalloon>().FromNew().AsTransient().NonLazy();
+            Container.Bind<SpawnCustomer>().FromNew().AsTransient().NonLazy();
+        }
+    }
+    /// <summary>
+    /// Binds FluxCore services exposed as scene singletons; no scene installer here installs it.
+    /// </summary>
+    public class FluxInstaller : Installer<FluxInstaller>
+    {
+        public override void InstallBindings()
+        {
+            Container.Bind<ConnectionManager>().FromMethod(SingletonComponent<ConnectionManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<LogManager>().FromMethod(SingletonComponent<LogManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<FluxManager>().FromMethod(SingletonComponent<FluxManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<FluxCore.DataGenerator.DataManager>().FromMethod(SingletonComponent<FluxCore.DataGenerator.DataManager>.Inject).AsSingle().NonLazy();
+        }
+    }
+    /// <summary>
+    /// Binds inventory, exchange, config, social, time, localization, sound, notification and
+    /// payment singletons.
+    /// </summary>
+    public class TorrerenInstaller : Installer<TorrerenInstaller>
+    {
+        public override void InstallBindings()
+        {
+            Container.Bind<com.calnero.managers.inventoryManager.InventoryManager>().FromMethod(SingletonComponent<com.calnero.managers.inventoryManager.InventoryManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<com.calnero.managers.exchangeManager.ExchangeManager>().FromMethod(SingletonComponent<com.calnero.managers.exchangeManager.ExchangeManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<GameConfigurationManager>().FromMethod(SingletonComponent<GameConfigurationManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<SocialApiManager>().FromMethod(SingletonComponent<SocialApiManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<TimeManager>().FromMethod(SingletonComponent<TimeManager>.Inject).AsSingle().NonLazy();
+            // The language signal is declared before the manager that uses it is bound.
+            Container.DeclareSignal<com.calnero.localization.LanguageChangedSignal>();
+            Container.Bind<com.calnero.localization.LocalizationManager>().FromMethod(SingletonComponent<com.calnero.localization.LocalizationManager>.Inject).AsSingle().NonLazy();
+            // Sound and music toggle signals are declared before SoundManager is bound.
+            Container.DeclareSignal<com.calnero.sounds.SoundToggleSignal>();
+            Container.DeclareSignal<com.calnero.sounds.MusicToggleSignal>();
+            Container.Bind<com.calnero.sounds.SoundManager>().FromMethod(SingletonComponent<com.calnero.sounds.SoundManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<NotificationManager>().FromMethod(SingletonComponent<NotificationManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<FluxPaymentManager>().FromMethod(SingletonComponent<FluxPaymentManager>.Inject).AsSingle().NonLazy();
+        }
+    }
+
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+/// <summary>
+/// Plain state; props come from the base class.
+/// </summary>
+public class SmithStandState : GenericAnimationStateBehaviour { }
