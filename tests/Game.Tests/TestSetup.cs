@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using UnityEngine.Headless;
+using Xunit;
+
+// The engine stand-in is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh engine for each test, with its own data folder; files can be added to a scratch Resources folder.</summary>
+public abstract class EngineTest : IDisposable
+{
+    private readonly string _resources = Path.Combine(Path.GetTempPath(), "res-" + Guid.NewGuid().ToString("N"));
+
+    protected EngineTest()
+    {
+        Engine.Reset();
+        Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+    }
+
+    /// <summary>Writes a file under a scratch Resources folder and reads Resources from there.</summary>
+    protected void AddResource(string path, string content)
+    {
+        string file = Path.Combine(_resources, path);
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, content);
+        Engine.ResourcesPath = _resources;
+    }
+
+    public void Dispose()
+    {
+        Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+        if (Directory.Exists(_resources)) Directory.Delete(_resources, true);
+    }
+}
