@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using com.calnero.core.assetloader.AssetLoaderService;
+using static com.calnero.core.assetloader.AssetLoaderService;
 using FluxCore;
 using UnityEngine;
 using Zenject;

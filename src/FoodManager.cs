@@ -1,5 +1,5 @@
 using System;
-using com.calnero.core.assetloader.AssetLoaderService;
+using static com.calnero.core.assetloader.AssetLoaderService;
 using com.calnero.managers;
 using FluxCore;
 using Sirenix.OdinInspector;

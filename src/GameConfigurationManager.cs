@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using com.calnero.core.assetloader.AssetLoaderService;
+using static com.calnero.core.assetloader.AssetLoaderService;
 using com.calnero.managers;
 using FluxCore;
 using FirebaseAnalytics;

@@ -27,7 +27,7 @@ namespace UnityEngine
         public static string identifier { get { return "com.example.cafe"; } }
         public static string productName { get { return "Cafe"; } }
         public static string persistentDataPath { get { return Engine.DataPath; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
+        public static string dataPath { get { return System.IO.Path.GetDirectoryName(Engine.ResourcesPath.TrimEnd('/', '\\')); } }
         public static bool runInBackground { get; set; }
 
         /// <summary>Asks the host to stop after this frame.</summary>

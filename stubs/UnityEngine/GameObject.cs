@@ -78,6 +78,7 @@ namespace UnityEngine
                 return m_Transform;
             }
             var c = (Component)Activator.CreateInstance(componentType, true);
+            Serialization.FillEmpty(c);
             c.m_GameObject = this;
             m_Components.Add(c);
             Engine.OnComponentAdded(c);

@@ -93,7 +93,11 @@ namespace UnityEngine
             return op;
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
+        /// <summary>Forgets a loaded asset, so the next load reads its file again.</summary>
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            foreach (string key in s_Cache.Where(p => p.Value == assetToUnload).Select(p => p.Key).ToList()) s_Cache.Remove(key);
+        }
     }
 
     public class ResourceRequest : AsyncOperation

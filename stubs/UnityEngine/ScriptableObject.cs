@@ -12,6 +12,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Serialization.Create(type);
+            Serialization.FillEmpty(so);
             so.name = "";
             Engine.Send(so, "Awake");
             Engine.Send(so, "OnEnable");

@@ -76,6 +76,12 @@ namespace UnityEngine.Headless
             return clone;
         }
 
+        /// <summary>A new object's null serialized fields get what Unity's serializer gives them.</summary>
+        internal static void FillEmpty(object o)
+        {
+            foreach (FieldInfo f in Fields(o.GetType())) if (f.GetValue(o) == null) f.SetValue(o, EmptyValue(f.FieldType, 1));
+        }
+
         /// <summary>What Unity gives a serialized field that was null: "", an empty list, a new object.</summary>
         internal static object EmptyValue(Type type, int depth)
         {

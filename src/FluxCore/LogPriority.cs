@@ -1,0 +1,10 @@
+namespace FluxCore
+{
+    public enum LogPriority
+    {
+        Error,
+        High,
+        Urgent,
+        CRITICAL
+    }
+}

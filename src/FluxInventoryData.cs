@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// The player's inventory flux data, kept under "Inventory": scores by their type number as a
+/// string, coins under "1".
+/// </summary>
+public class FluxInventoryData : SerializableData
+{
+    public Dictionary<string, int> Score = new Dictionary<string, int>();
+}

@@ -1,0 +1,50 @@
+using System.IO;
+using Newtonsoft.Json;
+using UnityEngine;
+
+/// <summary>
+/// JSON reading and writing of data collections and command parameters. Objects that implement
+/// ISerializationCallbackReceiver get OnAfterDeserialize after a read, as Unity's loader gives them.
+/// </summary>
+public static class JsonSupport
+{
+    public static T LoadFromString<T>(string json)
+    {
+        T result = JsonConvert.DeserializeObject<T>(json);
+        var receiver = result as ISerializationCallbackReceiver;
+        if (receiver != null)
+        {
+            receiver.OnAfterDeserialize();
+        }
+        return result;
+    }
+
+    /// <summary>The JSON file at a Resources path, or the default when there is none.</summary>
+    public static T LoadFromResources<T>(string path, T defaultValue = default(T))
+    {
+        var text = Resources.Load<TextAsset>(path);
+        return text == null ? defaultValue : LoadFromString<T>(text.text);
+    }
+
+    public static string Serialize(object data)
+    {
+        return JsonConvert.SerializeObject(data);
+    }
+
+    public static string Serialize<T>(T data)
+    {
+        return JsonConvert.SerializeObject(data);
+    }
+
+    /// <summary>
+    /// Writes a collection where LoadFromResources("AssetLoader/Collections/" + name) reads it, so
+    /// the next load returns what was saved.
+    /// </summary>
+    public static void Save(string name, object data, bool isPretty = true)
+    {
+        string path = Path.Combine(Application.dataPath, "Resources", "AssetLoader", "Collections", name + ".json");
+        Directory.CreateDirectory(Path.GetDirectoryName(path));
+        File.WriteAllText(path, JsonConvert.SerializeObject(data, isPretty ? Formatting.Indented : Formatting.None));
+        Resources.UnloadAsset(Resources.Load<TextAsset>("AssetLoader/Collections/" + name));
+    }
+}

@@ -1,0 +1,10 @@
+namespace com.calnero.utils
+{
+    public static class Utils
+    {
+        public static string EscapeURL(string text)
+        {
+            return System.Uri.EscapeDataString(text);
+        }
+    }
+}
