@@ -2,6 +2,7 @@ using FluxCore;
 using UnityEngine;
 using System;
 using com.calnero.sounds;
+using Assets.Scripts.Game.Utility;
 
 /// <summary>
 /// Base popup: plays the enter and exit animations and makes sure OnClose runs exactly once, even

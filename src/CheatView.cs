@@ -113,7 +113,7 @@ public class CheatView : MonoBehaviour
 		catch (Exception e)
 		{
 			var data = new ConfirmationPopupData("ConfirmationPopup", "Cheat Error", e.Message,
-				new string[0], delegate { });
+				new string[0], delegate { }, "OK");
 			_popupManager.Show<ConfirmationPopup>(data);
 			throw;
 		}

@@ -119,8 +119,8 @@ public class LifeManager : BaseManager<LifeManager>, ITimeRegister
 		// 100 s carries into the next period.
 		int gainAmount =(int) ((Timestamp.GetServerDateTime()- _lastKnownTimerStart).TotalSeconds / LifeAddPeriod);
 		SingletonComponent<LogManager>.Instance.logAction(LifeGainActionId, 0, null, null, 0, string.Empty);
-		// Credits the full elapsed count without clamping to MaxLife.
-		_inventoryManager.Process(new ExchangeData(ExchangeType.Dynamic, (int)ScoreType.Life, gainAmount), LifeGainActionId, 0);
+		// Credits the elapsed count, up to MaxLife.
+		_inventoryManager.Process(new ExchangeData(ExchangeType.Dynamic, (int)ScoreType.Life, Mathf.Min(gainAmount, GetMaxGainAmount())), LifeGainActionId, 0);
 		if (GetLife() < MaxLife)
 		{
 			// Advances the start by whole periods only, so the partial time already elapsed keeps
@@ -151,14 +151,14 @@ public class LifeManager : BaseManager<LifeManager>, ITimeRegister
 			int lifeBeforeSpending = _inventoryManager.GetValue(ExchangeType.Dynamic, (int)ScoreType.Life);
 			if (lifeBeforeSpending >= amount)
 			{
-				_inventoryManager.Process(new ExchangeData(ExchangeType.Dynamic, (int)ScoreType.Life, amount * -1), reasonId, reasonItemId);
 				// Spending from full life is when the refill timer must begin; an already running
-				// timer keeps its start.
+				// timer keeps its start. It starts before the spend, whose reminder counts from it.
 				if (!_timeManager.activeEntryExists(gameObject, TimerKey))
 				{
 					_lastKnownTimerStart = Timestamp.GetServerDateTime();
 					_timeManager.startTimeEntry(gameObject, TimerKey, LifeAddPeriod, false);
 				}
+				_inventoryManager.Process(new ExchangeData(ExchangeType.Dynamic, (int)ScoreType.Life, amount * -1), reasonId, reasonItemId);
 			}
 			else
 				return -1;
@@ -248,15 +248,15 @@ public class LifeManager : BaseManager<LifeManager>, ITimeRegister
 			case 0:
 				_notificationManager.Cancel(_notification);
 				break;
-			// One life missing gets the "one life added" text; more get the "refilled to max"
-			// text, both at the next refill time.
+			// One life missing gets the "one life added" text at the next refill time; more get the
+			// "refilled to max" text when the last missing life arrives.
 			case 1:
 				_notification.text = GameText.Get("notification.addone");
 				_notificationManager.Schedule(_notification, FluxCore.Adaptors.Timestamp.GetServerDateTime().AddSeconds(remainingTime));
 				break;
 			default:
 				_notification.text = GameText.Get("notification.addtomax");
-				_notificationManager.Schedule(_notification, FluxCore.Adaptors.Timestamp.GetServerDateTime().AddSeconds(remainingTime));
+				_notificationManager.Schedule(_notification, FluxCore.Adaptors.Timestamp.GetServerDateTime().AddSeconds(remainingTime + (GetMaxGainAmount() - 1) * LifeAddPeriod));
 				break;
 		}
 

@@ -153,8 +153,9 @@ public class LivesPopup : BasePopup
         if (lifes == 0)
         {
             RefillButton.gameObject.SetActive(true);
-            // This runs on every life update while lives stay at zero, and each call adds one more
-            // listener.
+            // This runs on every life update while lives stay at zero, so the listener is taken off
+            // first to keep a single one.
+            RefillButton.onClick.RemoveListener(RefillLives);
             RefillButton.onClick.AddListener(RefillLives);
             RefillCost.text = (_refillCost.Value * -1).ToString();
             rectTransform.sizeDelta = new Vector2(initialWidth, initialHeight);

@@ -1,4 +1,5 @@
 using com.calnero.managers;
+using com.calnero.managers.exchangeManager;
 using com.calnero.managers.inventoryManager;
 using com.calnero.puzzlecafe;
 using com.calnero.quests;

@@ -39,12 +39,9 @@ public class OfflineConflictResolver : SingletonComponent<OfflineConflictResolve
 
     private void OnAppuidConflict(string appuid)
     {
-        if (dataManager.IsReady())
-        {
-            // Upload is stopped only once the data manager is ready; an earlier conflict leaves
-            // sending unchanged.
-            dataManager.enableSendData = false;
-        }
+        // Upload stops at once, even before the data manager is ready, so this device's data
+        // never reaches the other user's save.
+        dataManager.enableSendData = false;
 
         string localAppuuidText = SingletonComponent<FluxManager>.Instance.HasLocalAPPUID() ? SingletonComponent<FluxManager>.Instance.GetLocalAPPUID() : "no id found";
         LogManager.sendLogErrorEvent("OnAppuidConflict. Online Id: " + appuid + ", Local Id: " + localAppuuidText);

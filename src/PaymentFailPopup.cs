@@ -1,12 +1,12 @@
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Any click on this popup triggers a hide call for LifeFullPopup.
+/// Any click on this popup closes it.
 /// </summary>
 public class PaymentFailPopup : BasePopup, IPointerClickHandler
 {
     public void OnPointerClick(PointerEventData eventData)
     {
-        PopupManager.Hide<LifeFullPopup>();
+        PopupManager.Hide(this);
     }
 }

@@ -10,5 +10,27 @@ public class ProjectInstaller : MonoInstaller<ProjectInstaller>
     public override void InstallBindings()
     {
         Installer<FluxInstaller>.Install(Container);
+        Installer<TorrerenInstaller>.Install(Container);
+
+        // The bank's purchases are settled by the game's payment handler.
+        Container.BindInterfacesAndSelfTo<PaymentHandler>().AsSingle();
+        // Lives are injected before their Awake: their activation asks the time and inventory managers.
+        Container.Bind<LifeManager>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+
+        // Popups and scene changes outlive the scenes: one of each for the whole game. The loading
+        // manager listens to the scenes' ready signal from its constructor.
+        Container.DeclareSignal<SceneReadySignal>();
+        Container.Bind<PopupManager>().FromNewComponentOnNewGameObject().AsSingle();
+        Container.Bind<LoadingManager>().AsSingle().NonLazy();
+
+        // The player's progress: level, unlocks, tutorials and the match-3 results.
+        Container.Bind<MockScoreManager>().FromMethod(SingletonComponent<MockScoreManager>.Inject).AsSingle().NonLazy();
+        Container.Bind<UnlockManager>().FromMethod(SingletonComponent<UnlockManager>.Inject).AsSingle().NonLazy();
+        Container.Bind<TutorialManager>().FromMethod(SingletonComponent<TutorialManager>.Inject).AsSingle().NonLazy();
+        Container.Bind<Match3ResultTracker>().FromMethod(SingletonComponent<Match3ResultTracker>.Inject).AsSingle().NonLazy();
+
+        // The daily wheel and the testers' cheats, for the HUD and the popups of every scene.
+        Container.Bind<SpinManager>().FromMethod(SingletonComponent<SpinManager>.Inject).AsSingle().NonLazy();
+        Container.Bind<com.calnero.managers.cheatManager.CheatManager>().FromMethod(SingletonComponent<com.calnero.managers.cheatManager.CheatManager>.Inject).AsSingle().NonLazy();
     }
 }

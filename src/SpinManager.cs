@@ -87,6 +87,7 @@ public class SpinManager : BaseManager<SpinManager>, ITimeRegister
         {
             DeleteTimeEntery();
             _timeManager.startTimeEntry(gameObject, TimeKey, timeInSeconds, false);
+            SpinStateChange?.Invoke(false);
         }
         else
         {

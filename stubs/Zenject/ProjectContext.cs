@@ -56,8 +56,17 @@ namespace Zenject
 
         private static void Create()
         {
+            // Made inactive, so its objects are injected before their Awake.
             GameObject view = Resources.Load<GameObject>(ViewPath);
+            if (view != null)
+            {
+                view.SetActive(false);
+            }
             GameObject root = view != null ? Object.Instantiate(view) : new GameObject(ViewPath);
+            if (view != null)
+            {
+                view.SetActive(true);
+            }
             root.name = ViewPath;
             Object.DontDestroyOnLoad(root);
             ProjectContext context = root.GetComponent<ProjectContext>();
@@ -68,6 +77,7 @@ namespace Zenject
             // Set first, so that code run while installing finds this context instead of making another.
             _instance = context;
             context.Install();
+            root.SetActive(true);
         }
 
         private void Install()

@@ -33,9 +33,10 @@ public class FrameworkDataTests : EngineTest
         PlayerPrefs.SetInt("IsFirstSession", 1);
 
         Engine.Reset(dataPath);
-        Engine.RunFrames(1);
+        DataManager data = DataManager.Instance;
+        Engine.RunFrames(2);
 
-        Assert.True(DataManager.Instance.IsReady());
+        Assert.True(data.IsReady());
         Assert.Equal(new List<int> { 2 }, DataManager.Instance.GetFluxData<FluxSkinData>("Skin").unlockInfo["12"]);
         Assert.Equal(2, DataManager.Instance.GetFluxData<FluxSkinData>("Skin").selectionInfo["12"]);
         Assert.Equal(1, PlayerPrefs.GetInt("IsFirstSession"));
@@ -52,7 +53,8 @@ public class FrameworkDataTests : EngineTest
 
         Engine.Reset(dataPath);
         oven = new GameObject("Oven").AddComponent<TimeRegisterProbe>();
-        Engine.RunFrames(1);
+        TimeManager time = TimeManager.Instance;
+        Engine.RunFrames(2);
         Assert.True(TimeManager.Instance.IsReady());
         Assert.True(TimeManager.Instance.activeEntryLogExists(oven.gameObject, "Bake"));
         Assert.False(TimeManager.Instance.activeEntryExists(oven.gameObject, "Bake"));

@@ -35,7 +35,7 @@ public class ManagerTests : EngineTest
         Engine.RunFrames(1);
         Assert.False(GameConfigurationManager.Instance.IsReady());
 
-        Engine.RunFrames(5);
+        Engine.RunFrames(20);
         Assert.Equal(new[] { "Flux", "Log", "Data", "Time", "Configuration" }, boot.ready);
         var configuration = GameConfigurationManager.Instance;
         Assert.Equal(13, configuration.GetIntConfiguration("UnlockLevel.Booster.Rainbow", 0));

@@ -29,7 +29,7 @@ namespace UnityEngine.Headless
         private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly List<SceneData> s_Scenes = new List<SceneData>();
         internal static SceneData s_Active;
-        private static SceneData s_DontDestroy;
+        internal static SceneData s_DontDestroy;
         private static SceneData s_Building;
         private static int s_Suppress, s_AssetMode;
         private static List<Behaviour> s_Behaviours = new List<Behaviour>();

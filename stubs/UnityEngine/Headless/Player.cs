@@ -121,7 +121,7 @@ namespace UnityEngine.Headless
         public static string ScreenText()
         {
             var sb = new StringBuilder();
-            foreach (SceneData scene in Engine.s_Scenes) {
+            foreach (SceneData scene in Engine.s_Scenes.Concat(new[] { Engine.s_DontDestroy }).Where(s => s != null)) {
                 sb.Append("scene ").Append(scene.name).Append(scene == Engine.s_Active ? " (active)" : "").AppendLine();
                 foreach (Transform root in scene.roots) Print(root, 1, sb);
             }

@@ -74,9 +74,11 @@ namespace com.calnero.managers
             }
         }
 
+        /// <summary>Starts on the next frame, so a manager made by its binding is injected first.</summary>
         private IEnumerator Activate()
         {
             _isActivating = true;
+            yield return null;
             yield return new WaitUntil(CanInitialize);
             yield return StartCoroutine(InitializeManager());
             _isActivating = false;

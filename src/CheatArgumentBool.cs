@@ -1,0 +1,7 @@
+/// <summary>
+/// On/off argument.
+/// </summary>
+public class CheatArgumentBool : CheatArgument
+{
+    public bool Value;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Text argument.
+/// </summary>
+public class CheatArgumentString : CheatArgument
+{
+    public string Value;
+}

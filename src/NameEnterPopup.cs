@@ -1,0 +1,76 @@
+using FluxCore.DataGenerator;
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+/// <summary>
+/// Asks for the player's name. OK takes only a name that is not blank: it is saved in the common
+/// flux data, the popup closes and NameEnterSignal fires with it. A required entry has no close
+/// button and ignores the back key.
+/// </summary>
+public class NameEnterPopup : BasePopup
+{
+	[Inject]
+	private DataManager _dataManager;
+	[Inject]
+	private NameEnterSignal _nameEnterSignal;
+
+	[SerializeField]
+	private InputField NameInput;
+	[SerializeField]
+	private Button OkButton;
+	[SerializeField]
+	private Button CloseButton;
+
+	private NameEnterPopupData Data;
+
+	void Start()
+	{
+		Data = base.Data as NameEnterPopupData;
+
+		// An optional entry starts from the current name, so closing it changes nothing.
+		if (!Data.IsRequired)
+		{
+			NameInput.text = _dataManager.GetFluxData<FluxCommonData>("Common").Name;
+		}
+		CloseButton.gameObject.SetActive(!Data.IsRequired);
+		CloseButton.onClick.AddListener(() => { PopupManager.Hide(this); });
+
+		NameInput.onValueChanged.AddListener((text) => { RefreshOkButton(); });
+		OkButton.onClick.AddListener(OnOkClicked);
+		RefreshOkButton();
+	}
+
+	private void RefreshOkButton()
+	{
+		OkButton.interactable = !string.IsNullOrEmpty(GetName());
+	}
+
+	private string GetName()
+	{
+		return NameInput.text == null ? string.Empty : NameInput.text.Trim();
+	}
+
+	private void OnOkClicked()
+	{
+		string playerName = GetName();
+		if (string.IsNullOrEmpty(playerName))
+		{
+			return;
+		}
+		var commonData = _dataManager.GetFluxData<FluxCommonData>("Common");
+		commonData.Name = playerName;
+		_dataManager.SyncFluxData("Common", commonData, true);
+
+		PopupManager.Hide(this);
+		_nameEnterSignal.Fire(playerName);
+	}
+
+	public override void OnEscapePressed()
+	{
+		if (!Data.IsRequired)
+		{
+			base.OnEscapePressed();
+		}
+	}
+}
