@@ -70,7 +70,7 @@ public class CharacterCreateAndSet : CutsceneCommand
 
         string positionLocatorData = commandData.GetParam(Params.PositionLocator.ToString());
         LocatorData locatorData = JsonSupport.LoadFromString<LocatorData>( positionLocatorData);
-        GameObject positionLocator = locatorLoader.GetLocator(locatorData).gameObject;
+        GameObject positionLocator = locatorLoader.GetLocator(locatorData)?.gameObject;
 
         if (positionLocator == null)
         {

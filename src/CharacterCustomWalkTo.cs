@@ -62,7 +62,7 @@ public class CharacterCustomWalkTo : CutsceneCommand
 
         string targetLocatorData = commandData.GetParam(Params.TargetLocator.ToString());
         LocatorData locatorData = JsonSupport.LoadFromString<LocatorData>(targetLocatorData);
-        GameObject targetLocator = locatorLoader.GetLocator(locatorData).gameObject;
+        GameObject targetLocator = locatorLoader.GetLocator(locatorData)?.gameObject;
 
         if (targetLocator == null)
         {

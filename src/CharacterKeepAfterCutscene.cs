@@ -87,7 +87,7 @@ public class CharacterKeepAfterCutscene : TaskCommand
                 string targetLocatorName = commandData.GetParam(Params.TargetLocator.ToString());
 				LocatorData locData = JsonSupport.LoadFromString<LocatorData>(targetLocatorName);
                 
-                GameObject locGo = locatorLoader.GetLocator(locData).gameObject;
+                GameObject locGo = locatorLoader.GetLocator(locData)?.gameObject;
                 
                 if (locGo == null)
                 {

@@ -84,8 +84,8 @@ public class CharacterManager
 
     public void AddVisitor(string characterName, MapLocator locator, float rotation, string cutsceneName)
     {
-        // Adding the same visitor twice throws.
-        _visitorCharacters.Add(characterName, new CharacterKeepData(locator, rotation, cutsceneName));
+        // Adding the same visitor again replaces its keep data.
+        _visitorCharacters[characterName] = new CharacterKeepData(locator, rotation, cutsceneName);
     }
 
     public void RemoveVisitor(string characterName)
@@ -110,7 +110,7 @@ public class CharacterManager
     {
         foreach (string characterName in _visitorCharacters.Keys)
         {
-            CharacterControl c = CreateCharacter(characterName);
+            CharacterControl c = CreateOrGetCharacter(characterName);
             CutsceneCharacterAI cc = c.GetComponent<CutsceneCharacterAI>();
 
             if (cc != null)

@@ -35,7 +35,7 @@ public class CharacterSit : CutsceneCommand
     {
 
         base.Start();
-        ItemView targetItem = areaLoader.GetItem(itemDataManager.GetItemById(itemId));
+        MapItemBase targetItem = areaLoader.GetItem(itemDataManager.GetItemById(itemId));
 
         // Index 0 assumes the item has at least one active locator group; an empty list throws
         // here.

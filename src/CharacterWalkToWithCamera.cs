@@ -60,7 +60,7 @@ public class CharacterWalkToWithCamera : CutsceneCommand
 
         string targetLocatorData = commandData.GetParam(Params.TargetLocator.ToString());
         LocatorData locatorData = JsonSupport.LoadFromString<LocatorData>(targetLocatorData);
-        GameObject targetLocator = locatorLoader.GetLocator(locatorData).gameObject;
+        GameObject targetLocator = locatorLoader.GetLocator(locatorData)?.gameObject;
 
 
         if (targetLocator == null)

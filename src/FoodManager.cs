@@ -50,9 +50,11 @@ public sealed class FoodManager : BaseManager<FoodManager>
     
     public void AddTaskUnlockedFood(string id)
     {
+        // The unlocks are replayed on every start of the café, so a food is added once.
+        if (IsUnlocked(id)) return;
         var food = GetFood(id);
-        // Adding the same id twice adds the food twice, and it is then weighted twice.
         _taskUnlockedFoods.Add(food);
+        CalculateFoodWeights();
     }
 
     
@@ -86,24 +88,21 @@ public sealed class FoodManager : BaseManager<FoodManager>
             _taskUnlockedFoods[i].CumulativeWeight = _cumulativeFoodWeight;
         }
         
-        // After the loop, the last unlocked food holds the smallest cumulative weight, so the list
-        // is re-sorted ascending for the scan in GetRandomUnlockedFood. The newest unlock then
-        // ends up first.
-        _taskUnlockedFoods.Sort(FoodInfo.CumulativeWeightAscending);
+        // After the loop, the last unlocked food holds the smallest cumulative weight. The list
+        // stays in unlock order, so GetRandomUnlockedFood scans it from the end.
     }
 
     [ContextMenu("GetRandomUnlockedFood")]
     public FoodInfo GetRandomUnlockedFood()
     {
-        // CalculateFoodWeights must have run after the last AddTaskUnlockedFood; otherwise the
-        // weights and total are stale.
+        // AddTaskUnlockedFood keeps the weights and the total up to date.
         if (_taskUnlockedFoods.Count > 0)
         {
             // Random.Range with ints excludes the upper bound, so the value lies in 1 to total
             // minus 1. The food holding the largest cumulative value never gets its full share.
             int randomValue = Random.Range(1, _cumulativeFoodWeight);
 
-            for(int i = 0; i < _taskUnlockedFoods.Count; i++)
+            for(int i = _taskUnlockedFoods.Count - 1; i >= 0; i--)
             {
                 if (randomValue <= _taskUnlockedFoods[i].CumulativeWeight)
                     return _taskUnlockedFoods[i];
@@ -111,8 +110,8 @@ public sealed class FoodManager : BaseManager<FoodManager>
             
             Debug.LogError("No food selected for random unlocked.");
             
-            // Falls back to the last entry, which has the largest cumulative weight after sorting.
-            return _taskUnlockedFoods.Last();
+            // Falls back to the first entry, which has the largest cumulative weight.
+            return _taskUnlockedFoods.First();
         }
 
         Debug.LogError("Unlocked food count 0");

@@ -11,7 +11,6 @@ namespace FluxCore.Util { internal static class ImportOnly { } }
 namespace FluxCore.EasyObjectAccess { internal static class ImportOnly { } }
 namespace FluxCore.UI.LockSystem { internal static class ImportOnly { } }
 namespace com.calnero.core.gui { internal static class ImportOnly { } }
-namespace com.calnero.core.objective { internal static class ImportOnly { } }
 namespace com.calnero.notifications { internal static class ImportOnly { } }
 namespace com.calnero.IAP { internal static class ImportOnly { } }
 namespace com.calnero.managers.analyticsManager { internal static class ImportOnly { } }

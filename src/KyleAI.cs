@@ -48,20 +48,17 @@ public class KyleAI : CharacterAI
     }
 
     /// <summary>
-    /// Assumes the named cutscene exists; a null result throws here.
+    /// Without the named cutscene the character just stands still.
     /// </summary>
     public void Work()
     {
         _cutscene = cutsceneManager.GetCutscene(IdleCutsceneName);
-        _cutscene.Start().Then(() => Work());
+        _cutscene?.Start().Then(() => Work());
     }
 
-    /// <summary>
-    /// Pause on a null cutscene throws, so this must not run twice without Work in between.
-    /// </summary>
     private void Stop()
     {
-        _cutscene.Pause();
+        _cutscene?.Pause();
         _cutscene = null;
 
         Character.SpeechBalloon.Hide();

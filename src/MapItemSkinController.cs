@@ -197,9 +197,7 @@ public class MapItemSkinController : MonoBehaviour, IItemVisualController
                     ItemInteractionVisualHelper.IsAnimatable(mainController.ItemTemplateName) &&
                     !command.executeInstantly)
                 {
-                    // The chained promise is not returned, so callers get the resolved promise
-                    // below before the animation finishes.
-                    SetSkin(int.Parse(skinIndex), true).Then(() =>
+                    return SetSkin(int.Parse(skinIndex), true).Then(() =>
                     {
                         return AppearDisappear(command);
                     });

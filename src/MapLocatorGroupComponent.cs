@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class MapLocatorGroupComponent : MonoBehaviour
 {
-    public List<MapLocator> LocatorList;
+    public List<MapLocator> LocatorList = new List<MapLocator>();
     public IItemVisualBase ItemVisual;
 
     private void Awake()

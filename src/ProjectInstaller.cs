@@ -1,4 +1,5 @@
 using PuzzleCafe.Installer;
+using UnityEngine;
 using Zenject;
 
 /// <summary>
@@ -28,6 +29,15 @@ public class ProjectInstaller : MonoInstaller<ProjectInstaller>
         Container.Bind<UnlockManager>().FromMethod(SingletonComponent<UnlockManager>.Inject).AsSingle().NonLazy();
         Container.Bind<TutorialManager>().FromMethod(SingletonComponent<TutorialManager>.Inject).AsSingle().NonLazy();
         Container.Bind<Match3ResultTracker>().FromMethod(SingletonComponent<Match3ResultTracker>.Inject).AsSingle().NonLazy();
+        // The episodes of the quest chain, for the quest flow and the quest cheat.
+        Container.Bind<EpisodeDataManager>().AsSingle();
+        // The foods: the cookbook lists them and the FoodUnlock task command unlocks them.
+        // NonLazy: the café replays its food unlocks as it loads, so the foods must be read by then.
+        Container.Bind<FoodManager>().FromMethod(SingletonComponent<FoodManager>.Inject).AsSingle().NonLazy();
+        // The café's areas, for the area loader, the locators and the item commands of every scene.
+        Container.Bind<AreaDataManager>().AsSingle();
+        // The loaded scene's main canvas: hold arrows and floating texts go on it.
+        Container.Bind<Canvas>().WithId("MainUI").FromMethod(ctx => GameObject.Find("MainUI").GetComponent<Canvas>());
 
         // The daily wheel and the testers' cheats, for the HUD and the popups of every scene.
         Container.Bind<SpinManager>().FromMethod(SingletonComponent<SpinManager>.Inject).AsSingle().NonLazy();

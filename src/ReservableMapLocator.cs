@@ -15,9 +15,8 @@ public class ReservableMapLocator : MapLocator {
         }
     }
     public void Relase(CharacterControl character) {
-        // Only the owner can release; releasing a free seat with any character still reaches the
-        // else branch and reads the null owner's name.
-        if (character == _character) {
+        // Only the owner can release; releasing a free seat does nothing.
+        if (character == _character || !_reserved) {
             _reserved = false;
             _character = null;
         } else {

@@ -113,9 +113,9 @@ public class SkinSelectionUIController : MonoBehaviour
         if (interactionData.itemRegister.mainController != null &&
             !interactionData.itemRegister.mainController.IsSkinnedItem())
         {
-            // This uses skinController, so in set mode it relies on a single-item controller
-            // having been prepared earlier.
-            skinController.SetSkin(skinControllerSelectedIndex, true);
+            // Set mode has no single item to reset.
+            if (!isInMultipleSkinSetMode)
+                skinController.SetSkin(skinControllerSelectedIndex, true);
             StartHideSequence();
         }
     }
@@ -150,13 +150,13 @@ public class SkinSelectionUIController : MonoBehaviour
     {
         if (!isInMultipleSkinSetMode)
         {
-            skinController.SetSkin(index);
+            skinController.SetSkin(index, isInstant);
         }
         else
         {
             foreach (var skinCtrl in skinControllerList)
             {
-                skinCtrl.SetSkin(index);
+                skinCtrl.SetSkin(index, isInstant);
             }
         }
     }
@@ -177,11 +177,12 @@ public class SkinSelectionUIController : MonoBehaviour
         else
         {
             // In set mode the set itself is logged once, and each member item is then confirmed on
-            // its own. Each member can therefore pay or take its free first skin separately.
+            // its own. Each member can therefore pay or take its free first skin separately; a
+            // failed payment stops the remaining members.
             ActionLogSkinSetSelectionFirstTime(ssd.id, selectedIndex);
             foreach (var skinCtrl in skinControllerList)
             {
-                ConfirmSkin(skinCtrl, selectedIndex);
+                if (!ConfirmSkin(skinCtrl, selectedIndex)) break;
             }
         }
 
@@ -193,7 +194,7 @@ public class SkinSelectionUIController : MonoBehaviour
     /// reselected. Any other skin is charged its price through the inventory and unlocked only if
     /// the charge succeeds.
     /// </summary>
-    private void ConfirmSkin(MapItemSkinController controller, int selectedIndex)
+    private bool ConfirmSkin(MapItemSkinController controller, int selectedIndex)
     {
         bool isPayed = false;
 
@@ -225,7 +226,7 @@ public class SkinSelectionUIController : MonoBehaviour
                     // hides. Confirm then calls StartHideSequence a second time; DOKill stops the
                     // first run's tweens.
                     OnCancelButtonClick();
-                    return;
+                    return false;
                 }
             }
             else
@@ -241,6 +242,7 @@ public class SkinSelectionUIController : MonoBehaviour
         {
             SkinInfoManager.Instance.SetSkinSelected(controller.ItemData.id, selectedIndex);
         }
+        return true;
     }
 
     private void OnCancelButtonClick()
@@ -255,7 +257,7 @@ public class SkinSelectionUIController : MonoBehaviour
         if (!isInMultipleSkinSetMode)
         {
             ActionLogSkinCancel(skinController.ItemData.id);
-            skinController.SetSkin(skinControllerSelectedIndex);
+            skinController.SetSkin(skinControllerSelectedIndex, true);
         }
 
         StartHideSequence();
@@ -451,7 +453,7 @@ public class SkinSelectionUIController : MonoBehaviour
     {
         // Switching to a different item reverts the previous item's preview before taking on the
         // new one.
-        if (this.skinController != skinController)
+        if (!isInMultipleSkinSetMode && this.skinController != skinController)
         {
             this.skinController.SetSkin(skinControllerSelectedIndex, true);
             Prepare(skinController);

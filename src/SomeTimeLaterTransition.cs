@@ -32,7 +32,7 @@ public class SomeTimeLaterTransition : CutsceneCommand {
 		} else {
 			GameObject go =
 				SingletonComponent<SceneResourceHolder>.Instance.GetGameObjectOnScene("SomeTimeLaterCanvas");
-			effect = go.GetComponentInChildren<SomeTimeLaterTransEffect>(true);
+			effect = go?.GetComponentInChildren<SomeTimeLaterTransEffect>(true);
 
 			if (effect != null) {
 				effect.Initialize(Camera.main.transform, SomeTimeLaterTransEffect.Mode.Reveal, transitionDuration, textDuration);

@@ -155,6 +155,7 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
 
     public IPromise Appear(float index)
     {
+        gameObject.SetActive(true);
         // Alpha is zeroed at once, so the item stays hidden during the staggered delay. For index
         // 2 the delay is (2+1)*0.1 = 0.3 s.
         SetAllRenderersAlpha(0f);
@@ -198,6 +199,7 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
     {
         var promise = new Promise();
 
+        gameObject.SetActive(true);
         SetBoxCollidersState(true);
         SetMapLocatorGroupState(true);
         if (spriteRenderers.Count > 0)
@@ -246,7 +248,7 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
         SetBoxCollidersState(false);
         SetMapLocatorGroupState(false);
         
-        if (instant)
+        if (instant || spriteRenderers.Count == 0)
         {
             foreach (var spriteRenderer in spriteRenderers)
             {

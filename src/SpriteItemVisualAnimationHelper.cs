@@ -85,7 +85,7 @@ public class SpriteItemVisualAnimationHelper : MonoBehaviour
 			// Reads the wrapper from the first renderer, so at least one renderer is required
 			// here.
 			Transform parent2 = GetSpriteItemVisual().GetRenderers()[0].transform.parent;
-			SpriteRenderer[] renderers = GetSpriteItemVisual().GetRenderers();
+			SpriteRenderer[] renderers = GetSpriteItemVisual().GetRenderers().ToArray();
 			foreach (SpriteRenderer spriteRenderer in renderers)
 			{
 				spriteRenderer.transform.SetParent(containerParent);
@@ -138,7 +138,7 @@ public class SpriteItemVisualAnimationHelper : MonoBehaviour
 			GameObject gameObject = new GameObject();
 			gameObject.transform.SetParent(base.transform);
 			gameObject.transform.localPosition = Vector3.zero;
-			SpriteRenderer[] renderers = GetSpriteItemVisual().GetRenderers();
+			SpriteRenderer[] renderers = GetSpriteItemVisual().GetRenderers().ToArray();
 			foreach (SpriteRenderer spriteRenderer2 in renderers)
 			{
 				spriteRenderer2.transform.SetParent(gameObject.transform);

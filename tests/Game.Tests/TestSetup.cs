@@ -15,6 +15,10 @@ public abstract class EngineTest : IDisposable
     {
         Engine.Reset();
         Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+        // Engine.Reset sends no OnDestroy, so the HUD's star terminal of an earlier test would stay registered.
+        DropFloatController.Terminals.Clear();
+        // Engine.Reset drops the reads in flight, which the asset loader would go on counting as loading.
+        typeof(FluxCore.ResourcesAssetLoader).GetField("_pendingReads", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, 0);
     }
 
     /// <summary>Writes a file under a scratch Resources folder and reads Resources from there.</summary>

@@ -3,7 +3,8 @@ namespace UnityEngine.AI
 {
     /// <summary>
     /// Walks its object in a straight line to the destination at speed units a second on the
-    /// simulated clock (there is no navigation mesh), turning to face where it goes.
+    /// simulated clock (there is no navigation mesh), turning to face where it goes. Within the
+    /// stopping distance it stands and keeps its path until ResetPath, Warp or a new destination.
     /// </summary>
     public class NavMeshAgent : Behaviour
     {
@@ -16,7 +17,7 @@ namespace UnityEngine.AI
         public bool pathPending { get { return false; } }
         public Vector3 destination { get { return m_Destination; } set { SetDestination(value); } }
         public float remainingDistance { get { return hasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
-        public Vector3 velocity { get { return hasPath && !isStopped ? (m_Destination - transform.position).normalized * speed : Vector3.zero; } }
+        public Vector3 velocity { get { return hasPath && !isStopped && remainingDistance > stoppingDistance ? (m_Destination - transform.position).normalized * speed : Vector3.zero; } }
         public Vector3 desiredVelocity { get { return velocity; } }
 
         public bool SetDestination(Vector3 target)
@@ -33,12 +34,11 @@ namespace UnityEngine.AI
         {
             if (!hasPath || isStopped) return;
             Vector3 to = m_Destination - transform.position;
+            float distance = to.magnitude;
+            if (distance <= stoppingDistance) return;
             float step = speed * Time.deltaTime;
             if (updateRotation && new Vector3(to.x, 0f, to.z).sqrMagnitude > 1e-6f) transform.rotation = Quaternion.LookRotation(new Vector3(to.x, 0f, to.z));
-            float distance = to.magnitude;
-            float move = Mathf.Min(step, distance);
-            if (distance > 1e-4f) transform.position += to / distance * move;
-            if (distance - move <= stoppingDistance + 1e-4f) hasPath = false;
+            transform.position = step >= distance ? m_Destination : transform.position + to / distance * step;
         }
     }
 }

@@ -5,7 +5,7 @@
 //     "name": "Popup",              optional, defaults to the file name
 //     "active": false,              optional, default true
 //     "tag": "MainCamera", "layer": 5,
-//     "rect": true,                 a RectTransform instead of a Transform
+//     "rect": true,                 a RectTransform instead of a Transform (children of one get one too)
 //     "position": [x, y, z],        local position (for a RectTransform also the anchored position)
 //     "rotation": [x, y, z],        local euler angles
 //     "scale": [x, y, z],
@@ -58,7 +58,7 @@ namespace UnityEngine.Headless
                 go.name = source.name;
             } else {
                 go = new GameObject((string)node["name"] ?? defaultName);
-                if ((bool?)node["rect"] == true) go.AddComponent<RectTransform>();
+                if ((bool?)node["rect"] == true || parent is RectTransform) go.AddComponent<RectTransform>();
             }
             if (node["name"] != null) go.name = (string)node["name"];
             if (node["tag"] != null) go.tag = (string)node["tag"];

@@ -1,0 +1,161 @@
+using System;
+using System.Collections;
+using com.calnero.core.assetloader;
+using com.calnero.puzzlecafe;
+using FluxCore;
+using PuzzleCafe.Installer;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Headless;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+
+/// <summary>
+/// The characters and the customers in the café's room, in a scene that binds and starts them as
+/// MainSceneInstaller and MainSceneLoader do.
+/// </summary>
+public class CharacterTests : MainSceneTest
+{
+    /// <summary>MainSceneInstaller's bindings for the characters, the customers and the map.</summary>
+    private class CharacterSceneInstaller : MonoInstaller
+    {
+        public override void InstallBindings()
+        {
+            Container.Bind<CustomerManager>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<CharacterManager>().AsSingle().NonLazy();
+            Container.Bind<SeatingManager>().AsSingle().NonLazy();
+            Container.Bind<CustomerGroupManager>().FromInstance(SingletonComponent<CustomerGroupManager>.Instance).AsSingle().NonLazy();
+            Container.Bind<ItemInteractionManager>().FromInstance(SingletonComponent<ItemInteractionManager>.Instance).AsSingle().NonLazy();
+            Installer<TaskCommandInstaller>.Install(Container);
+            Container.Bind<CutsceneManager>().AsSingle().NonLazy();
+            Container.Bind<CutsceneDataManager>().AsSingle().NonLazy();
+            Container.BindFactory<string, CutsceneCommand, CutsceneCommand.Factory>();
+            Container.Bind<ItemDataManager>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<AreaLoader>().AsSingle().NonLazy();
+            Container.Bind<LocatorLoader>().AsSingle().NonLazy();
+            Container.Bind<SkinSetDataManager>().AsSingle().NonLazy();
+            Container.DeclareSignal<SkinSelectionSignal>();
+            Container.DeclareSignal<CutsceneSignal>();
+            Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<ExtendedQuestManager>().FromMethod(SingletonComponent<ExtendedQuestManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+    }
+
+    /// <summary>MainSceneLoader's start up to the areas.</summary>
+    private class CharacterSceneLoader : MonoBehaviour
+    {
+        [Inject] private ItemInteractionManager _itemInteractionManager = null;
+        [Inject] private ItemDataManager _itemDataManager = null;
+        [Inject] private LocatorLoader _locatorLoader = null;
+        [Inject] private SkinSetDataManager _skinSetDataManager = null;
+        [Inject] private TaskCommandDataManager _taskCommandDataManager = null;
+        [Inject] private TaskCommandController _taskCommandController = null;
+        [Inject] private AreaLoader _areaLoader = null;
+
+        private IEnumerator Start()
+        {
+            AssetLoaderService.AssetLoader = ScriptableObject.CreateInstance<ResourcesAssetLoader>();
+            yield return ExtendedQuestManager.WaitForActivation();
+            SkinInfoManager.Instance.enabled = true;
+            yield return SkinInfoManager.WaitForActivation();
+            _itemInteractionManager.Init();
+            _itemDataManager.Init();
+            _locatorLoader.Init();
+            _skinSetDataManager.Init();
+            _taskCommandDataManager.Init();
+            _taskCommandController.Init();
+            _areaLoader.LoadAllAreas();
+        }
+    }
+
+    private static void StartCafe()
+    {
+        Engine.RegisterScene("MainScene", () =>
+        {
+            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
+            context.Installers.Add(context.gameObject.AddComponent<CharacterSceneInstaller>());
+            new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
+            new GameObject("CharacterSceneLoader").AddComponent<CharacterSceneLoader>();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            var camera = new GameObject("Main Camera", typeof(Camera), typeof(IsometricCamera), typeof(IsometricCameraController));
+            camera.tag = "MainCamera";
+            camera.transform.position = IsometricCamera.GetCameraPosition(Vector3.zero);
+            new GameObject("MainUI", typeof(RectTransform), typeof(Canvas));
+        });
+        SceneManager.LoadScene("MainScene");
+        Engine.RunFrames(15);
+    }
+
+    private static T SceneResolve<T>()
+    {
+        return UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<T>();
+    }
+
+    /// <summary>Runs frames until the condition holds, at most the given seconds; true if it held.</summary>
+    private static bool RunUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += Player.FrameSeconds)
+        {
+            Engine.RunFrames(1);
+        }
+        return condition();
+    }
+
+    private static bool IsIn(CharacterControl character, string state)
+    {
+        return character.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
+    }
+
+    [Fact]
+    public void MegWalksToATappedItemAndHoldsItsSpot()
+    {
+        StartCafe();
+        CharacterControl meg = SceneResolve<CharacterManager>().CreateOrGetCharacter(CharacterManager.MainCharacterName).SetPosition(Vector3.zero, Vector3.zero);
+        Engine.RunFrames(1);
+        Transform preSit = Player.Find("Table/Visual/Base/SpritePart1/Locator/PreSit").transform;
+        var seat = preSit.parent.GetComponent<MapLocatorGroupComponent>();
+
+        Player.Tap("Table");
+
+        // She walks there on the clock, in the walk state, and keeps the table's spot while there.
+        Assert.True(RunUntil(() => IsIn(meg, "Walk") && Vector3.Distance(meg.transform.position, preSit.position) > 1, 10));
+        Assert.True(RunUntil(() => meg.transform.position == preSit.position, 10));
+        Assert.True(seat.IsReserved());
+        Engine.RunFrames(2);
+        Assert.False(meg.IsMoving);
+        Assert.True(IsIn(meg, "Idle"));
+    }
+
+    [Fact]
+    public void ACustomerGroupSitsGetsADishOfAnUnlockedFoodAndLeaves()
+    {
+        StartCafe();
+        FoodManager.Instance.AddTaskUnlockedFood("croissant");
+        Transform sit = Player.Find("Table/Visual/Base/SpritePart1/Locator/Sit").transform;
+        var seat = sit.parent.GetComponent<MapLocatorGroupComponent>();
+        var dish = Player.Find("Table/Visual/Base/SpritePart1/Dish").GetComponent<SpriteRenderer>();
+
+        SceneResolve<CustomerManager>().StartWorking();
+        Engine.RunFrames(2);
+        CharacterControl customer = Player.Find("Customer1").GetComponent<CharacterControl>();
+        Assert.True(Vector3.Distance(new Vector3(0, 0, -6), customer.transform.position) < 0.5f);
+
+        Assert.True(RunUntil(() => IsIn(customer, "Sit"), 5));
+        Assert.Equal(sit.position, customer.transform.position);
+        Assert.True(seat.IsReserved());
+        Assert.Equal("Croissant", dish.sprite.name);
+
+        // The next group finds no free seat and does not come.
+        SceneResolve<CustomerManager>().ForceSpawnCustomerGroup(true);
+        Engine.RunFrames(2);
+        Assert.Null(Player.Find("Customer2"));
+
+        // After their stay they walk out by the door and are gone; the seat and the dish are free.
+        Assert.True(RunUntil(() => Player.Find("Customer1") == null, 40));
+        Assert.False(seat.IsReserved());
+        Assert.False(dish.enabled);
+    }
+}

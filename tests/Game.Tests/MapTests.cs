@@ -1,0 +1,186 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using com.calnero.core.assetloader;
+using com.calnero.puzzlecafe;
+using com.calnero.quests;
+using FluxCore;
+using PuzzleCafe.Installer;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Headless;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+
+/// <summary>
+/// The café's map as the player meets it: the areas and their items after a start, taps and holds
+/// on the items, and the food a task unlocks, in a café scene that binds and starts what the map
+/// needs as MainSceneInstaller and MainSceneLoader do.
+/// </summary>
+public class MapTests : MainSceneTest, IDisposable
+{
+    /// <summary>MainSceneInstaller's bindings for the map.</summary>
+    private class MapSceneInstaller : MonoInstaller
+    {
+        public override void InstallBindings()
+        {
+            Container.Bind<ItemInteractionManager>().FromInstance(SingletonComponent<ItemInteractionManager>.Instance).AsSingle().NonLazy();
+            Installer<TaskCommandInstaller>.Install(Container);
+            Container.Bind<ItemDataManager>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<AreaLoader>().AsSingle().NonLazy();
+            Container.Bind<LocatorLoader>().AsSingle().NonLazy();
+            Container.Bind<SkinSetDataManager>().AsSingle().NonLazy();
+            Container.DeclareSignal<SkinSelectionSignal>();
+            Container.BindFactory<GameObject, GameObjectInjector, GameObjectInjector.Factory>();
+            Container.Bind<GameObjectInjector>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<ExtendedQuestManager>().FromMethod(SingletonComponent<ExtendedQuestManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+    }
+
+    /// <summary>The map part of MainSceneLoader's start.</summary>
+    private class MapSceneLoader : MonoBehaviour
+    {
+        [Inject] private ItemInteractionManager _itemInteractionManager = null;
+        [Inject] private ItemDataManager _itemDataManager = null;
+        [Inject] private LocatorLoader _locatorLoader = null;
+        [Inject] private SkinSetDataManager _skinSetDataManager = null;
+        [Inject] private TaskCommandDataManager _taskCommandDataManager = null;
+        [Inject] private TaskCommandController _taskCommandController = null;
+        [Inject] private AreaLoader _areaLoader = null;
+
+        private IEnumerator Start()
+        {
+            AssetLoaderService.AssetLoader = ScriptableObject.CreateInstance<ResourcesAssetLoader>();
+            yield return ExtendedQuestManager.WaitForActivation();
+            SkinInfoManager.Instance.enabled = true;
+            yield return SkinInfoManager.WaitForActivation();
+            _itemInteractionManager.Init();
+            _itemDataManager.Init();
+            _locatorLoader.Init();
+            _skinSetDataManager.Init();
+            _taskCommandDataManager.Init();
+            _taskCommandController.Init();
+            _areaLoader.LoadAllAreas();
+        }
+    }
+
+    private readonly List<string> _log = new List<string>();
+
+    public MapTests()
+    {
+        Application.logMessageReceived += OnLog;
+    }
+
+    public new void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        base.Dispose();
+    }
+
+    private void OnLog(string condition, string stackTrace, LogType type)
+    {
+        _log.Add(condition);
+    }
+
+    private static void StartCafe()
+    {
+        Engine.RegisterScene("MainScene", () =>
+        {
+            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
+            context.Installers.Add(context.gameObject.AddComponent<MapSceneInstaller>());
+            new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
+            new GameObject("MapSceneLoader").AddComponent<MapSceneLoader>();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            var camera = new GameObject("Main Camera", typeof(Camera), typeof(IsometricCamera), typeof(IsometricCameraController));
+            camera.tag = "MainCamera";
+            camera.transform.position = IsometricCamera.GetCameraPosition(Vector3.zero);
+            new GameObject("MainUI", typeof(RectTransform), typeof(Canvas));
+        });
+        SceneManager.LoadScene("MainScene");
+        Engine.RunFrames(15);
+    }
+
+    private static SpriteRenderer Sprite(string path)
+    {
+        GameObject go = Player.Find(path + "/Sprite");
+        return go != null ? go.GetComponent<SpriteRenderer>() : null;
+    }
+
+    private static DiContainer SceneContainer
+    {
+        get { return UnityEngine.Object.FindObjectOfType<SceneContext>().Container; }
+    }
+
+    [Fact]
+    public void AreasLoadWithTheItemsInTheStateOfTheFinishedTasksAndTheSavedSkins()
+    {
+        StartCafe();
+        Assert.Null(Sprite("Plant/Visual/Base/SpritePart1"));
+        Assert.Equal("CounterBroken", Sprite("Counter/Visual/Repair/Repair1/SpritePart1").sprite.name);
+        Assert.Equal("Sofa", Sprite("Sofa/Visual/Base/SpritePart1").sprite.name);
+
+        // Quest 29's tasks make the plant appear and fix the counter; the sofa gets its third skin.
+        QuestManager.Instance.CompleteQuest(QuestManager.Instance.ActivateQuest(29));
+        SkinInfoManager.Instance.UnlockSkin(3, 2);
+        SkinInfoManager.Instance.SetSkinSelected(3, 2);
+        SceneManager.LoadScene("MainScene");
+        Engine.RunFrames(15);
+        // The base visual that a skin replaces fades out.
+        Engine.RunSeconds(0.6f);
+
+        Assert.Equal("Plant", Sprite("Plant/Visual/Base/SpritePart1").sprite.name);
+        Assert.Null(Sprite("Counter/Visual/Repair/Repair1/SpritePart1"));
+        Assert.Equal("CounterFixed", Sprite("Counter/Visual/Repair/Repair2/SpritePart1").sprite.name);
+        Assert.Null(Sprite("Sofa/Visual/Base/SpritePart1"));
+        Assert.Equal("SofaBlue", Sprite("Sofa/Visual/Skin/Part3/SpritePart1").sprite.name);
+        Assert.Equal(3, SceneContainer.Resolve<AreaLoader>().GetItem(SceneContainer.Resolve<ItemDataManager>().GetItemById(3)).VisualController.GetItemData().id);
+    }
+
+    [Fact]
+    public void ATapOnAnItemPlaysThePressFeedback()
+    {
+        StartCafe();
+        Transform table = Player.Find("Table/Visual/Base/SpritePart1").transform;
+
+        Player.Tap("Table");
+
+        Assert.True(table.localScale.y < 1f);
+        Assert.Contains("Sound 9", _log);
+        Engine.RunSeconds(0.3f);
+        Assert.Equal(1f, table.localScale.y);
+        Assert.Equal(0f, table.position.y);
+    }
+
+    [Fact]
+    public void AHoldOnAnItemThatIsNotSkinnableShowsItsHint()
+    {
+        StartCafe();
+
+        Player.Hold("Table", 0.6f);
+
+        Assert.Contains("This item has no other styles.", Player.ScreenText());
+        Engine.RunSeconds(1f);
+        Assert.DoesNotContain("This item has no other styles.", Player.ScreenText());
+    }
+
+    [Fact]
+    public void UnlockingAFoodAddsItToTheDishesAndTheCookbook()
+    {
+        StartCafe();
+        var taskCommandController = SceneContainer.Resolve<TaskCommandController>();
+
+        TaskCommandController.ExecuteCommandGroup(taskCommandController.GetTaskCommandListOfGroup("Quest94Task1"));
+
+        var dish = Player.Find("Table/Visual/Base/SpritePart1/Dish").GetComponent<ItemDishLocator>();
+        dish.Reserve(null);
+        Assert.Equal("Croissant", dish.GetComponent<SpriteRenderer>().sprite.name);
+        Popups.Show<TasksPopup>(new TasksPopupData("TasksPopup", TasksPopup.CookbookTab, null, null, null, null));
+        Engine.RunFrames(5);
+        Assert.Contains("image Croissant]", Player.ScreenText());
+        Assert.Contains("image CakeLocked]", Player.ScreenText());
+    }
+}

@@ -1,0 +1,228 @@
+using System.Collections;
+using com.calnero.core.assetloader;
+using com.calnero.managers.exchangeManager;
+using com.calnero.managers.inventoryManager;
+using com.calnero.puzzlecafe;
+using FluxCore;
+using PuzzleCafe.Installer;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Headless;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+
+/// <summary>
+/// The skin selection as the player meets it in the café: a hold on the sofa (item 3, skinned by
+/// quest 30's task) opens the panel, a slot previews its look, confirm keeps it (the first one free,
+/// later ones paid in coins), cancel reverts it.
+/// </summary>
+public class SkinTests : MainSceneTest
+{
+    /// <summary>MainSceneInstaller's bindings for the map and the skin panel.</summary>
+    private class SkinSceneInstaller : MonoInstaller
+    {
+        public override void InstallBindings()
+        {
+            Container.Bind<ItemInteractionManager>().FromInstance(SingletonComponent<ItemInteractionManager>.Instance).AsSingle().NonLazy();
+            Installer<TaskCommandInstaller>.Install(Container);
+            Container.DeclareSignal<CutsceneSignal>();
+            Container.Bind<CharacterManager>().AsSingle();
+            Container.Bind<CutsceneDataManager>().AsSingle();
+            Container.BindFactory<string, CutsceneCommand, CutsceneCommand.Factory>();
+            Container.Bind<CutsceneManager>().AsSingle();
+            Container.Bind<ItemDataManager>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<AreaLoader>().AsSingle().NonLazy();
+            Container.Bind<LocatorLoader>().AsSingle().NonLazy();
+            Container.Bind<SkinSetDataManager>().AsSingle().NonLazy();
+            Container.DeclareSignal<SkinSelectionSignal>();
+            Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<ExtendedQuestManager>().FromMethod(SingletonComponent<ExtendedQuestManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+    }
+
+    /// <summary>The map part of MainSceneLoader's start.</summary>
+    private class SkinSceneLoader : MonoBehaviour
+    {
+        [Inject] private ItemInteractionManager _itemInteractionManager = null;
+        [Inject] private ItemDataManager _itemDataManager = null;
+        [Inject] private LocatorLoader _locatorLoader = null;
+        [Inject] private SkinSetDataManager _skinSetDataManager = null;
+        [Inject] private TaskCommandDataManager _taskCommandDataManager = null;
+        [Inject] private TaskCommandController _taskCommandController = null;
+        [Inject] private AreaLoader _areaLoader = null;
+
+        private IEnumerator Start()
+        {
+            AssetLoaderService.AssetLoader = ScriptableObject.CreateInstance<ResourcesAssetLoader>();
+            yield return ExtendedQuestManager.WaitForActivation();
+            SkinInfoManager.Instance.enabled = true;
+            yield return SkinInfoManager.WaitForActivation();
+            _itemInteractionManager.Init();
+            _itemDataManager.Init();
+            _locatorLoader.Init();
+            _skinSetDataManager.Init();
+            _taskCommandDataManager.Init();
+            _taskCommandController.Init();
+            _areaLoader.LoadAllAreas();
+        }
+    }
+
+    private const int SofaId = 3;
+    private const string Panel = "SkinSelectionUIController(Clone)";
+
+    /// <summary>Starts the café with the HUD on the main canvas; an unskinned sofa gets quest 30's skin.</summary>
+    private static void StartCafe()
+    {
+        Engine.RegisterScene("MainScene", () =>
+        {
+            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
+            context.Installers.Add(context.gameObject.AddComponent<SkinSceneInstaller>());
+            new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
+            new GameObject("SkinSceneLoader").AddComponent<SkinSceneLoader>();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            var camera = new GameObject("Main Camera", typeof(Camera), typeof(IsometricCamera), typeof(IsometricCameraController));
+            camera.tag = "MainCamera";
+            camera.transform.position = IsometricCamera.GetCameraPosition(Vector3.zero);
+            var canvas = new GameObject("MainUI", typeof(RectTransform), typeof(Canvas));
+            GameObject hud = Object.Instantiate(Resources.Load<GameObject>("Prefabs/MainUI/Hud"), canvas.transform);
+            hud.name = "Hud";
+            new GameObject("SceneResourceHolder").AddComponent<SceneResourceHolder>().Hud = hud.GetComponent<HudController>();
+        });
+        SceneManager.LoadScene("MainScene");
+        Engine.RunFrames(15);
+        // After a restart the sofa already shows its saved skin.
+        if (SofaSkin() != null) return;
+        var taskCommandController = Object.FindObjectOfType<SceneContext>().Container.Resolve<TaskCommandController>();
+        TaskCommandController.ExecuteCommandGroup(taskCommandController.GetTaskCommandListOfGroup("Quest30Task1"));
+        Engine.RunSeconds(1f);
+    }
+
+    /// <summary>The sofa's skin on screen: the sprite of the visible skin part.</summary>
+    private static string SofaSkin()
+    {
+        foreach (string part in new[] { "Part1", "Part2", "Part3" })
+        {
+            GameObject sprite = Player.Find("Sofa/Visual/Skin/" + part + "/SpritePart1/Sprite");
+            if (sprite != null) return sprite.GetComponent<SpriteRenderer>().sprite.name;
+        }
+        return null;
+    }
+
+    private static int Coins
+    {
+        get { return InventoryManager.Instance.GetValue(ExchangeType.Score, (int)ScoreType.Coin); }
+    }
+
+    /// <summary>Holds the sofa until the hold arrow has filled and the panel has slid in.</summary>
+    private static void OpenSelection()
+    {
+        Player.Hold("Sofa", 1.2f);
+        Engine.RunSeconds(1f);
+    }
+
+    private static void Close(string button)
+    {
+        Player.Click(Panel + "/" + button);
+        Engine.RunSeconds(0.6f);
+    }
+
+    [Fact]
+    public void AHoldOnASkinnedItemOpensTheSelectionAndASlotPreviewsItsSkin()
+    {
+        StartCafe();
+        Assert.Equal("SofaGreen", SofaSkin());
+        var signal = Object.FindObjectOfType<SceneContext>().Container.Resolve<SkinSelectionSignal>();
+
+        OpenSelection();
+
+        Assert.True(signal.IsInSelection());
+        Assert.NotNull(Player.Find("Skin0/Selection"));
+        Assert.Null(Player.Find("Hud/Menu"));
+        Assert.NotNull(Player.Find("Hud/Top"));
+        // The sofa has no skin of the player's yet, so each look is free.
+        Assert.NotNull(Player.Find("Skin2/Free"));
+        Assert.Equal("SofaBlue", Player.Find("Skin2/Thumbnail").GetComponent<UnityEngine.UI.Image>().sprite.name);
+
+        Player.Click("Skin2");
+        Engine.RunSeconds(0.6f);
+
+        Assert.Equal("SofaBlue", SofaSkin());
+        Assert.NotNull(Player.Find("Skin2/Selection"));
+        Assert.Null(Player.Find("Skin0/Selection"));
+        Assert.Equal(-1, SkinInfoManager.Instance.GetSelectedSkin(SofaId));
+    }
+
+    [Fact]
+    public void ConfirmTakesTheFirstSkinFreeThenPaysAndTheSkinIsKeptAfterARestart()
+    {
+        string dataPath = Engine.DataPath;
+        StartCafe();
+        InventoryManager.Instance.Process(new ExchangeData(ExchangeType.Score, (int)ScoreType.Coin, 500));
+
+        OpenSelection();
+        Player.Click("Skin0");
+        Close("ConfirmButton");
+
+        Assert.Equal(500, Coins);
+        Assert.Equal(0, SkinInfoManager.Instance.GetSelectedSkin(SofaId));
+        Assert.Null(Player.Find(Panel));
+        Assert.NotNull(Player.Find("Hud/Menu"));
+
+        OpenSelection();
+        Assert.Null(Player.Find("Skin0/Price"));
+        Assert.Equal("200", Player.Find("Skin2/Price/Value").GetComponent<UnityEngine.UI.Text>().text);
+        Player.Click("Skin2");
+        Close("ConfirmButton");
+
+        Assert.Equal(300, Coins);
+        Assert.Contains("\"-200\"", Player.ScreenText());
+        Assert.Equal("SofaBlue", SofaSkin());
+
+        Engine.Reset(dataPath);
+        StartCafe();
+
+        Assert.Equal(2, SkinInfoManager.Instance.GetSelectedSkin(SofaId));
+        Assert.Equal("SofaBlue", SofaSkin());
+        Assert.Equal(300, Coins);
+    }
+
+    [Fact]
+    public void CancelRevertsThePreviewAndEndsTheSelection()
+    {
+        StartCafe();
+        var signal = Object.FindObjectOfType<SceneContext>().Container.Resolve<SkinSelectionSignal>();
+        bool? exited = null;
+        signal.Listen((isEnter, isCutsceneRunning) => exited = !isEnter);
+
+        OpenSelection();
+        Player.Click("Skin0");
+        Close("CancelButton");
+
+        Assert.Equal("SofaGreen", SofaSkin());
+        Assert.True(exited);
+        Assert.False(signal.IsInSelection());
+        Assert.NotNull(Player.Find("Hud/Menu"));
+        Assert.False(SkinInfoManager.Instance.IsItemSkinned(SofaId));
+    }
+
+    [Fact]
+    public void AFailedPaymentKeepsTheOwnedSkin()
+    {
+        StartCafe();
+        SkinInfoManager.Instance.UnlockSkin(SofaId, 1);
+        SkinInfoManager.Instance.SetSkinSelected(SofaId, 1);
+
+        OpenSelection();
+        Player.Click("Skin2");
+        Close("ConfirmButton");
+
+        Assert.Equal(0, Coins);
+        Assert.Equal("SofaGreen", SofaSkin());
+        Assert.Equal(1, SkinInfoManager.Instance.GetSelectedSkin(SofaId));
+        Assert.False(SkinInfoManager.Instance.IsSkinUnlocked(SofaId, 2));
+        Assert.Null(Player.Find(Panel));
+    }
+}
