@@ -62,7 +62,7 @@ public class CameraToPoint : CutsceneCommand
         LocatorData locatorData = JsonSupport.LoadFromString<LocatorData>(targetLocatorData);
         // The locator is looked up once, at parse time, so the target is the position the locator
         // had then.
-        GameObject targetLocator = locatorLoader.GetLocator(locatorData).gameObject;
+        GameObject targetLocator = locatorLoader.GetLocator(locatorData)?.gameObject;
 
         if (targetLocator == null)
         {

@@ -29,6 +29,7 @@ public class ProjectInstaller : MonoInstaller<ProjectInstaller>
         Container.Bind<UnlockManager>().FromMethod(SingletonComponent<UnlockManager>.Inject).AsSingle().NonLazy();
         Container.Bind<TutorialManager>().FromMethod(SingletonComponent<TutorialManager>.Inject).AsSingle().NonLazy();
         Container.Bind<Match3ResultTracker>().FromMethod(SingletonComponent<Match3ResultTracker>.Inject).AsSingle().NonLazy();
+        Container.Bind<Match3.LevelManager>().FromMethod(SingletonComponent<Match3.LevelManager>.Inject).AsSingle();
         // The episodes of the quest chain, for the quest flow and the quest cheat.
         Container.Bind<EpisodeDataManager>().AsSingle();
         // The foods: the cookbook lists them and the FoodUnlock task command unlocks them.
@@ -38,6 +39,10 @@ public class ProjectInstaller : MonoInstaller<ProjectInstaller>
         Container.Bind<AreaDataManager>().AsSingle();
         // The loaded scene's main canvas: hold arrows and floating texts go on it.
         Container.Bind<Canvas>().WithId("MainUI").FromMethod(ctx => GameObject.Find("MainUI").GetComponent<Canvas>());
+
+        // The asset bundles (the dialogs' speaker portraits) and the store rating requests.
+        Container.Bind<Calnero.AssetBundles.ConditionalLoader.AssetBundleManager>().AsSingle();
+        Container.Bind<com.calnero.RateApp.RateAppManager>().AsSingle();
 
         // The daily wheel and the testers' cheats, for the HUD and the popups of every scene.
         Container.Bind<SpinManager>().FromMethod(SingletonComponent<SpinManager>.Inject).AsSingle().NonLazy();

@@ -57,7 +57,7 @@ namespace Match3 {
 		bool dragTerminated;
 
 		void OnMouseDrag() {
-			if (DebugManager.Instance.actionMode != DebugManager.ActionMode.Swap || StateManager.Instance.IsUserActionsLocked() || !LimitManager.Instance.CanMove() || TargetManager.Instance.AreTargetsCompleteWithCommits() || BoosterManager.Instance.IsHammerSelected() || BoosterManager.Instance.IsRainbowHammerSelected()) return;
+			if (DebugManager.Instance.actionMode != DebugActionMode.Swap || StateManager.Instance.IsUserActionsLocked() || !LimitManager.Instance.CanMove() || TargetManager.Instance.AreTargetsCompleteWithCommits() || BoosterManager.Instance.IsHammerSelected() || BoosterManager.Instance.IsRainbowHammerSelected()) return;
 			dragTime += Time.deltaTime;
 			// The drag is ignored for its first 0.05 seconds, and after one swap fires the rest of
 			// the drag is ignored until the next press.

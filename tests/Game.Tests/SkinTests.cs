@@ -225,4 +225,22 @@ public class SkinTests : MainSceneTest
         Assert.False(SkinInfoManager.Instance.IsSkinUnlocked(SofaId, 2));
         Assert.Null(Player.Find(Panel));
     }
+
+    [Fact]
+    public void ATapOnAnUnskinnedItemClosesASetSelection()
+    {
+        StartCafe();
+        DiContainer container = Object.FindObjectOfType<SceneContext>().Container;
+        var signal = container.Resolve<SkinSelectionSignal>();
+        var sofa = container.Resolve<AreaLoader>().GetItem(container.Resolve<ItemDataManager>().GetItemById(SofaId)).VisualController.skinController;
+        container.Resolve<SkinSelectionUIHelper>().StartSkinSetSelection(new System.Collections.Generic.List<MapItemSkinController> { sofa },
+            container.Resolve<SkinSetDataManager>().skinSetCollection.GetSkinSet(1));
+        Engine.RunSeconds(1f);
+
+        Player.Tap("Table");
+        Engine.RunSeconds(0.6f);
+
+        Assert.False(signal.IsInSelection());
+        Assert.Null(Player.Find(Panel));
+    }
 }

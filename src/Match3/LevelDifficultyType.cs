@@ -1,0 +1,6 @@
+namespace Match3 {
+	public enum LevelDifficultyType {
+		NormalLevel,
+		HardLevel
+	}
+}

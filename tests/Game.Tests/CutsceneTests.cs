@@ -1,0 +1,181 @@
+using System.Collections;
+using System.Collections.Generic;
+using com.calnero.core.assetloader;
+using com.calnero.puzzlecafe;
+using FluxCore;
+using PuzzleCafe.Installer;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Headless;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+/// <summary>
+/// Cutscenes played through CutsceneManager in the café's room, with the bindings that
+/// MainSceneInstaller gives the cutscene commands.
+/// </summary>
+public class CutsceneTests : EngineTest, System.IDisposable
+{
+    /// <summary>MainSceneInstaller's bindings for the map, the characters and the cutscenes.</summary>
+    private class CutsceneSceneInstaller : MonoInstaller
+    {
+        public override void InstallBindings()
+        {
+            Container.Bind<CustomerManager>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<CharacterManager>().AsSingle().NonLazy();
+            Container.Bind<SeatingManager>().AsSingle().NonLazy();
+            Container.Bind<CustomerGroupManager>().FromInstance(SingletonComponent<CustomerGroupManager>.Instance).AsSingle().NonLazy();
+            Container.Bind<ItemInteractionManager>().FromInstance(SingletonComponent<ItemInteractionManager>.Instance).AsSingle().NonLazy();
+            Installer<TaskCommandInstaller>.Install(Container);
+            // CutsceneInstaller's lines for the steps played here.
+            Container.Bind<CutsceneManager>().AsSingle().NonLazy();
+            Container.Bind<CutsceneDataManager>().AsSingle().NonLazy();
+            Container.BindFactory<string, CutsceneCommand, CutsceneCommand.Factory>();
+            Container.Bind<StartDialog>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CharacterWalkTo>().FromNew().AsTransient().NonLazy();
+            Container.Bind<CutsceneWait>().FromNew().AsTransient().NonLazy();
+            Container.Bind<ItemDataManager>().AsSingle().NonLazy();
+            Container.BindInterfacesAndSelfTo<AreaLoader>().AsSingle().NonLazy();
+            Container.Bind<LocatorLoader>().AsSingle().NonLazy();
+            Container.Bind<DialogManager>().FromMethod(SingletonComponent<DialogManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<SkinSetDataManager>().AsSingle().NonLazy();
+            Container.DeclareSignal<SkinSelectionSignal>();
+            Container.DeclareSignal<NameEnterSignal>();
+            Container.DeclareSignal<PetNameEnterSignal>();
+            Container.DeclareSignal<CutsceneSignal>();
+            Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
+            Container.Bind<ExtendedQuestManager>().FromMethod(SingletonComponent<ExtendedQuestManager>.Inject).AsSingle().NonLazy();
+            Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
+        }
+    }
+
+    /// <summary>MainSceneLoader's start up to the areas and the cutscene data.</summary>
+    private class CutsceneSceneLoader : MonoBehaviour
+    {
+        [Inject] private ItemInteractionManager _itemInteractionManager = null;
+        [Inject] private ItemDataManager _itemDataManager = null;
+        [Inject] private LocatorLoader _locatorLoader = null;
+        [Inject] private SkinSetDataManager _skinSetDataManager = null;
+        [Inject] private CutsceneDataManager _cutsceneDataManager = null;
+        [Inject] private TaskCommandDataManager _taskCommandDataManager = null;
+        [Inject] private TaskCommandController _taskCommandController = null;
+        [Inject] private AreaLoader _areaLoader = null;
+
+        private IEnumerator Start()
+        {
+            AssetLoaderService.AssetLoader = ScriptableObject.CreateInstance<ResourcesAssetLoader>();
+            yield return ExtendedQuestManager.WaitForActivation();
+            SkinInfoManager.Instance.enabled = true;
+            yield return SkinInfoManager.WaitForActivation();
+            _itemInteractionManager.Init();
+            _itemDataManager.Init();
+            _locatorLoader.Init();
+            _skinSetDataManager.Init();
+            _cutsceneDataManager.Init();
+            _taskCommandDataManager.Init();
+            _taskCommandController.Init();
+            _areaLoader.LoadAllAreas();
+        }
+    }
+
+    private readonly List<string> _errors = new List<string>();
+
+    public CutsceneTests()
+    {
+        Application.logMessageReceived += OnLog;
+        Engine.RegisterScene("MainScene", () =>
+        {
+            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
+            context.Installers.Add(context.gameObject.AddComponent<CutsceneSceneInstaller>());
+            new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
+            new GameObject("CutsceneSceneLoader").AddComponent<CutsceneSceneLoader>();
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            var camera = new GameObject("Main Camera", typeof(Camera), typeof(IsometricCamera), typeof(IsometricCameraController));
+            camera.tag = "MainCamera";
+            new GameObject("MainUI", typeof(RectTransform), typeof(Canvas));
+            new GameObject("DialogCanvas", typeof(RectTransform), typeof(Canvas));
+        });
+        SceneManager.LoadScene("MainScene");
+        Engine.RunFrames(15);
+    }
+
+    public new void Dispose()
+    {
+        Application.logMessageReceived -= OnLog;
+        base.Dispose();
+    }
+
+    private void OnLog(string condition, string stackTrace, LogType type)
+    {
+        if (type == LogType.Error || type == LogType.Exception)
+            _errors.Add(condition);
+    }
+
+    /// <summary>Plays a cutscene of the given steps; the flag turns true when it has ended.</summary>
+    private static bool[] Play(params CutsceneCommandData[] steps)
+    {
+        var data = new CutsceneData { name = "test" };
+        data.commandDataList.AddRange(steps);
+        var ended = new bool[1];
+        Object.FindObjectOfType<SceneContext>().Container.Resolve<CutsceneManager>().PlayCutSceneByData(data).Then(() => ended[0] = true);
+        return ended;
+    }
+
+    private static CutsceneCommandData Step<T>(int id, Dictionary<string, string> param) where T : CutsceneCommand
+    {
+        return new CutsceneCommandData { id = id, commandType = typeof(T), paramDict = param };
+    }
+
+    private const string Window = "DialogCanvas/DialogWindow(Clone)/";
+
+    private static string DialogText
+    {
+        get { return Player.Find(Window + "DialogArea/Text").GetComponent<Text>().text; }
+    }
+
+    [Fact]
+    public void ADialogShowsItsLinesOneByOneAndItsStepEndsOnTheLastNext()
+    {
+        bool[] ended = Play(Step<StartDialog>(1, new Dictionary<string, string> { { "DialogId", "A1_Task0" } }));
+        Engine.RunSeconds(0.5f);
+
+        // The first tap finishes the typing, the next goes on to the next line.
+        Assert.NotEqual("Oh, hello there! Welcome to our little café... or to what is left of it.", DialogText);
+        Player.Tap(Window + "NextButton");
+        Assert.Equal("Oh, hello there! Welcome to our little café... or to what is left of it.", DialogText);
+        Player.Tap(Window + "NextButton");
+        Engine.RunSeconds(2);
+        Assert.Equal("Don't mind the mess. We are going to fix this place up!", DialogText);
+        Assert.Equal("Kyle", Player.Find("SpeakerR1/NameBanner/Text").GetComponent<Text>().text);
+        Assert.Null(Player.Find(Window + "SkipButton"));
+
+        Player.Tap(Window + "NextButton");
+        Engine.RunSeconds(2);
+        Assert.Equal("I'm Meg, and this is Kyle. And you are...?", DialogText);
+        Assert.False(ended[0]);
+
+        Player.Tap(Window + "NextButton");
+        Engine.RunSeconds(1);
+        Assert.True(ended[0]);
+        Assert.Null(Player.Find(Window + "NextButton"));
+        Assert.True(Player.Find(Window + "DialogArea").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Disabled_DialogBox"));
+        Assert.Empty(_errors);
+    }
+
+    [Fact]
+    public void AStepNamingALocatorTheSceneLacksLogsItAndTheCutsceneGoesOn()
+    {
+        const string nowhere = "{\"areaId\":1,\"locatorType\":2,\"name\":\"Nowhere\"}";
+        bool[] ended = Play(
+            Step<CharacterWalkTo>(1, new Dictionary<string, string> { { "CharacterName", "MegFinal" }, { "TargetLocator", nowhere } }),
+            Step<CutsceneWait>(2, new Dictionary<string, string> { { "Duration", "0.5" } }));
+        Engine.RunSeconds(1);
+
+        Assert.Contains("CharacterWalkTo cutscene command , targetLocator :" + nowhere + " not found on the scene", _errors);
+        Assert.True(ended[0]);
+        Assert.False(CutsceneManager.Instance.IsAnyCutsceneRunning());
+    }
+}
