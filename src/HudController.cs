@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using com.calnero.managers.exchangeManager;
@@ -16,17 +15,6 @@ using Zenject;
 /// </summary>
 public class HudController : MonoBehaviour, ISpinSubscriber
 {
-    /// <summary>
-    /// A HUD button and the popup it opens, named as the popup's type and view are. Naming keeps
-    /// the HUD free of the popups, which reach the HUD through SceneResourceHolder.
-    /// </summary>
-    [Serializable]
-    public class PopupButton
-    {
-        public Button Button;
-        public string Popup;
-    }
-
     [Inject] private PopupManager _popupManager;
     [Inject] private InventoryManager _inventoryManager;
     [Inject] private LifeManager _lifeManager;
@@ -41,7 +29,11 @@ public class HudController : MonoBehaviour, ISpinSubscriber
     [SerializeField] private Text Star;
     [SerializeField] private GameObject LifeFull;
     [SerializeField] private TimeDifferenceUI LifeTime;
-    [SerializeField] private List<PopupButton> PopupButtons = new List<PopupButton>();
+    [SerializeField] private Button LivesButton;
+    [SerializeField] private Button CoinsButton;
+    [SerializeField] private Button StarsButton;
+    [SerializeField] private Button CheatButton;
+    [SerializeField] private Button CameraSettingsButton;
 
     private readonly HashSet<string> _hideKeys = new HashSet<string>();
     private readonly HashSet<string> _hideExceptTopKeys = new HashSet<string>();
@@ -49,11 +41,13 @@ public class HudController : MonoBehaviour, ISpinSubscriber
 
     private IEnumerator Start()
     {
-        foreach (PopupButton popupButton in PopupButtons)
-        {
-            string popup = popupButton.Popup;
-            popupButton.Button.onClick.AddListener(() => { ShowPopup(popup); });
-        }
+        LivesButton.onClick.AddListener(() => _popupManager.Show<LivesPopup>());
+        CoinsButton.onClick.AddListener(() => _popupManager.Show<BankPopup>());
+        StarsButton.onClick.AddListener(() => _popupManager.Show<StarInfoPopup>());
+        SettingsButton.GetComponent<Button>().onClick.AddListener(() => _popupManager.Show<SettingsPopup>());
+        SpinButton.GetComponent<Button>().onClick.AddListener(() => _popupManager.Show<SpinPopup>());
+        CheatButton.onClick.AddListener(() => _popupManager.Show<CheatPopup>());
+        CameraSettingsButton.onClick.AddListener(() => _popupManager.Show<CameraSettingsPopup>());
 
         _inventoryManager.OnInventoryProcess += OnInventoryProcess;
         _lifeManager.OnLifeUpdate += RefreshLives;
@@ -163,20 +157,6 @@ public class HudController : MonoBehaviour, ISpinSubscriber
         }
     }
     #endregion
-
-    /// <summary>
-    /// Shows the popup of the given type name, as PopupManager.Show&lt;T&gt;() does.
-    /// </summary>
-    private void ShowPopup(string popup)
-    {
-        Type popupType = Type.GetType(popup);
-        if (popupType == null || !typeof(BasePopup).IsAssignableFrom(popupType))
-        {
-            Debug.LogError("HUD: there is no popup " + popup);
-            return;
-        }
-        typeof(PopupManager).GetMethod("Show", Type.EmptyTypes).MakeGenericMethod(popupType).Invoke(_popupManager, null);
-    }
 
     #region ISpinSubscriber
     public void OnSpinStateChange(bool isSpinReady)

@@ -18,3 +18,4 @@ namespace com.calnero.managers.logManager { internal static class ImportOnly { }
 namespace com.calnero.managers.serverManager { internal static class ImportOnly { } }
 namespace com.calnero.managers.localNotificationManager { internal static class ImportOnly { } }
 namespace com.calnero.managers.autosaveManager { internal static class ImportOnly { } }
+namespace UI { internal static class ImportOnly { } }

@@ -7,8 +7,9 @@ using Zenject;
 /// <summary>
 /// Shows popups from their views (Prefabs/Popups/&lt;type name&gt;) on its own canvas, injected by
 /// the active scene's container, with PopupManager and Data set before their Start. While a queue
-/// lock is held, shown popups wait hidden and appear in order when the last lock is removed. The
-/// back key reaches the popup on top. Show and hide do not wait for the popups' animation
+/// lock is held (a cutscene plays), popups shown without data wait hidden and appear in order when
+/// the last lock is removed; a popup shown with its data (as the cutscene steps show theirs) opens
+/// at once. The back key reaches the popup on top. Show and hide do not wait for the popups' animation
 /// callbacks, which some popups never call.
 /// </summary>
 public class PopupManager : MonoBehaviour
@@ -40,14 +41,18 @@ public class PopupManager : MonoBehaviour
 
     public T Show<T>() where T : BasePopup
     {
-        return Show<T>(new PopupData(typeof(T).Name));
+        return Show<T>(new PopupData(typeof(T).Name), _queueLocks.Count > 0);
     }
 
     public T Show<T>(PopupData data) where T : BasePopup
     {
+        return Show<T>(data, false);
+    }
+
+    private T Show<T>(PopupData data, bool queued) where T : BasePopup
+    {
         var view = Resources.Load<GameObject>(PopupViewPath + typeof(T).Name);
         var parent = data.parent != null ? data.parent : DefaultCanvas;
-        bool queued = _queueLocks.Count > 0;
         if (queued)
         {
             view.SetActive(false);

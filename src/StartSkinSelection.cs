@@ -29,9 +29,8 @@ public class StartSkinSelection : CutsceneCommand {
 	}
 
 	private void OnSkinSelectionSignal(bool isEnter, bool isCutsceneRunning) {
-		// Complete runs before Unlisten. If Complete throws, the listener stays attached.
-		Complete();
 		skinSelectionSignal.Unlisten(OnSkinSelectionSignal);
+		Complete();
 	}
 
 	public override void Complete() {

@@ -404,7 +404,7 @@ namespace Match3
                 transform.DOMove(myPosition + upVectorAbsolute / Mathf.Pow(upVectorAbsolute.magnitude, parameters.diffParameterA) / parameters.diffParameterB, parameters.firstEaseTime).SetEase(parameters.firstEaseType)
             ).Append(
                 transform.DOMove(myPosition, parameters.secondEaseTime).SetEase(parameters.secondEaseType)
-            );
+            ).OnComplete(() => currentSequence = null);
 
         }
 
@@ -434,7 +434,7 @@ namespace Match3
                 transform.DOMove(myPosition - upVectorAbsolute / Mathf.Pow(upVectorAbsolute.magnitude, parameters.diffParameterA) / parameters.diffParameterB, parameters.firstEaseTime).SetEase(parameters.firstEaseType)
             ).Append(
                 transform.DOMove(myPosition, parameters.secondEaseTime).SetEase(parameters.secondEaseType)
-            );
+            ).OnComplete(() => currentSequence = null);
 
         }
 
@@ -468,7 +468,7 @@ namespace Match3
                 transform.DOMove(myPosition + upVectorAbsolute / Mathf.Pow(upVectorAbsolute.magnitude, 2.5f) / -25f, 0.15f).SetEase(Ease.OutBack)
             ).Append(
                 transform.DOMove(myPosition, 0.15f).SetEase(Ease.InSine)
-            );
+            ).OnComplete(() => currentSequence = null);
 
         }
         

@@ -776,7 +776,7 @@ namespace Match3
 			immediateCompleteAnimation = () => {
 				immediateCompleteAnimation = null;
 
-				hintAnimation.GetComponent<Animator>().Play("tap", -1, 0.0f);
+				hintAnimation.GetComponent<Animator>().Play("Tap", -1, 0.0f);
 				hintAnimation.GetComponent<Animator>().Update(0.0f);
 				view.gameObject.SetActive(true);
 				view.TransferViewFrom(currentAnimationView);
@@ -957,7 +957,7 @@ namespace Match3
 			immediateCompleteAnimation = () => {
 				immediateCompleteAnimation = null;
 
-				AnimationTracker.Instance.UnregisterAnimation(createPowerUpAnimation, "AnimateSpawnPowerUp");
+				AnimationTracker.Instance.UnregisterAnimation(trackerKey);
 				if (!nearEndCalled)
 				{
 					nearEnd();

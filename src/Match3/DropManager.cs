@@ -167,7 +167,7 @@ namespace Match3 {
           },
           () => {
             onComplete.Invoke();
-            if (square.HasObstacle()) {
+            if (!square.HasObstacle()) {
               ContainerManager.Instance.DestroyContainerOf(removedGuid);
             }
           });
@@ -179,14 +179,13 @@ namespace Match3 {
     }
 
     /// <summary>
-    /// Both counters compare against positions.Count, but squares without a container never call
-    /// back. If any position is empty, nearEnd and onComplete never fire, and an empty list never
-    /// fires them either.
+    /// Both counters compare against the squares with an uncovered drop, the only ones that call
+    /// back. When there is none, nearEnd and onComplete never fire.
     /// </summary>
     public void RemoveDrops(List<SquarePosition> positions, Action nearEnd, Action onComplete) {
       int completeCount = 0;
       int nearEndCount = 0;
-      int targetCount = positions.Count;
+      int targetCount = positions.FindAll(p => BoardManager.Instance.GetSquare(p).HasDrop() && !BoardManager.Instance.GetSquare(p).HasObstacle()).Count;
       foreach (SquarePosition position in positions) {
         if (ContainerManager.Instance.HasContainerAt(position)) {
           RemoveDrop(position,

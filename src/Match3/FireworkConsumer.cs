@@ -141,7 +141,7 @@ namespace Match3
 								// At the origin both edges are worn down: the wall toward
 								// index+direction and the wall one step the other way, so the two
 								// halves of the line open both sides of the source cell.
-								WallManager.Instance.DecreaseWallBetween(positionToRemove, squarePosition2 - squarePosition * 2);
+								WallManager.Instance.DecreaseWallBetween(positionToRemove, squarePosition2 - squarePosition * 2 * direction);
 							}
 							BoardManager.Instance.AnimateSquareView(positionToRemove);
 							foreach (SquarePosition diffPos in shakePositions)

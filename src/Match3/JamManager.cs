@@ -171,8 +171,7 @@ namespace Match3
                 if (ContainerManager.Instance.HasContainerAt(to))
                 {
                     SquareModel square = BoardManager.Instance.GetSquare(to);
-                    ContainerModel containerModel = ContainerManager.Instance.RemoveContainerAt(square);
-                    ContainerManager.Instance.DestroyContainerOf(containerModel);
+                    ContainerManager.Instance.DestroyContainerOf(ContainerManager.Instance.RemoveContainerAt(square));
                 }
             });
 

@@ -155,7 +155,7 @@ namespace Match3
             }
             else if (secondaryType == DropType.Rainbow && (primaryType == DropType.FireworkHorizontal || primaryType == DropType.FireworkVertical))
             {
-                rainbowConsumer.ConsumeRainbowFirework(primaryPosition, secondaryPosition, secondaryPosition);
+                rainbowConsumer.ConsumeRainbowFirework(secondaryPosition, primaryPosition, secondaryPosition);
                 TargetManager.Instance.AddToTarget(TargetType.Firework);
                 TargetManager.Instance.AddToTarget(TargetType.Rainbow);
             }

@@ -355,7 +355,7 @@ namespace Match3
         protected IEnumerator UseRemainingMoves()
         {
             int moves = LimitManager.Instance.GetRemainingMoves();
-            if(moves > 0)
+            if(moves > 0 && RandomPowerUpPositions().Count > 10)
             {
                 List<SquareModel> randomSquares = RandomPowerUpPositions();
                 List<SquarePosition> positions = new List<SquarePosition>();
@@ -434,8 +434,8 @@ namespace Match3
                 }
 
                 // Spending moves creates new power-ups, so the power-up pass runs again. That pass
-                // then calls back here, and the chain ends only when GetRemainingMoves returns
-                // zero or less.
+                // then calls back here, and the chain ends when no move is left or ten or fewer
+                // candidate squares are.
                 StartCoroutine(this.UseRemainingPowerUps());
             } 
             else

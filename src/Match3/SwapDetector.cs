@@ -62,7 +62,7 @@ namespace Match3 {
 			// The drag is ignored for its first 0.05 seconds, and after one swap fires the rest of
 			// the drag is ignored until the next press.
 			if (!dragTerminated && dragTime > dragTerminationTime) {
-				var currentDragPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition - Vector3.one / 2);
+				var currentDragPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 				var dragVector = currentDragPosition - initialDragPosition;
 				// Squared length above 0.2, about 0.45 world units, before a direction is taken.
 				if (dragVector.sqrMagnitude > 0.2) {

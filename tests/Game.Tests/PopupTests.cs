@@ -98,18 +98,20 @@ public class PopupTests : EngineTest, System.IDisposable
     }
 
     [Fact]
-    public void APopupShownUnderAQueueLockAppearsWhenTheLockIsRemoved()
+    public void UnderAQueueLockAPopupWithoutDataWaitsAndOneShownWithItsDataOpens()
     {
         Popups.AddQueueLock("cutscene");
-        ConfirmationPopup popup = Popups.Show<ConfirmationPopup>(Confirmation(null));
+        NoStarPopup waiting = Popups.Show<NoStarPopup>();
+        Popups.Show<ConfirmationPopup>(Confirmation(null));
         Engine.RunFrames(2);
-        Assert.False(popup.gameObject.activeInHierarchy);
-        Assert.False(Popups.IsOpen<ConfirmationPopup>());
+        Assert.False(waiting.gameObject.activeInHierarchy);
+        Assert.False(Popups.IsOpen<NoStarPopup>());
+        Assert.Equal("Account Changed", TextOf("ConfirmationPopup/Panel/Title"));
 
         Popups.RemoveQueueLock("cutscene");
         Engine.RunFrames(1);
-        Assert.True(popup.gameObject.activeInHierarchy);
-        Assert.Equal("Account Changed", TextOf("ConfirmationPopup/Panel/Title"));
+        Assert.True(waiting.gameObject.activeInHierarchy);
+        Assert.True(Popups.IsOpen<NoStarPopup>());
     }
 
     [Fact]

@@ -58,7 +58,7 @@ namespace UnityEngine.Headless
             s_Suppress = 0; s_AssetMode = 0;
             s_Behaviours = new List<Behaviour>();
             s_StartQueue.Clear(); s_DestroyQueue.Clear(); s_TimedDestroys.Clear(); s_Pending.Clear();
-            Coroutines.Clear(); Invokes.Clear(); Input.Clear();
+            Coroutines.Clear(); Invokes.Clear(); Input.Clear(); MouseEvents.Clear();
             QuitRequested = false;
             DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "headless-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(DataPath);
@@ -90,6 +90,7 @@ namespace UnityEngine.Headless
             Input.BeginFrame();
             RunSceneOps();
             RunStarts();
+            MouseEvents.Dispatch();
             foreach (Behaviour b in Live()) if (b is MonoBehaviour && b.m_Started && b.isActiveAndEnabled) Send(b, "Update");
             Invokes.Run();
             Coroutines.Resume(false);

@@ -1,0 +1,21 @@
+using System;
+using Match3;
+
+namespace Match3Editor {
+	/// <summary>
+	/// How many obstacles of one type a level may have on the board at once; 0 means no limit.
+	/// </summary>
+	[Serializable]
+	public class ObstacleLimit {
+		public ObstacleType obstacleType;
+		public int limit;
+
+		public bool IsDefault() {
+			return limit == 0;
+		}
+
+		public void Clear() {
+			limit = 0;
+		}
+	}
+}
