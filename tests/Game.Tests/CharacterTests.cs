@@ -17,33 +17,6 @@ using Zenject;
 /// </summary>
 public class CharacterTests : MainSceneTest
 {
-    /// <summary>MainSceneInstaller's bindings for the characters, the customers and the map.</summary>
-    private class CharacterSceneInstaller : MonoInstaller
-    {
-        public override void InstallBindings()
-        {
-            Container.Bind<CustomerManager>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<CharacterManager>().AsSingle().NonLazy();
-            Container.Bind<SeatingManager>().AsSingle().NonLazy();
-            Container.Bind<CustomerGroupManager>().FromInstance(SingletonComponent<CustomerGroupManager>.Instance).AsSingle().NonLazy();
-            Container.Bind<ItemInteractionManager>().FromInstance(SingletonComponent<ItemInteractionManager>.Instance).AsSingle().NonLazy();
-            Installer<TaskCommandInstaller>.Install(Container);
-            Container.Bind<CutsceneManager>().AsSingle().NonLazy();
-            Container.Bind<CutsceneDataManager>().AsSingle().NonLazy();
-            Container.BindFactory<string, CutsceneCommand, CutsceneCommand.Factory>();
-            Container.Bind<ItemDataManager>().AsSingle().NonLazy();
-            Container.BindInterfacesAndSelfTo<AreaLoader>().AsSingle().NonLazy();
-            Container.Bind<LocatorLoader>().AsSingle().NonLazy();
-            Container.Bind<SkinSetDataManager>().AsSingle().NonLazy();
-            Container.DeclareSignal<SkinSelectionSignal>();
-            Container.DeclareSignal<CutsceneSignal>();
-            Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<ExtendedQuestManager>().FromMethod(SingletonComponent<ExtendedQuestManager>.Inject).AsSingle().NonLazy();
-            Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
-        }
-    }
-
     /// <summary>MainSceneLoader's start up to the areas.</summary>
     private class CharacterSceneLoader : MonoBehaviour
     {
@@ -76,7 +49,7 @@ public class CharacterTests : MainSceneTest
         Engine.RegisterScene("MainScene", () =>
         {
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.Installers.Add(context.gameObject.AddComponent<CharacterSceneInstaller>());
+            context.Installers.Add(context.gameObject.AddComponent<MainSceneInstaller>());
             new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
             new GameObject("CharacterSceneLoader").AddComponent<CharacterSceneLoader>();
             new GameObject("EventSystem").AddComponent<EventSystem>();

@@ -18,40 +18,6 @@ using Zenject;
 /// </summary>
 public class CutsceneTests : EngineTest, System.IDisposable
 {
-    /// <summary>MainSceneInstaller's bindings for the map, the characters and the cutscenes.</summary>
-    private class CutsceneSceneInstaller : MonoInstaller
-    {
-        public override void InstallBindings()
-        {
-            Container.Bind<CustomerManager>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<CharacterManager>().AsSingle().NonLazy();
-            Container.Bind<SeatingManager>().AsSingle().NonLazy();
-            Container.Bind<CustomerGroupManager>().FromInstance(SingletonComponent<CustomerGroupManager>.Instance).AsSingle().NonLazy();
-            Container.Bind<ItemInteractionManager>().FromInstance(SingletonComponent<ItemInteractionManager>.Instance).AsSingle().NonLazy();
-            Installer<TaskCommandInstaller>.Install(Container);
-            // CutsceneInstaller's lines for the steps played here.
-            Container.Bind<CutsceneManager>().AsSingle().NonLazy();
-            Container.Bind<CutsceneDataManager>().AsSingle().NonLazy();
-            Container.BindFactory<string, CutsceneCommand, CutsceneCommand.Factory>();
-            Container.Bind<StartDialog>().FromNew().AsTransient().NonLazy();
-            Container.Bind<CharacterWalkTo>().FromNew().AsTransient().NonLazy();
-            Container.Bind<CutsceneWait>().FromNew().AsTransient().NonLazy();
-            Container.Bind<ItemDataManager>().AsSingle().NonLazy();
-            Container.BindInterfacesAndSelfTo<AreaLoader>().AsSingle().NonLazy();
-            Container.Bind<LocatorLoader>().AsSingle().NonLazy();
-            Container.Bind<DialogManager>().FromMethod(SingletonComponent<DialogManager>.Inject).AsSingle().NonLazy();
-            Container.Bind<SkinSetDataManager>().AsSingle().NonLazy();
-            Container.DeclareSignal<SkinSelectionSignal>();
-            Container.DeclareSignal<NameEnterSignal>();
-            Container.DeclareSignal<PetNameEnterSignal>();
-            Container.DeclareSignal<CutsceneSignal>();
-            Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<ExtendedQuestManager>().FromMethod(SingletonComponent<ExtendedQuestManager>.Inject).AsSingle().NonLazy();
-            Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
-        }
-    }
-
     /// <summary>MainSceneLoader's start up to the areas and the cutscene data.</summary>
     private class CutsceneSceneLoader : MonoBehaviour
     {
@@ -89,7 +55,7 @@ public class CutsceneTests : EngineTest, System.IDisposable
         Engine.RegisterScene("MainScene", () =>
         {
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.Installers.Add(context.gameObject.AddComponent<CutsceneSceneInstaller>());
+            context.Installers.Add(context.gameObject.AddComponent<MainSceneInstaller>());
             new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
             new GameObject("CutsceneSceneLoader").AddComponent<CutsceneSceneLoader>();
             new GameObject("EventSystem").AddComponent<EventSystem>();

@@ -5,11 +5,23 @@ using UnityEngine.SceneManagement;
 using Zenject;
 
 /// <summary>
-/// Tests in a scene named MainScene, as the café's popups expect: its context, an event system,
-/// and the HUD under MainCanvas.
+/// Tests in a scene named MainScene, as the popups and the conflict resolver expect: its context,
+/// an event system, and the HUD under MainCanvas.
 /// </summary>
 public abstract class MainSceneTest : EngineTest
 {
+    /// <summary>What the café scene's installer binds for these popups.</summary>
+    private class MainSceneTestInstaller : MonoInstaller
+    {
+        public override void InstallBindings()
+        {
+            Container.Bind<CharacterManager>().AsSingle();
+            Container.DeclareSignal<SkinSelectionSignal>();
+            Container.DeclareSignal<CutsceneSignal>();
+            Container.DeclareSignal<NameEnterSignal>();
+        }
+    }
+
     protected static PopupManager Popups
     {
         get { return ProjectContext.Instance.Container.Resolve<PopupManager>(); }
@@ -25,10 +37,13 @@ public abstract class MainSceneTest : EngineTest
     {
         Engine.RegisterScene("MainScene", () =>
         {
-            new GameObject("SceneContext").AddComponent<SceneContext>();
+            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
+            context.Installers.Add(context.gameObject.AddComponent<MainSceneTestInstaller>());
             new GameObject("EventSystem").AddComponent<EventSystem>();
             var canvas = new GameObject("MainCanvas", typeof(RectTransform), typeof(Canvas));
-            Object.Instantiate(Resources.Load<GameObject>("Prefabs/MainUI/Hud"), canvas.transform).name = "Hud";
+            GameObject hud = Object.Instantiate(Resources.Load<GameObject>("Prefabs/MainUI/Hud"), canvas.transform);
+            hud.name = "Hud";
+            SceneResourceHolder.Instance.Hud = hud.GetComponent<HudController>();
         });
         SceneManager.LoadScene("MainScene");
         Engine.RunFrames(5);

@@ -20,27 +20,6 @@ using Zenject;
 /// </summary>
 public class MapTests : MainSceneTest, IDisposable
 {
-    /// <summary>MainSceneInstaller's bindings for the map.</summary>
-    private class MapSceneInstaller : MonoInstaller
-    {
-        public override void InstallBindings()
-        {
-            Container.Bind<ItemInteractionManager>().FromInstance(SingletonComponent<ItemInteractionManager>.Instance).AsSingle().NonLazy();
-            Installer<TaskCommandInstaller>.Install(Container);
-            Container.Bind<ItemDataManager>().AsSingle().NonLazy();
-            Container.BindInterfacesAndSelfTo<AreaLoader>().AsSingle().NonLazy();
-            Container.Bind<LocatorLoader>().AsSingle().NonLazy();
-            Container.Bind<SkinSetDataManager>().AsSingle().NonLazy();
-            Container.DeclareSignal<SkinSelectionSignal>();
-            Container.BindFactory<GameObject, GameObjectInjector, GameObjectInjector.Factory>();
-            Container.Bind<GameObjectInjector>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<ExtendedQuestManager>().FromMethod(SingletonComponent<ExtendedQuestManager>.Inject).AsSingle().NonLazy();
-            Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
-        }
-    }
-
     /// <summary>The map part of MainSceneLoader's start.</summary>
     private class MapSceneLoader : MonoBehaviour
     {
@@ -91,7 +70,7 @@ public class MapTests : MainSceneTest, IDisposable
         Engine.RegisterScene("MainScene", () =>
         {
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.Installers.Add(context.gameObject.AddComponent<MapSceneInstaller>());
+            context.Installers.Add(context.gameObject.AddComponent<MainSceneInstaller>());
             new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
             new GameObject("MapSceneLoader").AddComponent<MapSceneLoader>();
             new GameObject("EventSystem").AddComponent<EventSystem>();

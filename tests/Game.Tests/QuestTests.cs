@@ -24,28 +24,6 @@ using Zenject;
 /// </summary>
 public class QuestTests : MainSceneTest, IDisposable
 {
-    /// <summary>MainSceneInstaller's bindings for the map and the quests.</summary>
-    private class QuestSceneInstaller : MonoInstaller
-    {
-        public override void InstallBindings()
-        {
-            Container.Bind<ItemInteractionManager>().FromInstance(SingletonComponent<ItemInteractionManager>.Instance).AsSingle().NonLazy();
-            Installer<TaskCommandInstaller>.Install(Container);
-            Container.Bind<ItemDataManager>().AsSingle().NonLazy();
-            Container.BindInterfacesAndSelfTo<AreaLoader>().AsSingle().NonLazy();
-            Container.Bind<LocatorLoader>().AsSingle().NonLazy();
-            Container.Bind<SkinSetDataManager>().AsSingle().NonLazy();
-            Container.DeclareSignal<SkinSelectionSignal>();
-            Container.DeclareSignal<CutsceneSignal>();
-            Container.BindFactory<GameObject, GameObjectInjector, GameObjectInjector.Factory>();
-            Container.Bind<GameObjectInjector>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<ExtendedQuestManager>().FromMethod(SingletonComponent<ExtendedQuestManager>.Inject).AsSingle().NonLazy();
-            Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
-        }
-    }
-
     /// <summary>The map and quest part of MainSceneLoader's start.</summary>
     private class QuestSceneLoader : MonoBehaviour
     {
@@ -89,7 +67,7 @@ public class QuestTests : MainSceneTest, IDisposable
         Engine.RegisterScene("MainScene", () =>
         {
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.Installers.Add(context.gameObject.AddComponent<QuestSceneInstaller>());
+            context.Installers.Add(context.gameObject.AddComponent<MainSceneInstaller>());
             new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
             new GameObject("QuestSceneLoader").AddComponent<QuestSceneLoader>();
             new GameObject("MainSceneEventListener").AddComponent<MainSceneEventListener>();

@@ -19,30 +19,6 @@ using Zenject;
 /// </summary>
 public class SkinTests : MainSceneTest
 {
-    /// <summary>MainSceneInstaller's bindings for the map and the skin panel.</summary>
-    private class SkinSceneInstaller : MonoInstaller
-    {
-        public override void InstallBindings()
-        {
-            Container.Bind<ItemInteractionManager>().FromInstance(SingletonComponent<ItemInteractionManager>.Instance).AsSingle().NonLazy();
-            Installer<TaskCommandInstaller>.Install(Container);
-            Container.DeclareSignal<CutsceneSignal>();
-            Container.Bind<CharacterManager>().AsSingle();
-            Container.Bind<CutsceneDataManager>().AsSingle();
-            Container.BindFactory<string, CutsceneCommand, CutsceneCommand.Factory>();
-            Container.Bind<CutsceneManager>().AsSingle();
-            Container.Bind<ItemDataManager>().AsSingle().NonLazy();
-            Container.BindInterfacesAndSelfTo<AreaLoader>().AsSingle().NonLazy();
-            Container.Bind<LocatorLoader>().AsSingle().NonLazy();
-            Container.Bind<SkinSetDataManager>().AsSingle().NonLazy();
-            Container.DeclareSignal<SkinSelectionSignal>();
-            Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
-            Container.Bind<ExtendedQuestManager>().FromMethod(SingletonComponent<ExtendedQuestManager>.Inject).AsSingle().NonLazy();
-            Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
-        }
-    }
-
     /// <summary>The map part of MainSceneLoader's start.</summary>
     private class SkinSceneLoader : MonoBehaviour
     {
@@ -79,7 +55,7 @@ public class SkinTests : MainSceneTest
         Engine.RegisterScene("MainScene", () =>
         {
             var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.Installers.Add(context.gameObject.AddComponent<SkinSceneInstaller>());
+            context.Installers.Add(context.gameObject.AddComponent<MainSceneInstaller>());
             new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
             new GameObject("SkinSceneLoader").AddComponent<SkinSceneLoader>();
             new GameObject("EventSystem").AddComponent<EventSystem>();
