@@ -10,7 +10,7 @@ public class BaseContentHelper
     protected RestClient restClient;
     public BaseContentHelper()
     {
-        restClient = new RestClient(BaseUrl);
+        restClient = new RestClient(FluxManager.Instance.getSettings("ContentServerUrl", BaseUrl));
     }
     public void Get<T>(string path, Action<T> callback, Action<string> error, params string[] queryList)
     {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -70,8 +71,6 @@ public class CSECommandContainerController : MonoBehaviour
         cutsceneCommandTypes.Add(typeof(CharacterSit));
         cutsceneCommandTypes.Add(typeof(PlayCustomMapAnimation));
         cutsceneCommandTypes.Add(typeof(CutsceneWait));
-        // GenericUnlockSet is added twice, so it appears twice in the dropdown.
-        cutsceneCommandTypes.Add(typeof(GenericUnlockSet));
         cutsceneCommandTypes.Add(typeof(CharacterSpeechBalloon));
         cutsceneCommandTypes.Add(typeof(PetNameEnter));
         cutsceneCommandTypes.Add(typeof(SpawnCustomer));
@@ -97,7 +96,16 @@ public class CSECommandContainerController : MonoBehaviour
     {
         view.gameObject.SetActive(true);
         SetCommandType(commandData.commandType);
-        commandInfoController.SetCommandData(commandData);
+        StartCoroutine(SetCommandDataAfterStart(commandInfoController, commandData));
+    }
+
+    /// <summary>
+    /// The panel's Start fills its dropdowns, so its data is set a frame later, after that Start.
+    /// </summary>
+    IEnumerator SetCommandDataAfterStart(ICutsceneCommandInfoUIController controller, CutsceneCommandData commandData)
+    {
+        yield return null;
+        controller.SetCommandData(commandData);
     }
 
     void OnCommandTypeChanged(int value)

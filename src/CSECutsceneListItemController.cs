@@ -38,13 +38,12 @@ public class CSECutsceneListItemController : MonoBehaviour
     private void OnCopyButtonClicked()
     {
         // The copy gets a new name with "Copy" appended, for example "Intro" becomes "IntroCopy".
-        // A new list is made, but the command objects inside it are the same instances as in the
-        // source.
+        // Its commands are copies with the same ids, so editing the copy leaves the source as it is.
         var cutsceneData = new CutsceneData();
         cutsceneData.name = this.cutsceneData.name+"Copy";
         this.cutsceneData.commandDataList.ForEach(commandData =>
         {
-            cutsceneData.commandDataList.Add(commandData);
+            cutsceneData.commandDataList.Add(new CutsceneCommandData(commandData) { id = commandData.id });
         });
 
         CSECutsceneListContainerController.CopiedCutsceneData = cutsceneData;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -73,7 +74,16 @@ public class CSETaskCommandContainerController : MonoBehaviour
         // the newest instance.
         SetCommandType(commandData.commandType);
         view.commandTypeDropdown.value = CutsceneEditorUIHelper.GetDropdownIndex(view.commandTypeDropdown, commandData.commandType.ToString());
-        commandInfoController.SetCommandData(commandData);
+        StartCoroutine(SetCommandDataAfterStart(commandInfoController, commandData));
+    }
+
+    /// <summary>
+    /// The panel's Start fills its dropdowns, so its data is set a frame later, after that Start.
+    /// </summary>
+    private IEnumerator SetCommandDataAfterStart(ITaskCommandInfoUIController controller, TaskCommandData commandData)
+    {
+        yield return null;
+        controller.SetCommandData(commandData);
     }
 
     private void OnCommandTypeChanged(int value)

@@ -16,7 +16,7 @@ public class GenericBackendHelper
 
     public GenericBackendHelper()
     {
-        restClient = new RestClient(BaseUrl);
+        restClient = new RestClient(FluxCore.FluxManager.Instance.getSettings("ContentServerUrl", BaseUrl));
     }
 
     public void Get(Action<String> callback)

@@ -19,3 +19,4 @@ namespace com.calnero.managers.serverManager { internal static class ImportOnly 
 namespace com.calnero.managers.localNotificationManager { internal static class ImportOnly { } }
 namespace com.calnero.managers.autosaveManager { internal static class ImportOnly { } }
 namespace UI { internal static class ImportOnly { } }
+namespace Match3.Internal { internal static class ImportOnly { } }

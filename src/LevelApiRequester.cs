@@ -18,8 +18,7 @@ public class LevelApiRequester
         // number, and the status is fixed at 1.
         Level level = new Level(int.Parse(levelNo), owner, "level" + levelNo, type, group, 1, difficulty, data);
 
-        // No error callback is given, so a failed request goes to a null error handler.
-        _backendApi.Post(level, callback, null);
+        _backendApi.Post(level, callback, UnityEngine.Debug.LogError);
     }
 
     public void Read(string levelNo, string type, string group, string owner, string difficulty, Action<List<Level>> callback)
@@ -47,18 +46,23 @@ public class LevelApiRequester
             queryList.Add("group");
             queryList.Add(group);
         }
+        if (!string.IsNullOrEmpty(difficulty))
+        {
+            queryList.Add("difficulty");
+            queryList.Add(difficulty);
+        }
 
-        _backendApi.Get(callback, null, queryList.ToArray());
+        _backendApi.Get(callback, UnityEngine.Debug.LogError, queryList.ToArray());
     }
 
     public void Read(int id, Action<Level> callback)
     {
-        _backendApi.Get(id, callback, null);
+        _backendApi.Get(id, callback, UnityEngine.Debug.LogError);
     }
 
     public void Update(int id, Level data, Action<Level> callback)
     {
-        _backendApi.Put(id, data, callback, null);
+        _backendApi.Put(id, data, callback, UnityEngine.Debug.LogError);
     }
 }
 

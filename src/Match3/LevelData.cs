@@ -16,5 +16,6 @@ namespace Match3 {
 		public List<TargetData> targets = new List<TargetData>();
 		public List<SquareData> squares = new List<SquareData>();
 		public List<GnomeData> gnomes = new List<GnomeData>();
+		public List<PortalData> portals = new List<PortalData>();
 	}
 }

@@ -46,7 +46,7 @@ namespace Match3
         /// <summary>
         /// The level's entry for the player's test group; null when the list has no such level.
         /// </summary>
-        public LevelInfo GetLevelInfo(int levelNo, LevelType type)
+        private LevelInfo GetLevelInfo(int levelNo, LevelType type)
         {
             LevelListByTestGroup group;
             if (!levelMap.Get(type).map.TryGetValue(levelNo, out group))

@@ -18,7 +18,8 @@ namespace Match3 {
 		[NonSerialized]
 		public List<MatchTemplate> primitiveTemplates = new List<MatchTemplate>();
 		/// <summary>
-		/// The shapes that make a power-up, with their priority for hints.
+		/// The shapes that make a power-up, ranked for hints: rainbow 50, bomb 40, firework 30,
+		/// plane 20.
 		/// </summary>
 		[NonSerialized]
 		public List<MatchTemplate> complexTemplates = new List<MatchTemplate>();
@@ -26,11 +27,11 @@ namespace Match3 {
 		private void Awake() {
 			Instance = this;
 
-			primitiveTemplates.Add(Line(10, DropType.None, SquarePosition.Right, 3));
-			primitiveTemplates.Add(Line(10, DropType.None, SquarePosition.Up, 3));
+			primitiveTemplates.Add(Line(10, SquarePosition.Right, 3));
+			primitiveTemplates.Add(Line(10, SquarePosition.Up, 3));
 
-			complexTemplates.Add(Line(50, DropType.Rainbow, SquarePosition.Right, 5));
-			complexTemplates.Add(Line(50, DropType.Rainbow, SquarePosition.Up, 5));
+			complexTemplates.Add(Line(50, SquarePosition.Right, 5));
+			complexTemplates.Add(Line(50, SquarePosition.Up, 5));
 			// L, T and plus shapes: a row of three meeting a column of three at an end or the middle
 			// of each.
 			for (int across = 0; across < 3; across++) {
@@ -38,13 +39,13 @@ namespace Match3 {
 				complexTemplates.Add(Cross(across, 0, -1));
 				complexTemplates.Add(Cross(across, 1, 1));
 			}
-			complexTemplates.Add(Line(30, DropType.FireworkHorizontal, SquarePosition.Right, 4));
-			complexTemplates.Add(Line(30, DropType.FireworkVertical, SquarePosition.Up, 4));
-			complexTemplates.Add(new MatchTemplate(20, DropType.Plane, SquarePosition.New(0, 0), SquarePosition.New(1, 0), SquarePosition.New(0, 1), SquarePosition.New(1, 1)));
+			complexTemplates.Add(Line(30, SquarePosition.Right, 4));
+			complexTemplates.Add(Line(30, SquarePosition.Up, 4));
+			complexTemplates.Add(new MatchTemplate(20, SquarePosition.New(0, 0), SquarePosition.New(1, 0), SquarePosition.New(0, 1), SquarePosition.New(1, 1)));
 		}
 
-		private MatchTemplate Line(int priority, DropType powerUp, SquarePosition direction, int length) {
-			MatchTemplate template = new MatchTemplate(priority, powerUp);
+		private MatchTemplate Line(int priority, SquarePosition direction, int length) {
+			MatchTemplate template = new MatchTemplate(priority);
 			for (int i = 0; i < length; i++) {
 				template.positions.Add(direction * i);
 			}
@@ -56,7 +57,7 @@ namespace Match3 {
 		/// the column at the column's end (along 0, side up or down) or middle (along 1).
 		/// </summary>
 		private MatchTemplate Cross(int across, int along, int side) {
-			MatchTemplate template = Line(40, DropType.Bomb, SquarePosition.Right, 3);
+			MatchTemplate template = Line(40, SquarePosition.Right, 3);
 			for (int i = 0; i < 3; i++) {
 				if (i != along) {
 					template.positions.Add(SquarePosition.New(across, (i - along) * side));
@@ -99,7 +100,9 @@ namespace Match3 {
 			} else {
 				DropManager.Instance.MergeDrops(removed, position, () => {
 					UnlockSquares(removed, lockKey);
-					DropManager.Instance.CreatePowerUp(position, powerUp, false, () => { }, () => { });
+					DropManager.Instance.CreatePowerUp(position, powerUp, false, () => {
+						GravityManager.Instance.CheckSquareGravity(position);
+					}, () => { });
 					removed.Remove(position);
 					GravityManager.Instance.CheckSquareGravities(removed);
 				});

@@ -8,11 +8,9 @@ namespace Match3 {
 	public class MatchTemplate {
 		public List<SquarePosition> positions = new List<SquarePosition>();
 		public int priority;
-		public DropType powerUp;
 
-		public MatchTemplate(int priority, DropType powerUp, params SquarePosition[] positions) {
+		public MatchTemplate(int priority, params SquarePosition[] positions) {
 			this.priority = priority;
-			this.powerUp = powerUp;
 			this.positions.AddRange(positions);
 		}
 	}

@@ -33,7 +33,7 @@ namespace Match3 {
 
 		/// <summary>
 		/// Two projectiles leave the square in opposite directions along the firework's line. After
-		/// the launch, onStep gets index 0 once for each direction (-1 then +1), then -1 and +1, -2
+		/// the launch, onStep gets index 0 once for each direction (+1 then -1), then -1 and +1, -2
 		/// and +2... as the projectiles reach those squares, out to the far edge of the board; then
 		/// onComplete. Returns the projectiles: [0] goes the negative way, [1] the positive way.
 		/// </summary>
@@ -61,8 +61,8 @@ namespace Match3 {
 
 			Sequence sequence = DOTween.Sequence().AppendInterval(fireworkLaunchTime).AppendCallback(() => {
 				onLaunch();
-				onStep(0, -1);
 				onStep(0, 1);
+				onStep(0, -1);
 			});
 			for (int i = 1; i <= steps; i++) {
 				int index = i;

@@ -13,5 +13,9 @@ namespace Match3 {
 		public List<ObstacleData> obstacles = new List<ObstacleData>();
 		public bool isExitPoint;
 		public bool isSpawnPoint;
+		/// <summary>
+		/// What the square gives when it is a generator; null for other squares.
+		/// </summary>
+		public SpawnPatternModel spawnPattern;
 	}
 }

@@ -137,7 +137,7 @@ namespace Match3 {
 		/// <summary>
 		/// The goal a drop counts for; None for drops no goal collects.
 		/// </summary>
-		public static TargetType GetTargetType(DropType type) {
+		private static TargetType GetTargetType(DropType type) {
 			switch (type) {
 				case DropType.Color1: return TargetType.Color1;
 				case DropType.Color2: return TargetType.Color2;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A dictionary that a component can hold as a serialized field. Here it is a plain
-/// Dictionary, and it is serialized as one.
+/// Dictionary, and it is serialized as one: a view gives its entries, and Instantiate copies them.
 /// </summary>
 [Serializable]
 public class SerializableDictionary<TKey, TValue> : Dictionary<TKey, TValue>

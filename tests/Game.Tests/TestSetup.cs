@@ -9,7 +9,8 @@ using Xunit;
 /// <summary>A fresh engine for each test, with its own data folder; files can be added to a scratch Resources folder.</summary>
 public abstract class EngineTest : IDisposable
 {
-    private readonly string _resources = Path.Combine(Path.GetTempPath(), "res-" + Guid.NewGuid().ToString("N"));
+    // Named Resources, so that Application.dataPath (its parent) is scratch too.
+    private readonly string _resources = Path.Combine(Path.GetTempPath(), "res-" + Guid.NewGuid().ToString("N"), "Resources");
 
     protected EngineTest()
     {
@@ -33,6 +34,6 @@ public abstract class EngineTest : IDisposable
     public void Dispose()
     {
         Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
-        if (Directory.Exists(_resources)) Directory.Delete(_resources, true);
+        if (Directory.Exists(_resources)) Directory.Delete(Path.GetDirectoryName(_resources), true);
     }
 }

@@ -71,9 +71,27 @@ namespace UnityEngine.Headless
                 return copy;
             }
             if (!IsSerializable(t)) return null;
+            if (value is IDictionary dict) {
+                var dictCopy = (IDictionary)Create(t);
+                Type[] kv = DictionaryTypes(t);
+                foreach (DictionaryEntry e in dict) dictCopy[CloneValue(e.Key, kv[0], map, depth + 1)] = CloneValue(e.Value, kv[1], map, depth + 1);
+                return dictCopy;
+            }
             object clone = t.IsValueType ? value : Create(t);
             foreach (FieldInfo f in Fields(t)) f.SetValue(clone, CloneValue(f.GetValue(value), f.FieldType, map, depth + 1));
             return clone;
+        }
+
+        /// <summary>
+        /// The key and value types of a serializable dictionary (a [Serializable] Dictionary
+        /// subclass, as SerializableDictionary is), which is serialized with its entries.
+        /// </summary>
+        internal static Type[] DictionaryTypes(Type t)
+        {
+            for (Type g = t; g != null; g = g.BaseType) {
+                if (g.IsGenericType && g.GetGenericTypeDefinition() == typeof(Dictionary<,>)) return g.GetGenericArguments();
+            }
+            return null;
         }
 
         /// <summary>A new object's null serialized fields get what Unity's serializer gives them.</summary>

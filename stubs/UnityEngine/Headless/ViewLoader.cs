@@ -22,7 +22,9 @@
 //     "#A/B" the object at that path below it (as the GameObject, its Transform, or the component of
 //     the field's type); any other string is a Resources path (a view, an asset, a controller, or
 //     blank art named after it); null is null;
-//   - a [Serializable] class or struct takes an object whose keys are its fields, by the same rules.
+//   - a [Serializable] class or struct takes an object whose keys are its fields, by the same rules;
+//     a serializable dictionary (SerializableDictionary) takes an object of its entries, e.g.
+//     { "Prefabs/Drop": 60 } for a GameObject key.
 // An asset file, Resources/<path>.asset, is one ScriptableObject: { "type": "Name", "<field>": ... }
 // (the type may be left out when the caller asks for it by type); OnAfterDeserialize runs after.
 using System;
@@ -125,6 +127,12 @@ namespace UnityEngine.Headless
                 for (int i = 0; i < arr.Count; i++) obj[names[i]] = arr[i];
                 if (type == typeof(Color) && arr.Count == 3) obj["a"] = 1f;
                 value = obj;
+            }
+            if (value is JObject d && typeof(IDictionary).IsAssignableFrom(type) && Serialization.IsSerializable(type)) {
+                var dict = (IDictionary)Serialization.Create(type);
+                Type[] kv = Serialization.DictionaryTypes(type);
+                foreach (JProperty p in d.Properties()) dict[Convert(new JValue(p.Name), kv[0], root)] = Convert(p.Value, kv[1], root);
+                return dict;
             }
             if (value is JObject o && !type.IsPrimitive && type.Namespace != "UnityEngine" && Serialization.IsSerializable(type)) {
                 object inst = Serialization.Create(type);

@@ -1,0 +1,11 @@
+/// <summary>
+/// The buttons a PromtOverlay shows with its message: none (a wait), ok, ok and cancel, or all
+/// three. The data handlers pass it as its number too.
+/// </summary>
+public enum PromptType
+{
+    None,
+    Single,
+    Dual,
+    Triple
+}

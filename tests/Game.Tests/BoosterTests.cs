@@ -1,0 +1,186 @@
+using System.Collections.Generic;
+using com.calnero.managers.exchangeManager;
+using com.calnero.managers.inventoryManager;
+using FluxCore;
+using Match3;
+using Match3Editor;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+/// <summary>
+/// Boosters bought, claimed and used, the level tutorial, the debug panel and the level editor's
+/// tool limits.
+/// </summary>
+public class BoosterTests : EngineTest
+{
+    private const string Board = "1234/2341/3412";
+
+    private static T Resolve<T>()
+    {
+        return ProjectContext.Instance.Container.Resolve<T>();
+    }
+
+    private static int Stock(BoosterType type)
+    {
+        return Resolve<InventoryManager>().GetValue(ExchangeType.Booster, type);
+    }
+
+    private static int Coins
+    {
+        get { return Resolve<InventoryManager>().GetValue(ExchangeType.Score, (int)ScoreType.Coin); }
+    }
+
+    /// <summary>The player owns these boosters, unlocked, and the coins.</summary>
+    private static void Own(int coins, params (BoosterType type, int amount)[] boosters)
+    {
+        Resolve<InventoryManager>().Process(new ExchangeData(ExchangeType.Score, (int)ScoreType.Coin, coins));
+        foreach (var booster in boosters)
+        {
+            Resolve<UnlockManager>().Unlock(UnlockType.Booster, (int)booster.type);
+            Resolve<InventoryManager>().Process(new ExchangeData(ExchangeType.Booster, (int)booster.type, booster.amount));
+        }
+    }
+
+    [Fact]
+    public void ABoosterBoughtForCoinsIsAddedAndTooFewCoinsOpenTheBank()
+    {
+        Own(2000, (BoosterType.Hammer, 0), (BoosterType.RainbowHammer, 0));
+        Match3ObstacleTests.Play(Match3ObstacleTests.Board(Board, TargetType.Color1, 10));
+
+        Player.Click("BoosterPanel/Hammer/Enabled");
+        Player.Click("BoosterShopPopup/Panel/BuyButton");
+        Engine.RunSeconds(2f);
+        Assert.Equal(3, Stock(BoosterType.Hammer));
+        Assert.Equal(100, Coins);
+        Assert.Equal("3", Player.Find("BoosterPanel/Hammer/Count/Text").GetComponent<Text>().text);
+        Assert.False(StateManager.Instance.IsUserActionsLocked());
+
+        Player.Click("BoosterPanel/RainbowHammer/Enabled");
+        Player.Click("BoosterShopPopup/Panel/BuyButton");
+        Engine.RunFrames(2);
+        Assert.True(Resolve<PopupManager>().IsOpen<BankPopup>());
+        Assert.Equal(0, Stock(BoosterType.RainbowHammer));
+        Assert.Equal(100, Coins);
+    }
+
+    [Fact]
+    public void TheHammerActsOnTheTappedSquareAndIsUsedUp()
+    {
+        Own(0, (BoosterType.Hammer, 1));
+        Match3ObstacleTests.Play(Match3ObstacleTests.Board("1234/2.41/3412", TargetType.Stone, 1, (1, 1, ObstacleType.Stone2)));
+
+        Player.Click("BoosterPanel/Hammer/Enabled");
+        Assert.True(BoosterManager.Instance.IsHammerSelected());
+        Player.Tap("Container (1,1)");
+        Engine.RunSeconds(1f);
+
+        Assert.Equal(ObstacleType.Stone1, Match3ObstacleTests.Square(1, 1).container.obstacles[0].type);
+        Assert.Equal(0, Stock(BoosterType.Hammer));
+        Assert.False(BoosterManager.Instance.IsHammerSelected());
+        Assert.Equal(10, LimitManager.Instance.GetRemainingMoves());
+    }
+
+    [Fact]
+    public void TheClaimPopupGrantsItsBoostersOnce()
+    {
+        MockScoreManager score = SingletonComponent<MockScoreManager>.Instance;
+        Engine.RunFrames(5);
+        for (int level = 1; level < 8; level++) score.IncreaseAndCommitLevel();
+        Scenes.RegisterAll();
+        Scenes.Start("MainScene");
+        Engine.RunSeconds(2f);
+        MainSceneLoader loader = Object.FindObjectOfType<MainSceneLoader>();
+
+        loader.CheckBoosterUnlocks();
+        Engine.RunFrames(2);
+        Player.Click("BoosterClaimPopup/Panel/ClaimButton");
+        Engine.RunSeconds(1f);
+        Assert.Equal(3, Stock(BoosterType.Hammer));
+
+        loader.CheckBoosterUnlocks();
+        Engine.RunFrames(2);
+        Assert.Null(Player.Find("BoosterClaimPopup"));
+        Assert.Equal(3, Stock(BoosterType.Hammer));
+    }
+
+    [Fact]
+    public void UsingARecommendedBoosterThatIsOwnedPreselectsItOnTheOneLevelEntry()
+    {
+        Own(0, (BoosterType.Rainbow, 1));
+        Match3ObstacleTests.Play(Match3ObstacleTests.Board(Board, TargetType.Color1, 10));
+        Resolve<PopupManager>().Show<BoosterRecommendationPopup>().Init(BoosterType.Rainbow);
+        Engine.RunFrames(2);
+
+        Player.Click("BoosterRecommendationPopup/Panel/UseButton");
+        Engine.RunFrames(2);
+
+        Assert.Single(Object.FindObjectsOfType<LevelEnterPopup>());
+        Assert.NotNull(Player.Find("LevelEnterPopup/Panel/Boosters/RainbowBooster/Selected"));
+    }
+
+    [Fact]
+    public void ALevelTutorialAllowsOnlyItsMove()
+    {
+        Scenes.RegisterAll();
+        Scenes.Start("Match3Scene");
+        Engine.RunSeconds(2f);
+        StateManager.Instance.StartLevel(5, new HashSet<BoosterType>());
+        Engine.RunSeconds(3f);
+        Assert.True(Player.Find("Canvas/TutorialPanel") != null);
+
+        Match3ObstacleTests.Swipe(2, 3, 1, 0);
+        Engine.RunSeconds(1f);
+        Assert.Equal(20, LimitManager.Instance.GetRemainingMoves());
+
+        Match3ObstacleTests.Swipe(4, 2, 0, -1);
+        Engine.RunSeconds(1f);
+        Assert.Equal(19, LimitManager.Instance.GetRemainingMoves());
+        Assert.Null(Player.Find("Canvas/TutorialPanel"));
+    }
+
+    [Fact]
+    public void TheDebugPanelGoesToTheNextAndPreviousLevel()
+    {
+        Scenes.RegisterAll();
+        Scenes.Start("Match3Scene");
+        Engine.RunSeconds(2f);
+        StateManager.Instance.StartLevel(5, new HashSet<BoosterType>());
+        Engine.RunSeconds(1f);
+
+        Player.Click("Debug/DebugButton");
+        Player.Click("DebugUI/NextLevel");
+        Assert.Equal(6, SingletonComponent<LevelManager>.Instance.currentLevelNo);
+        Assert.Equal("6", Player.Find("DebugUI/LevelName").GetComponent<Text>().text);
+        Assert.Equal(ObstacleType.Chain1, Match3ObstacleTests.Square(1, 0).container.obstacles[0].type);
+
+        Player.Click("DebugUI/PreviousLevel");
+        Player.Click("DebugUI/PreviousLevel");
+        Assert.Equal(4, SingletonComponent<LevelManager>.Instance.currentLevelNo);
+        Assert.Equal(9, SingletonComponent<LevelManager>.Instance.currentLevel.height);
+    }
+
+    [Fact]
+    public void AToolsDropAndObstacleLimitsReadBackAsSet()
+    {
+        AddResource("Tools.prefab", "{\"name\":\"Tools\",\"components\":[{\"type\":\"Match3Editor.AllTools\",\"ToolParent\":\"#Buttons\"}],\"children\":[\n" +
+            " {\"name\":\"Buttons\",\"children\":[\n" +
+            "  {\"name\":\"Red\",\"components\":[{\"type\":\"Image\"},{\"type\":\"Match3Editor.ToolButton\",\"ToolData\":{\"DropType\":\"Color1\"}}]},\n" +
+            "  {\"name\":\"Box\",\"components\":[{\"type\":\"Image\"},{\"type\":\"Match3Editor.ToolButton\",\"ToolData\":{\"ObstacleType\":\"Box1\"}}]}]}]}");
+        AllTools tools = Object.Instantiate(Resources.Load<GameObject>("Tools")).GetComponent<AllTools>();
+        Engine.RunFrames(1);
+
+        var limits = new LimitData();
+        limits.dropLimits.Add(new DropLimit { dropType = DropType.Color1, limit = 5 });
+        limits.obstacleLimits.Add(new ObstacleLimit { obstacleType = ObstacleType.Box1, limit = 3 });
+        tools.SetLimitData(limits);
+        LimitData read = tools.GetLimitData();
+
+        Assert.Equal(5, Assert.Single(read.dropLimits).limit);
+        Assert.Equal(3, Assert.Single(read.obstacleLimits).limit);
+        tools.SetLimitData(new LimitData());
+        Assert.Empty(tools.GetLimitData().dropLimits);
+    }
+}

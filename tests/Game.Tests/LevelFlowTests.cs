@@ -1,0 +1,169 @@
+using com.calnero.managers.exchangeManager;
+using com.calnero.managers.inventoryManager;
+using com.calnero.quests;
+using FluxCore;
+using Match3;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+
+/// <summary>
+/// A level played from the café: the level enter popup, the match-3 scene, and the popups that end
+/// the level, through the real scene builders.
+/// </summary>
+public class LevelFlowTests : EngineTest
+{
+    private static T Resolve<T>()
+    {
+        return ProjectContext.Instance.Container.Resolve<T>();
+    }
+
+    private static InventoryManager Inventory
+    {
+        get { return Resolve<InventoryManager>(); }
+    }
+
+    private static int Score(ScoreType type)
+    {
+        return Inventory.GetValue(ExchangeType.Score, (int)type);
+    }
+
+    private static string TextOf(string path)
+    {
+        return Player.Find(path).GetComponent<Text>().text;
+    }
+
+    /// <summary>A player at level 2, past the opening cutscene, starts the café.</summary>
+    private static void StartCafe()
+    {
+        string dataPath = Engine.DataPath;
+        QuestManager quests = QuestManager.Instance;
+        MockScoreManager score = SingletonComponent<MockScoreManager>.Instance;
+        Engine.RunFrames(5);
+        quests.CompleteQuest(quests.ActivateQuest(29));
+        score.IncreaseAndCommitLevel();
+        PlayerPrefs.SetInt("IsFirstSession", 1);
+        Engine.Reset(dataPath);
+        Scenes.RegisterAll();
+        Scenes.Start("MainScene");
+        Engine.RunSeconds(2f);
+    }
+
+    /// <summary>From the café's play button into the level, past its goals panel.</summary>
+    private static void PlayLevel()
+    {
+        StartCafe();
+        Player.Click("Hud/Menu/PlayButton");
+        Engine.RunFrames(2);
+        Player.Click("LevelEnterPopup/Panel/PlayButton");
+        Engine.RunSeconds(5f);
+    }
+
+    [Fact]
+    public void PlayOpensTheLevelThenItsGoalsThenUnlocksTheBoard()
+    {
+        StartCafe();
+        Player.Click("Hud/Menu/PlayButton");
+        Engine.RunFrames(2);
+        Assert.Equal("Level 2", TextOf("LevelEnterPopup/Panel/Title"));
+        Assert.NotNull(Player.Find("LevelEnterPopup/Panel/Targets/LevelTargetItem(Clone)"));
+
+        Player.Click("LevelEnterPopup/Panel/PlayButton");
+        Engine.RunSeconds(1.5f);
+        Assert.Equal("Match3Scene", SceneManager.GetActiveScene().name);
+        Assert.NotNull(Player.Find("Canvas/GoalsStartPanel/Goals/LevelGoalItem(Clone)"));
+        Assert.True(StateManager.Instance.IsUserActionsLocked());
+
+        Engine.RunSeconds(2.5f);
+        Assert.Null(Player.Find("Canvas/GoalsStartPanel"));
+        Assert.False(StateManager.Instance.IsUserActionsLocked());
+        Assert.Equal(2, LevelManager.Instance.currentLevelNo);
+        Assert.Equal("20", TextOf("Canvas/LeftPanel/Moves"));
+    }
+
+    [Fact]
+    public void AWonLevelShowsItsRewardsAndTheCafeGetsThemOnce()
+    {
+        PlayLevel();
+        int coins = Score(ScoreType.Coin);
+        int stars = Score(ScoreType.Star);
+
+        StateManager.Instance.DebugEnd();
+        for (int i = 0; i < 60 && Player.Find("LevelSuccessPopup") == null; i++)
+        {
+            Engine.RunSeconds(1f);
+        }
+        int reward = int.Parse(TextOf("LevelSuccessPopup/Rewards/Coin/Amount"));
+        Assert.True(reward >= 50);
+        Assert.Null(Player.Find("Canvas/LeftPanel"));
+
+        Player.Tap("LevelSuccessPopup");
+        Player.Tap("LevelSuccessPopup");
+        Engine.RunSeconds(5f);
+
+        Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+        Assert.Equal(3, SingletonComponent<MockScoreManager>.Instance.GetLevel());
+        Assert.Equal(coins + reward, Score(ScoreType.Coin));
+        Assert.Equal(stars + 1, Score(ScoreType.Star));
+        Assert.Equal((coins + reward).ToString(), TextOf("Hud/Top/CoinButton/Count"));
+    }
+
+    [Fact]
+    public void OutOfMovesSellsMovesForCoinsOrOpensTheBankAndGivingUpCostsALife()
+    {
+        PlayLevel();
+        StateManager.Instance.DebugFail();
+        Engine.RunSeconds(2f);
+        Assert.Equal("900", TextOf("LevelOutOfMovesPopup/Panel/PlayOnButton/Price"));
+
+        Player.Click("LevelOutOfMovesPopup/Panel/PlayOnButton");
+        Engine.RunFrames(2);
+        Assert.NotNull(Player.Find("BankPopup"));
+        Resolve<PopupManager>().Hide<BankPopup>();
+
+        Inventory.Process(new ExchangeData(ExchangeType.Score, (int)ScoreType.Coin, 1000));
+        Player.Click("LevelOutOfMovesPopup/Panel/PlayOnButton");
+        Engine.RunSeconds(1f);
+        Assert.Null(Player.Find("LevelOutOfMovesPopup"));
+        Assert.Equal(100, Score(ScoreType.Coin));
+        Assert.Equal(25, LimitManager.Instance.GetRemainingMoves());
+        Assert.False(StateManager.Instance.IsUserActionsLocked());
+
+        StateManager.Instance.DebugFail();
+        Engine.RunSeconds(2f);
+        Assert.Equal("1900", TextOf("LevelOutOfMovesPopup/Panel/PlayOnButton/Price"));
+        Player.Click("LevelOutOfMovesPopup/Panel/CloseButton");
+        Engine.RunSeconds(1f);
+        Assert.Equal(4, Resolve<LifeManager>().GetLife());
+        Assert.NotNull(Player.Find("LevelEnterPopup/Panel/RetryButton"));
+
+        Player.Click("LevelEnterPopup/Panel/CloseButton");
+        Engine.RunSeconds(3f);
+        Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+        Assert.Equal(2, SingletonComponent<MockScoreManager>.Instance.GetLevel());
+    }
+
+    [Fact]
+    public void TheQuitPopupShowsTheGoalsAndQuittingCostsALife()
+    {
+        PlayLevel();
+        Player.Click("Canvas/SettingsPanel/QuitButton");
+        Engine.RunFrames(2);
+        Assert.NotNull(Player.Find("LevelQuitPopup/Panel/Targets/LevelQuitPopupTargetItem(Clone)/NotDone"));
+        Player.Click("LevelQuitPopup/Panel/ContinueButton");
+        Engine.RunFrames(2);
+        Assert.Null(Player.Find("LevelQuitPopup"));
+        Assert.Equal(5, Resolve<LifeManager>().GetLife());
+
+        Player.Click("Canvas/SettingsPanel/QuitButton");
+        Engine.RunFrames(2);
+        Player.Click("LevelQuitPopup/Panel/QuitButton");
+        Engine.RunFrames(2);
+        Assert.Equal(4, Resolve<LifeManager>().GetLife());
+        Assert.NotNull(Player.Find("LevelEnterPopup/Panel/RetryButton"));
+        Assert.Null(Player.Find("LevelEnterPopup/Panel/PlayButton"));
+    }
+}
