@@ -53,17 +53,27 @@ public class NameEnterPopup : BasePopup
 
 	private void OnOkClicked()
 	{
-		string playerName = GetName();
-		if (string.IsNullOrEmpty(playerName))
+		string enteredName = GetName();
+		if (string.IsNullOrEmpty(enteredName))
 		{
 			return;
 		}
 		var commonData = _dataManager.GetFluxData<FluxCommonData>("Common");
-		commonData.Name = playerName;
+		Store(commonData, enteredName);
 		_dataManager.SyncFluxData("Common", commonData, true);
 
 		PopupManager.Hide(this);
-		_nameEnterSignal.Fire(playerName);
+		Fire(enteredName);
+	}
+
+	protected virtual void Store(FluxCommonData commonData, string enteredName)
+	{
+		commonData.Name = enteredName;
+	}
+
+	protected virtual void Fire(string enteredName)
+	{
+		_nameEnterSignal.Fire(enteredName);
 	}
 
 	public override void OnEscapePressed()

@@ -1,7 +1,7 @@
 /// <summary>
-/// Settings for PetNameEnterPopup.
+/// Settings for PetNameEnterPopup: a required entry.
 /// </summary>
-public class PetNameEnterPopupData : PopupData
+public class PetNameEnterPopupData : NameEnterPopupData
 {
 	public PetNameEnterPopupData(string name) : base(name)
 	{

@@ -46,6 +46,8 @@ public class ProjectInstaller : MonoInstaller<ProjectInstaller>
 
         // The daily wheel and the testers' cheats, for the HUD and the popups of every scene.
         Container.Bind<SpinManager>().FromMethod(SingletonComponent<SpinManager>.Inject).AsSingle().NonLazy();
+        // Meg's comments on the last puzzle: read before she comes back to work in the café.
+        Container.Bind<MonologueManager>().FromMethod(SingletonComponent<MonologueManager>.Inject).AsSingle().NonLazy();
         // Save conflicts are resolved once the café is up, whichever scene the game starts in.
         Container.Bind<OfflineConflictResolver>().FromMethod(SingletonComponent<OfflineConflictResolver>.Inject).AsSingle().NonLazy();
         Container.Bind<com.calnero.managers.cheatManager.CheatManager>().FromMethod(SingletonComponent<com.calnero.managers.cheatManager.CheatManager>.Inject).AsSingle().NonLazy();

@@ -39,23 +39,6 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Kills every running tween. Returns how many were killed.
-        /// </summary>
-        public static int KillAll(bool complete = false)
-        {
-            int count = 0;
-            foreach (Tween tween in TweenManager.TopLevel())
-            {
-                if (tween.active)
-                {
-                    tween.KillTween(complete);
-                    count++;
-                }
-            }
-            return count;
-        }
-
-        /// <summary>
         /// How many tweens are running and not paused.
         /// </summary>
         public static int TotalPlayingTweens()

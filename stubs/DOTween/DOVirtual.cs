@@ -24,15 +24,5 @@ namespace DG.Tweening
             return tweener;
         }
 
-        /// <summary>
-        /// Calls the callback after the delay; by default the delay ignores Time.timeScale.
-        /// </summary>
-        public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
-        {
-            Sequence sequence = DOTween.Sequence().AppendInterval(delay);
-            sequence.onComplete = callback;
-            sequence.isIndependentUpdate = ignoreTimeScale;
-            return sequence;
-        }
     }
 }

@@ -43,24 +43,6 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Adds the tween at the start, moving everything else later by its length.
-        /// </summary>
-        public Sequence Prepend(Tween t)
-        {
-            if (!CanNest(t))
-            {
-                return this;
-            }
-            float length = LengthOf(t);
-            foreach (Item item in items)
-            {
-                item.position += length;
-            }
-            duration += length;
-            return Insert(0f, t);
-        }
-
-        /// <summary>
         /// Adds the tween at the position of the last tween appended or inserted, so both run
         /// together.
         /// </summary>
@@ -100,20 +82,11 @@ namespace DG.Tweening
         /// </summary>
         public Sequence AppendCallback(TweenCallback callback)
         {
-            return InsertCallback(duration, callback);
-        }
-
-        /// <summary>
-        /// Adds a callback at the given position of the timeline.
-        /// </summary>
-        public Sequence InsertCallback(float atPosition, TweenCallback callback)
-        {
             if (callback == null)
             {
                 return this;
             }
-            AddItem(new Item { position = atPosition, callback = callback });
-            duration = Math.Max(duration, atPosition);
+            AddItem(new Item { position = duration, callback = callback });
             return this;
         }
 

@@ -28,29 +28,9 @@ namespace DG.Tweening
             return TweenValues.FloatTween(target, () => target.position.y, v => target.position = WithAxis(target.position, 1, v), endValue, duration, snapping);
         }
 
-        public static Tweener DOMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return TweenValues.FloatTween(target, () => target.position.z, v => target.position = WithAxis(target.position, 2, v), endValue, duration, snapping);
-        }
-
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-        {
-            return TweenValues.Vector3Tween(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, snapping);
-        }
-
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return TweenValues.FloatTween(target, () => target.localPosition.x, v => target.localPosition = WithAxis(target.localPosition, 0, v), endValue, duration, snapping);
-        }
-
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
             return TweenValues.FloatTween(target, () => target.localPosition.y, v => target.localPosition = WithAxis(target.localPosition, 1, v), endValue, duration, snapping);
-        }
-
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return TweenValues.FloatTween(target, () => target.localPosition.z, v => target.localPosition = WithAxis(target.localPosition, 2, v), endValue, duration, snapping);
         }
 
         /// <summary>
@@ -139,23 +119,6 @@ namespace DG.Tweening
             return TweenValues.Start(new PathTweener(() => target.position, v => target.position = v, path, duration, pathType), target);
         }
 
-        /// <summary>
-        /// Shakes the local scale towards punch and back, vibrato times, settling on the start
-        /// scale; elasticity (0..1) sets how far the swings go the other way.
-        /// </summary>
-        public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
-        {
-            Vector3 startScale = Vector3.one;
-            return TweenValues.FloatTween(target,
-                () =>
-                {
-                    startScale = target.localScale;
-                    return 0f;
-                },
-                p => target.localScale = startScale + punch * PunchOffset(p, vibrato, elasticity),
-                1f, duration);
-        }
-
         #endregion
 
         #region Other components
@@ -168,11 +131,6 @@ namespace DG.Tweening
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {
             return TweenValues.AlphaTween(target, () => target.color, c => target.color = c, endValue, duration);
-        }
-
-        public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
-        {
-            return TweenValues.ColorTween(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         /// <summary>

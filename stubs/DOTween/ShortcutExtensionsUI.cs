@@ -10,11 +10,6 @@ namespace DG.Tweening
     /// </summary>
     public static class ShortcutExtensionsUI
     {
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
-        {
-            return TweenValues.Vector2Tween(target, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue, duration, snapping);
-        }
-
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
             return TweenValues.FloatTween(target, () => target.anchoredPosition.x, v => target.anchoredPosition = new Vector2(v, target.anchoredPosition.y), endValue, duration, snapping);
@@ -35,19 +30,9 @@ namespace DG.Tweening
             return TweenValues.AlphaTween(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
-        public static Tweener DOColor(this Image target, Color endValue, float duration)
-        {
-            return TweenValues.ColorTween(target, () => target.color, c => target.color = c, endValue, duration);
-        }
-
         public static Tweener DOFade(this Text target, float endValue, float duration)
         {
             return TweenValues.AlphaTween(target, () => target.color, c => target.color = c, endValue, duration);
-        }
-
-        public static Tweener DOColor(this Text target, Color endValue, float duration)
-        {
-            return TweenValues.ColorTween(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)

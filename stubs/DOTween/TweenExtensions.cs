@@ -60,12 +60,5 @@ namespace DG.Tweening
             return t != null && t.active;
         }
 
-        /// <summary>
-        /// True while the tween is active, not paused and not completed.
-        /// </summary>
-        public static bool IsPlaying(this Tween t)
-        {
-            return t != null && t.active && t.playing && !t.completed;
-        }
     }
 }

@@ -50,54 +50,6 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Waits this many seconds before starting; the start values are read after the wait.
-        /// </summary>
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            if (t != null && !t.startupDone)
-            {
-                t.delay = delay;
-            }
-            return t;
-        }
-
-        /// <summary>
-        /// True: the tween runs on unscaled time, ignoring Time.timeScale.
-        /// </summary>
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            if (t != null)
-            {
-                t.isIndependentUpdate = isIndependentUpdate;
-            }
-            return t;
-        }
-
-        /// <summary>
-        /// An id that DOTween.Kill can find the tween by.
-        /// </summary>
-        public static T SetId<T>(this T t, object id) where T : Tween
-        {
-            if (t != null)
-            {
-                t.id = id;
-            }
-            return t;
-        }
-
-        /// <summary>
-        /// False keeps the tween (completed, not playing) after its end instead of killing it.
-        /// </summary>
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
-        {
-            if (t != null)
-            {
-                t.autoKill = autoKillOnCompletion;
-            }
-            return t;
-        }
-
-        /// <summary>
         /// Runs once when the tween reaches its end (not when it is killed before).
         /// </summary>
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
@@ -109,28 +61,5 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>
-        /// Runs every time the tween updates its target.
-        /// </summary>
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null)
-            {
-                t.onUpdate = action;
-            }
-            return t;
-        }
-
-        /// <summary>
-        /// Runs when the tween is killed, by Kill or after completing.
-        /// </summary>
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null)
-            {
-                t.onKill = action;
-            }
-            return t;
-        }
     }
 }

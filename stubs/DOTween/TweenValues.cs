@@ -54,11 +54,6 @@ namespace DG.Tweening
             return Start(tweener, target);
         }
 
-        internal static Tweener ColorTween(object target, Func<Color> getter, Action<Color> setter, Color end, float duration)
-        {
-            return Start(new ValueTweener<Color>(getter, setter, end, duration, Lerp, Add), target);
-        }
-
         /// <summary>
         /// Tweens only the alpha of a colour.
         /// </summary>

@@ -80,8 +80,6 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
         public bool loop { get; internal set; }
-        public int shortNameHash { get { return Animator.StringToHash(m_Name ?? ""); } }
-        public int fullPathHash { get { return Animator.StringToHash("Base Layer." + m_Name); } }
         public bool IsName(string name) { return m_Name != null && (name == m_Name || name == "Base Layer." + m_Name); }
     }
 
@@ -134,9 +132,7 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) { m_PendingPlay = stateName; }
         public void SetTrigger(string name) { m_Triggers.Add(name); }
-        public void ResetTrigger(string name) { m_Triggers.Remove(name); }
         public void SetBool(string name, bool value) { m_Params[name] = value; }
-        public bool GetBool(string name) { return m_Params.TryGetValue(name, out object v) && v is bool b && b; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

@@ -6,8 +6,6 @@ namespace UnityEngine
     {
         public Rect rect { get { return new Rect(0f, 0f, 100f, 100f); } }
         public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f)); } }
-        public Texture2D texture { get { return new Texture2D(100, 100); } }
-        public float pixelsPerUnit { get { return 100f; } }
     }
 
     public class Texture : Object

@@ -13,10 +13,6 @@ namespace UnityEngine
         [SerializeField] private float m_OrthographicSize = 5f;
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
         public bool orthographic { get; set; } = true;
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
-        public int pixelWidth { get { return Screen.width; } }
-        public int pixelHeight { get { return Screen.height; } }
-        public Color backgroundColor { get; set; }
 
         public static Camera main
         {

@@ -77,16 +77,11 @@ namespace UnityEngine
         public void Stop() { isPlaying = false; }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     /// <summary>A UI root; the screen is its rect.</summary>
     public class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public float scaleFactor { get; set; } = 1f;
         public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
     }
 
@@ -95,6 +90,5 @@ namespace UnityEngine
         [SerializeField] private float m_Alpha = 1f;
         public float alpha { get { return m_Alpha; } set { m_Alpha = Mathf.Clamp01(value); } }
         public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

@@ -63,7 +63,6 @@ namespace UnityEngine
         private Action<AsyncOperation> m_Completed;
         public bool isDone { get; private set; }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
         public int priority { get; set; }
 
         public event Action<AsyncOperation> completed

@@ -40,7 +40,6 @@ namespace UnityEngine
         public bool activeInHierarchy { get { return m_ActiveSelf && (m_Transform.parent == null || m_Transform.parent.gameObject.activeInHierarchy); } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public Scene scene { get { return new Scene(transform.root.gameObject.m_Scene); } }
 
         internal void ReplaceTransform(Transform t)
@@ -170,7 +169,6 @@ namespace UnityEngine
             return path.StartsWith("/") ? full == p : full == p || full.EndsWith("/" + p);
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.AllSceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
     }

@@ -26,8 +26,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> s_KeysDown = new HashSet<KeyCode>(), s_PendingKeys = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return s_Position; } }
-        public static bool multiTouchEnabled { get; set; }
-        public static bool anyKeyDown { get { return s_KeysDown.Count > 0 || s_PressedThisFrame; } }
         public static int touchCount { get { return s_Down || s_ReleasedThisFrame ? 1 : 0; } }
 
         public static Touch GetTouch(int index)
@@ -42,7 +40,6 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return button == 0 && s_ReleasedThisFrame; }
         public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
         public static bool GetKey(KeyCode key) { return s_KeysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
 
         /// <summary>Host side: press the pointer at a screen point.</summary>
         public static void SimulatePress(Vector2 screenPosition) { s_PendingPress = true; s_PendingPosition = screenPosition; }

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal bool m_Destroyed;
 
         public virtual string name { get { return m_Name; } set { m_Name = value; } }
-        public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return m_InstanceId; }
 
@@ -85,7 +84,4 @@ namespace UnityEngine
             return found.ToArray();
         }
     }
-
-    [Flags]
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 }

@@ -24,13 +24,10 @@ namespace UnityEngine
         private static void Set(string key, object value) { s_Values[key] = value; Save(); }
 
         public static void SetInt(string key, int value) { Set(key, (long)value); }
-        public static void SetFloat(string key, float value) { Set(key, (double)value); }
         public static void SetString(string key, string value) { Set(key, value); }
         public static int GetInt(string key, int defaultValue = 0) { return s_Values.TryGetValue(key, out object v) && v is long l ? (int)l : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return s_Values.TryGetValue(key, out object v) && (v is double || v is long) ? System.Convert.ToSingle(v) : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (s_Values.Remove(key)) Save(); }
-        public static void DeleteAll() { s_Values.Clear(); Save(); }
     }
 }

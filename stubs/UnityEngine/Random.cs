@@ -16,12 +16,5 @@ namespace UnityEngine
 
         public static float value { get { return (float)s_Random.NextDouble(); } }
 
-        public static Vector2 insideUnitCircle
-        {
-            get {
-                float angle = Range(0f, Mathf.PI * 2f), r = Mathf.Sqrt(value);
-                return new Vector2(Mathf.Cos(angle) * r, Mathf.Sin(angle) * r);
-            }
-        }
     }
 }

@@ -18,27 +18,9 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-        public Vector2 anchorMin { get { return m_AnchorMin; } set { m_AnchorMin = value; } }
-        public Vector2 anchorMax { get { return m_AnchorMax; } set { m_AnchorMax = value; } }
         public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
         public Rect rect { get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); } }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            m_SizeDelta = axis == Axis.Horizontal ? new Vector2(size, m_SizeDelta.y) : new Vector2(m_SizeDelta.x, size);
-        }
-
-        /// <summary>Corners in world space: bottom left, top left, top right, bottom right.</summary>
-        public void GetWorldCorners(Vector3[] fourCornersArray)
-        {
-            Rect r = rect;
-            fourCornersArray[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
-            fourCornersArray[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
-            fourCornersArray[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
-            fourCornersArray[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
-        }
 
         public enum Axis { Horizontal, Vertical }
     }

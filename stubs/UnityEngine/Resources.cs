@@ -86,13 +86,6 @@ namespace UnityEngine
             return request;
         }
 
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            Engine.NextFrame(op.Complete);
-            return op;
-        }
-
         /// <summary>Forgets a loaded asset, so the next load reads its file again.</summary>
         public static void UnloadAsset(Object assetToUnload)
         {
@@ -110,7 +103,6 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
         public override string ToString() { return text; }
     }
 }

@@ -62,10 +62,6 @@ namespace UnityEngine
 
         private static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
-        public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation) { this.position = position; this.rotation = rotation; }
         public void Translate(Vector3 translation) { position += rotation * translation; }
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
         public void Rotate(Vector3 eulers) { localRotation = m_LocalRotation * Quaternion.Euler(eulers); }
@@ -102,14 +98,7 @@ namespace UnityEngine
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent) if (t == parent) return true;
-            return false;
-        }
 
         /// <summary>Finds a child by name, or a descendant by a path of names separated by '/'.</summary>
         public Transform Find(string n)
@@ -121,8 +110,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null); }
 
         /// <summary>Enumerates a copy of the children, so reparenting during the loop is safe.</summary>
         public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }

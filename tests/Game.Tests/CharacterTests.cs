@@ -1,72 +1,14 @@
 using System;
-using System.Collections;
-using com.calnero.core.assetloader;
-using com.calnero.puzzlecafe;
-using FluxCore;
-using PuzzleCafe.Installer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Headless;
-using UnityEngine.SceneManagement;
 using Xunit;
-using Zenject;
 
 /// <summary>
-/// The characters and the customers in the café's room, in a scene that binds and starts them as
-/// MainSceneInstaller and MainSceneLoader do.
+/// The characters and the customers in the café's room, in a café scene with its map but none of
+/// them started yet.
 /// </summary>
 public class CharacterTests : MainSceneTest
 {
-    /// <summary>MainSceneLoader's start up to the areas.</summary>
-    private class CharacterSceneLoader : MonoBehaviour
-    {
-        [Inject] private ItemInteractionManager _itemInteractionManager = null;
-        [Inject] private ItemDataManager _itemDataManager = null;
-        [Inject] private LocatorLoader _locatorLoader = null;
-        [Inject] private SkinSetDataManager _skinSetDataManager = null;
-        [Inject] private TaskCommandDataManager _taskCommandDataManager = null;
-        [Inject] private TaskCommandController _taskCommandController = null;
-        [Inject] private AreaLoader _areaLoader = null;
-
-        private IEnumerator Start()
-        {
-            AssetLoaderService.AssetLoader = ScriptableObject.CreateInstance<ResourcesAssetLoader>();
-            yield return ExtendedQuestManager.WaitForActivation();
-            SkinInfoManager.Instance.enabled = true;
-            yield return SkinInfoManager.WaitForActivation();
-            _itemInteractionManager.Init();
-            _itemDataManager.Init();
-            _locatorLoader.Init();
-            _skinSetDataManager.Init();
-            _taskCommandDataManager.Init();
-            _taskCommandController.Init();
-            _areaLoader.LoadAllAreas();
-        }
-    }
-
-    private static void StartCafe()
-    {
-        Engine.RegisterScene("MainScene", () =>
-        {
-            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.Installers.Add(context.gameObject.AddComponent<MainSceneInstaller>());
-            new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
-            new GameObject("CharacterSceneLoader").AddComponent<CharacterSceneLoader>();
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            var camera = new GameObject("Main Camera", typeof(Camera), typeof(IsometricCamera), typeof(IsometricCameraController));
-            camera.tag = "MainCamera";
-            camera.transform.position = IsometricCamera.GetCameraPosition(Vector3.zero);
-            new GameObject("MainUI", typeof(RectTransform), typeof(Canvas));
-        });
-        SceneManager.LoadScene("MainScene");
-        Engine.RunFrames(15);
-    }
-
-    private static T SceneResolve<T>()
-    {
-        return UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<T>();
-    }
-
     /// <summary>Runs frames until the condition holds, at most the given seconds; true if it held.</summary>
     private static bool RunUntil(Func<bool> condition, float seconds)
     {
@@ -85,8 +27,8 @@ public class CharacterTests : MainSceneTest
     [Fact]
     public void MegWalksToATappedItemAndHoldsItsSpot()
     {
-        StartCafe();
-        CharacterControl meg = SceneResolve<CharacterManager>().CreateOrGetCharacter(CharacterManager.MainCharacterName).SetPosition(Vector3.zero, Vector3.zero);
+        StartMapScene();
+        CharacterControl meg = SceneContainer.Resolve<CharacterManager>().CreateOrGetCharacter(CharacterManager.MainCharacterName).SetPosition(Vector3.zero, Vector3.zero);
         Engine.RunFrames(1);
         Transform preSit = Player.Find("Table/Visual/Base/SpritePart1/Locator/PreSit").transform;
         var seat = preSit.parent.GetComponent<MapLocatorGroupComponent>();
@@ -105,13 +47,13 @@ public class CharacterTests : MainSceneTest
     [Fact]
     public void ACustomerGroupSitsGetsADishOfAnUnlockedFoodAndLeaves()
     {
-        StartCafe();
+        StartMapScene();
         FoodManager.Instance.AddTaskUnlockedFood("croissant");
         Transform sit = Player.Find("Table/Visual/Base/SpritePart1/Locator/Sit").transform;
         var seat = sit.parent.GetComponent<MapLocatorGroupComponent>();
         var dish = Player.Find("Table/Visual/Base/SpritePart1/Dish").GetComponent<SpriteRenderer>();
 
-        SceneResolve<CustomerManager>().StartWorking();
+        SceneContainer.Resolve<CustomerManager>().StartWorking();
         Engine.RunFrames(2);
         CharacterControl customer = Player.Find("Customer1").GetComponent<CharacterControl>();
         Assert.True(Vector3.Distance(new Vector3(0, 0, -6), customer.transform.position) < 0.5f);
@@ -122,7 +64,7 @@ public class CharacterTests : MainSceneTest
         Assert.Equal("Croissant", dish.sprite.name);
 
         // The next group finds no free seat and does not come.
-        SceneResolve<CustomerManager>().ForceSpawnCustomerGroup(true);
+        SceneContainer.Resolve<CustomerManager>().ForceSpawnCustomerGroup(true);
         Engine.RunFrames(2);
         Assert.Null(Player.Find("Customer2"));
 

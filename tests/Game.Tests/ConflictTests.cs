@@ -4,10 +4,8 @@ using com.calnero.managers.inventoryManager;
 using FluxCore.DataGenerator;
 using FluxCore.DataProcessing.AdvancedStorage;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Headless;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 using Zenject;
 
@@ -21,11 +19,6 @@ public class ConflictTests : MainSceneTest
             { "Common", new FluxCommonData { Level = level } },
             { "Inventory", new FluxInventoryData { Score = new Dictionary<string, int> { { "1", coins } } } }
         };
-    }
-
-    private static string TextOf(string path)
-    {
-        return Player.Find(path).GetComponent<Text>().text;
     }
 
     [Fact]

@@ -112,6 +112,16 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         return Player.Find("PromtOverlay/Panel/Message").GetComponent<Text>().text;
     }
 
+    /// <summary>Clicks the button, then OK on the prompt that asks the question.</summary>
+    private static void Confirm(string button, string question)
+    {
+        Player.Click(button);
+        Engine.RunFrames(3);
+        Assert.Equal(question, Message());
+        Player.Click("PromtOverlay/Panel/OkButton");
+        Engine.RunFrames(2);
+    }
+
     private static List<string> Rows(string content)
     {
         return Player.Find(content).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("Text").GetComponent<Text>().text).ToList();
@@ -203,11 +213,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         Assert.Equal("AtCounter", Shown("CameraToPointInfoUI(Clone)/Locator"));
         Assert.Equal("1.5", Input("CameraToPointInfoUI(Clone)/Duration"));
 
-        Player.Click("CommandList/SaveButton");
-        Engine.RunFrames(3);
-        Assert.Equal("update için emin misiniz", Message());
-        Player.Click("PromtOverlay/Panel/OkButton");
-        Engine.RunFrames(2);
+        Confirm("CommandList/SaveButton", "update için emin misiniz");
         Assert.Equal("updated.", Message());
         Player.Click("PromtOverlay/Panel/OkButton");
         Assert.Null(Player.Find("PromtOverlay/Panel"));
@@ -239,11 +245,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
     {
         Store("CutsceneEditor-ali", "intro", Intro());
         StartEditor("ali");
-        Player.Click("CutsceneListItem(Clone)/RemoveButton");
-        Engine.RunFrames(2);
-        Assert.Equal("silmek istediginize emin misiniz?", Message());
-        Player.Click("PromtOverlay/Panel/OkButton");
-        Engine.RunFrames(2);
+        Confirm("CutsceneListItem(Clone)/RemoveButton", "silmek istediginize emin misiniz?");
 
         Assert.Empty(Rows("CutsceneList/Scroll/Content"));
         Assert.Empty(Stored<CutsceneData>("CutsceneEditor-ali"));
@@ -353,20 +355,12 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         Player.Click("TaskCommandListItem(Clone)/EditButton");
         Assert.Equal("food.cake.name", Shown("FoodUnlockInfoUI(Clone)/Food"));
 
-        Player.Click("TaskCommandEditorCanvas/CommandList/SaveButton");
-        Engine.RunFrames(3);
-        Assert.Equal("update için emin misiniz", Message());
-        Player.Click("PromtOverlay/Panel/OkButton");
-        Engine.RunFrames(2);
+        Confirm("TaskCommandEditorCanvas/CommandList/SaveButton", "update için emin misiniz");
         Assert.Equal("updated.", Message());
         Assert.Equal(typeof(FoodUnlock), Assert.Single(Stored<TaskCommandGroupData>("TaskCommandGroupEditor-ali")).commandDataList[0].commandType);
 
         Player.Click("PromtOverlay/Panel/OkButton");
-        Player.Click("TaskGroupListItem(Clone)/RemoveButton");
-        Engine.RunFrames(2);
-        Assert.Equal("silmek istediginize emin misiniz?", Message());
-        Player.Click("PromtOverlay/Panel/OkButton");
-        Engine.RunFrames(2);
+        Confirm("TaskGroupListItem(Clone)/RemoveButton", "silmek istediginize emin misiniz?");
         Assert.Empty(Rows("GroupList/Content"));
         Assert.Empty(Stored<TaskCommandGroupData>("TaskCommandGroupEditor-ali"));
         Assert.Empty(_errors);

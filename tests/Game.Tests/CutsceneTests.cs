@@ -1,71 +1,21 @@
-using System.Collections;
 using System.Collections.Generic;
-using com.calnero.core.assetloader;
-using com.calnero.puzzlecafe;
-using FluxCore;
-using PuzzleCafe.Installer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Headless;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using Zenject;
 
 /// <summary>
 /// Cutscenes played through CutsceneManager in the café's room, with the bindings that
 /// MainSceneInstaller gives the cutscene commands.
 /// </summary>
-public class CutsceneTests : EngineTest, System.IDisposable
+public class CutsceneTests : MainSceneTest, System.IDisposable
 {
-    /// <summary>MainSceneLoader's start up to the areas and the cutscene data.</summary>
-    private class CutsceneSceneLoader : MonoBehaviour
-    {
-        [Inject] private ItemInteractionManager _itemInteractionManager = null;
-        [Inject] private ItemDataManager _itemDataManager = null;
-        [Inject] private LocatorLoader _locatorLoader = null;
-        [Inject] private SkinSetDataManager _skinSetDataManager = null;
-        [Inject] private CutsceneDataManager _cutsceneDataManager = null;
-        [Inject] private TaskCommandDataManager _taskCommandDataManager = null;
-        [Inject] private TaskCommandController _taskCommandController = null;
-        [Inject] private AreaLoader _areaLoader = null;
-
-        private IEnumerator Start()
-        {
-            AssetLoaderService.AssetLoader = ScriptableObject.CreateInstance<ResourcesAssetLoader>();
-            yield return ExtendedQuestManager.WaitForActivation();
-            SkinInfoManager.Instance.enabled = true;
-            yield return SkinInfoManager.WaitForActivation();
-            _itemInteractionManager.Init();
-            _itemDataManager.Init();
-            _locatorLoader.Init();
-            _skinSetDataManager.Init();
-            _cutsceneDataManager.Init();
-            _taskCommandDataManager.Init();
-            _taskCommandController.Init();
-            _areaLoader.LoadAllAreas();
-        }
-    }
-
     private readonly List<string> _errors = new List<string>();
 
     public CutsceneTests()
     {
         Application.logMessageReceived += OnLog;
-        Engine.RegisterScene("MainScene", () =>
-        {
-            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.Installers.Add(context.gameObject.AddComponent<MainSceneInstaller>());
-            new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
-            new GameObject("CutsceneSceneLoader").AddComponent<CutsceneSceneLoader>();
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            var camera = new GameObject("Main Camera", typeof(Camera), typeof(IsometricCamera), typeof(IsometricCameraController));
-            camera.tag = "MainCamera";
-            new GameObject("MainUI", typeof(RectTransform), typeof(Canvas));
-            new GameObject("DialogCanvas", typeof(RectTransform), typeof(Canvas));
-        });
-        SceneManager.LoadScene("MainScene");
-        Engine.RunFrames(15);
+        StartCafe();
     }
 
     public new void Dispose()
@@ -86,7 +36,7 @@ public class CutsceneTests : EngineTest, System.IDisposable
         var data = new CutsceneData { name = "test" };
         data.commandDataList.AddRange(steps);
         var ended = new bool[1];
-        Object.FindObjectOfType<SceneContext>().Container.Resolve<CutsceneManager>().PlayCutSceneByData(data).Then(() => ended[0] = true);
+        SceneContainer.Resolve<CutsceneManager>().PlayCutSceneByData(data).Then(() => ended[0] = true);
         return ended;
     }
 

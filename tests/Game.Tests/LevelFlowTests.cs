@@ -1,26 +1,16 @@
 using com.calnero.managers.exchangeManager;
 using com.calnero.managers.inventoryManager;
-using com.calnero.quests;
-using FluxCore;
 using Match3;
-using UnityEngine;
 using UnityEngine.Headless;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
-using Zenject;
 
 /// <summary>
 /// A level played from the café: the level enter popup, the match-3 scene, and the popups that end
 /// the level, through the real scene builders.
 /// </summary>
-public class LevelFlowTests : EngineTest
+public class LevelFlowTests : MainSceneTest
 {
-    private static T Resolve<T>()
-    {
-        return ProjectContext.Instance.Container.Resolve<T>();
-    }
-
     private static InventoryManager Inventory
     {
         get { return Resolve<InventoryManager>(); }
@@ -29,27 +19,6 @@ public class LevelFlowTests : EngineTest
     private static int Score(ScoreType type)
     {
         return Inventory.GetValue(ExchangeType.Score, (int)type);
-    }
-
-    private static string TextOf(string path)
-    {
-        return Player.Find(path).GetComponent<Text>().text;
-    }
-
-    /// <summary>A player at level 2, past the opening cutscene, starts the café.</summary>
-    private static void StartCafe()
-    {
-        string dataPath = Engine.DataPath;
-        QuestManager quests = QuestManager.Instance;
-        MockScoreManager score = SingletonComponent<MockScoreManager>.Instance;
-        Engine.RunFrames(5);
-        quests.CompleteQuest(quests.ActivateQuest(29));
-        score.IncreaseAndCommitLevel();
-        PlayerPrefs.SetInt("IsFirstSession", 1);
-        Engine.Reset(dataPath);
-        Scenes.RegisterAll();
-        Scenes.Start("MainScene");
-        Engine.RunSeconds(2f);
     }
 
     /// <summary>From the café's play button into the level, past its goals panel.</summary>
@@ -92,7 +61,7 @@ public class LevelFlowTests : EngineTest
         int stars = Score(ScoreType.Star);
 
         StateManager.Instance.DebugEnd();
-        for (int i = 0; i < 60 && Player.Find("LevelSuccessPopup") == null; i++)
+        for (int i = 0; i < 60 && Player.Find("LevelSuccessPopup/Rewards/Coin/Amount") == null; i++)
         {
             Engine.RunSeconds(1f);
         }

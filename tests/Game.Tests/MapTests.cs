@@ -1,52 +1,18 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using com.calnero.core.assetloader;
 using com.calnero.puzzlecafe;
 using com.calnero.quests;
-using FluxCore;
-using PuzzleCafe.Installer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Headless;
 using UnityEngine.SceneManagement;
 using Xunit;
-using Zenject;
 
 /// <summary>
 /// The café's map as the player meets it: the areas and their items after a start, taps and holds
-/// on the items, and the food a task unlocks, in a café scene that binds and starts what the map
-/// needs as MainSceneInstaller and MainSceneLoader do.
+/// on the items, and the food a task unlocks, in the café as the host starts it.
 /// </summary>
 public class MapTests : MainSceneTest, IDisposable
 {
-    /// <summary>The map part of MainSceneLoader's start.</summary>
-    private class MapSceneLoader : MonoBehaviour
-    {
-        [Inject] private ItemInteractionManager _itemInteractionManager = null;
-        [Inject] private ItemDataManager _itemDataManager = null;
-        [Inject] private LocatorLoader _locatorLoader = null;
-        [Inject] private SkinSetDataManager _skinSetDataManager = null;
-        [Inject] private TaskCommandDataManager _taskCommandDataManager = null;
-        [Inject] private TaskCommandController _taskCommandController = null;
-        [Inject] private AreaLoader _areaLoader = null;
-
-        private IEnumerator Start()
-        {
-            AssetLoaderService.AssetLoader = ScriptableObject.CreateInstance<ResourcesAssetLoader>();
-            yield return ExtendedQuestManager.WaitForActivation();
-            SkinInfoManager.Instance.enabled = true;
-            yield return SkinInfoManager.WaitForActivation();
-            _itemInteractionManager.Init();
-            _itemDataManager.Init();
-            _locatorLoader.Init();
-            _skinSetDataManager.Init();
-            _taskCommandDataManager.Init();
-            _taskCommandController.Init();
-            _areaLoader.LoadAllAreas();
-        }
-    }
-
     private readonly List<string> _log = new List<string>();
 
     public MapTests()
@@ -65,33 +31,10 @@ public class MapTests : MainSceneTest, IDisposable
         _log.Add(condition);
     }
 
-    private static void StartCafe()
-    {
-        Engine.RegisterScene("MainScene", () =>
-        {
-            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.Installers.Add(context.gameObject.AddComponent<MainSceneInstaller>());
-            new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
-            new GameObject("MapSceneLoader").AddComponent<MapSceneLoader>();
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            var camera = new GameObject("Main Camera", typeof(Camera), typeof(IsometricCamera), typeof(IsometricCameraController));
-            camera.tag = "MainCamera";
-            camera.transform.position = IsometricCamera.GetCameraPosition(Vector3.zero);
-            new GameObject("MainUI", typeof(RectTransform), typeof(Canvas));
-        });
-        SceneManager.LoadScene("MainScene");
-        Engine.RunFrames(15);
-    }
-
     private static SpriteRenderer Sprite(string path)
     {
         GameObject go = Player.Find(path + "/Sprite");
         return go != null ? go.GetComponent<SpriteRenderer>() : null;
-    }
-
-    private static DiContainer SceneContainer
-    {
-        get { return UnityEngine.Object.FindObjectOfType<SceneContext>().Container; }
     }
 
     [Fact]

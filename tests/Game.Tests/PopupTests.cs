@@ -7,7 +7,7 @@ using Xunit;
 using Zenject;
 
 /// <summary>Popups through PopupManager, the HUD's keyed hiding, and scene changes through the curtain.</summary>
-public class PopupTests : EngineTest, System.IDisposable
+public class PopupTests : MainSceneTest, System.IDisposable
 {
     /// <summary>A scene's loader: the scene is ready at its first Start.</summary>
     private class ReadyOnStart : MonoBehaviour
@@ -44,11 +44,6 @@ public class PopupTests : EngineTest, System.IDisposable
         _log.Add(condition);
     }
 
-    private static PopupManager Popups
-    {
-        get { return ProjectContext.Instance.Container.Resolve<PopupManager>(); }
-    }
-
     private static LoadDataSelectionPopupData DataConflict(System.Action<bool> choose)
     {
         var local = new Dictionary<string, SerializableData>
@@ -68,11 +63,6 @@ public class PopupTests : EngineTest, System.IDisposable
     {
         return new ConfirmationPopupData("ConfirmationPopup", "ui.popup.confirmation.appuid.conflict.restart.title",
             "ui.popup.confirmation.appuid.conflict.restart.definition", null, accept, "ui.popup.confirmation.appuid.conflict.button.ok");
-    }
-
-    private static string TextOf(string path)
-    {
-        return Player.Find(path).GetComponent<UnityEngine.UI.Text>().text;
     }
 
     [Fact]

@@ -1,57 +1,23 @@
 using System;
-using System.Collections;
 using System.Linq;
-using com.calnero.core.assetloader;
 using com.calnero.core.objective;
 using com.calnero.managers.exchangeManager;
 using com.calnero.managers.inventoryManager;
-using com.calnero.puzzlecafe;
 using com.calnero.quests;
-using FluxCore;
 using FluxCore.Adaptors;
-using PuzzleCafe.Installer;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Headless;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
-using Zenject;
 
 /// <summary>
 /// The quest chain as the player meets it: the HUD's task button, the task list's rows and the
-/// quest flow of ExtendedQuestManager, in a café scene that binds and starts what the quests need.
+/// quest flow of ExtendedQuestManager, in the café as the host starts it.
 /// </summary>
 public class QuestTests : MainSceneTest, IDisposable
 {
-    /// <summary>The map and quest part of MainSceneLoader's start.</summary>
-    private class QuestSceneLoader : MonoBehaviour
-    {
-        [Inject] private ItemInteractionManager _itemInteractionManager = null;
-        [Inject] private ItemDataManager _itemDataManager = null;
-        [Inject] private LocatorLoader _locatorLoader = null;
-        [Inject] private SkinSetDataManager _skinSetDataManager = null;
-        [Inject] private TaskCommandDataManager _taskCommandDataManager = null;
-        [Inject] private AreaLoader _areaLoader = null;
-        [Inject] private ExtendedQuestManager _extendedQuestManager = null;
-
-        private IEnumerator Start()
-        {
-            AssetLoaderService.AssetLoader = ScriptableObject.CreateInstance<ResourcesAssetLoader>();
-            yield return ExtendedQuestManager.WaitForActivation();
-            SkinInfoManager.Instance.enabled = true;
-            yield return SkinInfoManager.WaitForActivation();
-            _itemInteractionManager.Init();
-            _itemDataManager.Init();
-            _locatorLoader.Init();
-            _skinSetDataManager.Init();
-            _taskCommandDataManager.Init();
-            _areaLoader.LoadAllAreas();
-            TimeManager.Instance.reboundAllTimeEntries(_extendedQuestManager.gameObject);
-            _extendedQuestManager.ActivateNextQuest();
-        }
-    }
-
     private static ExtendedQuestManager Quests
     {
         get { return ExtendedQuestManager.Instance; }
@@ -60,26 +26,6 @@ public class QuestTests : MainSceneTest, IDisposable
     private static InventoryManager Inventory
     {
         get { return Resolve<InventoryManager>(); }
-    }
-
-    private static void StartCafe()
-    {
-        Engine.RegisterScene("MainScene", () =>
-        {
-            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.Installers.Add(context.gameObject.AddComponent<MainSceneInstaller>());
-            new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
-            new GameObject("QuestSceneLoader").AddComponent<QuestSceneLoader>();
-            new GameObject("MainSceneEventListener").AddComponent<MainSceneEventListener>();
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            var camera = new GameObject("Main Camera", typeof(Camera), typeof(IsometricCamera), typeof(IsometricCameraController));
-            camera.tag = "MainCamera";
-            new GameObject("MainUI", typeof(RectTransform), typeof(Canvas));
-            var canvas = new GameObject("MainCanvas", typeof(RectTransform), typeof(Canvas));
-            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/MainUI/Hud"), canvas.transform).name = "Hud";
-        });
-        SceneManager.LoadScene("MainScene");
-        Engine.RunFrames(15);
     }
 
     private static void SetStars(int stars)
@@ -97,11 +43,6 @@ public class QuestTests : MainSceneTest, IDisposable
     {
         Player.Click("Hud/Menu/TaskButton");
         Engine.RunSeconds(0.5f);
-    }
-
-    private static string TextOf(string path)
-    {
-        return Player.Find(path).GetComponent<Text>().text;
     }
 
     public new void Dispose()

@@ -1,14 +1,8 @@
-using System.Collections;
-using com.calnero.core.assetloader;
 using com.calnero.managers.exchangeManager;
 using com.calnero.managers.inventoryManager;
 using com.calnero.puzzlecafe;
-using FluxCore;
-using PuzzleCafe.Installer;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Headless;
-using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
 
@@ -19,59 +13,16 @@ using Zenject;
 /// </summary>
 public class SkinTests : MainSceneTest
 {
-    /// <summary>The map part of MainSceneLoader's start.</summary>
-    private class SkinSceneLoader : MonoBehaviour
-    {
-        [Inject] private ItemInteractionManager _itemInteractionManager = null;
-        [Inject] private ItemDataManager _itemDataManager = null;
-        [Inject] private LocatorLoader _locatorLoader = null;
-        [Inject] private SkinSetDataManager _skinSetDataManager = null;
-        [Inject] private TaskCommandDataManager _taskCommandDataManager = null;
-        [Inject] private TaskCommandController _taskCommandController = null;
-        [Inject] private AreaLoader _areaLoader = null;
-
-        private IEnumerator Start()
-        {
-            AssetLoaderService.AssetLoader = ScriptableObject.CreateInstance<ResourcesAssetLoader>();
-            yield return ExtendedQuestManager.WaitForActivation();
-            SkinInfoManager.Instance.enabled = true;
-            yield return SkinInfoManager.WaitForActivation();
-            _itemInteractionManager.Init();
-            _itemDataManager.Init();
-            _locatorLoader.Init();
-            _skinSetDataManager.Init();
-            _taskCommandDataManager.Init();
-            _taskCommandController.Init();
-            _areaLoader.LoadAllAreas();
-        }
-    }
-
     private const int SofaId = 3;
     private const string Panel = "SkinSelectionUIController(Clone)";
 
-    /// <summary>Starts the café with the HUD on the main canvas; an unskinned sofa gets quest 30's skin.</summary>
-    private static void StartCafe()
+    /// <summary>Starts the café; an unskinned sofa gets quest 30's skin.</summary>
+    private static void StartWithSkin()
     {
-        Engine.RegisterScene("MainScene", () =>
-        {
-            var context = new GameObject("SceneContext").AddComponent<SceneContext>();
-            context.Installers.Add(context.gameObject.AddComponent<MainSceneInstaller>());
-            new GameObject("ExtendedQuestManager").AddComponent<ExtendedQuestManager>();
-            new GameObject("SkinSceneLoader").AddComponent<SkinSceneLoader>();
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            var camera = new GameObject("Main Camera", typeof(Camera), typeof(IsometricCamera), typeof(IsometricCameraController));
-            camera.tag = "MainCamera";
-            camera.transform.position = IsometricCamera.GetCameraPosition(Vector3.zero);
-            var canvas = new GameObject("MainUI", typeof(RectTransform), typeof(Canvas));
-            GameObject hud = Object.Instantiate(Resources.Load<GameObject>("Prefabs/MainUI/Hud"), canvas.transform);
-            hud.name = "Hud";
-            new GameObject("SceneResourceHolder").AddComponent<SceneResourceHolder>().Hud = hud.GetComponent<HudController>();
-        });
-        SceneManager.LoadScene("MainScene");
-        Engine.RunFrames(15);
+        StartCafe();
         // After a restart the sofa already shows its saved skin.
         if (SofaSkin() != null) return;
-        var taskCommandController = Object.FindObjectOfType<SceneContext>().Container.Resolve<TaskCommandController>();
+        var taskCommandController = SceneContainer.Resolve<TaskCommandController>();
         TaskCommandController.ExecuteCommandGroup(taskCommandController.GetTaskCommandListOfGroup("Quest30Task1"));
         Engine.RunSeconds(1f);
     }
@@ -108,9 +59,9 @@ public class SkinTests : MainSceneTest
     [Fact]
     public void AHoldOnASkinnedItemOpensTheSelectionAndASlotPreviewsItsSkin()
     {
-        StartCafe();
+        StartWithSkin();
         Assert.Equal("SofaGreen", SofaSkin());
-        var signal = Object.FindObjectOfType<SceneContext>().Container.Resolve<SkinSelectionSignal>();
+        var signal = SceneContainer.Resolve<SkinSelectionSignal>();
 
         OpenSelection();
 
@@ -135,7 +86,7 @@ public class SkinTests : MainSceneTest
     public void ConfirmTakesTheFirstSkinFreeThenPaysAndTheSkinIsKeptAfterARestart()
     {
         string dataPath = Engine.DataPath;
-        StartCafe();
+        StartWithSkin();
         InventoryManager.Instance.Process(new ExchangeData(ExchangeType.Score, (int)ScoreType.Coin, 500));
 
         OpenSelection();
@@ -158,7 +109,7 @@ public class SkinTests : MainSceneTest
         Assert.Equal("SofaBlue", SofaSkin());
 
         Engine.Reset(dataPath);
-        StartCafe();
+        StartWithSkin();
 
         Assert.Equal(2, SkinInfoManager.Instance.GetSelectedSkin(SofaId));
         Assert.Equal("SofaBlue", SofaSkin());
@@ -168,8 +119,8 @@ public class SkinTests : MainSceneTest
     [Fact]
     public void CancelRevertsThePreviewAndEndsTheSelection()
     {
-        StartCafe();
-        var signal = Object.FindObjectOfType<SceneContext>().Container.Resolve<SkinSelectionSignal>();
+        StartWithSkin();
+        var signal = SceneContainer.Resolve<SkinSelectionSignal>();
         bool? exited = null;
         signal.Listen((isEnter, isCutsceneRunning) => exited = !isEnter);
 
@@ -187,7 +138,7 @@ public class SkinTests : MainSceneTest
     [Fact]
     public void AFailedPaymentKeepsTheOwnedSkin()
     {
-        StartCafe();
+        StartWithSkin();
         SkinInfoManager.Instance.UnlockSkin(SofaId, 1);
         SkinInfoManager.Instance.SetSkinSelected(SofaId, 1);
 
@@ -205,8 +156,8 @@ public class SkinTests : MainSceneTest
     [Fact]
     public void ATapOnAnUnskinnedItemClosesASetSelection()
     {
-        StartCafe();
-        DiContainer container = Object.FindObjectOfType<SceneContext>().Container;
+        StartWithSkin();
+        DiContainer container = SceneContainer;
         var signal = container.Resolve<SkinSelectionSignal>();
         var sofa = container.Resolve<AreaLoader>().GetItem(container.Resolve<ItemDataManager>().GetItemById(SofaId)).VisualController.skinController;
         container.Resolve<SkinSelectionUIHelper>().StartSkinSetSelection(new System.Collections.Generic.List<MapItemSkinController> { sofa },

@@ -22,7 +22,6 @@ namespace UnityEngine.EventSystems
     public class BaseEventData
     {
         public BaseEventData(EventSystem eventSystem) { }
-        public GameObject selectedObject { get { return EventSystem.current?.currentSelectedGameObject; } }
     }
 
     public class PointerEventData : BaseEventData
@@ -32,7 +31,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 pressPosition { get; set; }
         public int pointerId { get; set; }
-        public int clickCount { get; set; } = 1;
         public InputButton button { get; set; }
         public GameObject pointerPress { get; set; }
     }

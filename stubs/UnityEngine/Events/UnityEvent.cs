@@ -31,7 +31,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { (m_Listeners ?? (m_Listeners = new List<Delegate>())).Add(d); }
         protected void Remove(Delegate d) { m_Listeners?.Remove(d); }
         public void RemoveAllListeners() { m_Listeners?.Clear(); }
-        public int GetPersistentEventCount() { return m_PersistentCalls == null ? 0 : m_PersistentCalls.Count; }
 
         /// <summary>Sends the persistent calls; a call without a target is skipped, as in Unity.</summary>
         protected void InvokePersistent()

@@ -49,14 +49,6 @@ namespace UnityEngine
             return Euler(euler.x, euler.y, euler.z);
         }
 
-        /// <summary>Rotation of angle degrees about axis (the axis need not be unit length).</summary>
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            double length = Math.Sqrt((double)axis.x * axis.x + (double)axis.y * axis.y + (double)axis.z * axis.z);
-            if (length < 1e-12) return identity;
-            return AxisRotation(angle, axis.x / length, axis.y / length, axis.z / length);
-        }
-
         /// <summary>
         /// The rotation that turns Vector3.forward to point along forward and keeps Vector3.up
         /// as close to upwards as possible. A zero forward gives identity; when forward is
@@ -171,47 +163,6 @@ namespace UnityEngine
         public static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        }
-
-        /// <summary>
-        /// Turns from a (t = 0) to b (t = 1) along the shorter arc at constant speed; t is
-        /// clamped to 0..1. The result is unit length.
-        /// </summary>
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            double tt = Mathf.Clamp01(t);
-            double ax = a.x, ay = a.y, az = a.z, aw = a.w;
-            double bx = b.x, by = b.y, bz = b.z, bw = b.w;
-            double dot = ax * bx + ay * by + az * bz + aw * bw;
-            if (dot < 0.0)
-            {
-                // q and -q are the same rotation; take the one nearer to a.
-                bx = -bx; by = -by; bz = -bz; bw = -bw;
-                dot = -dot;
-            }
-
-            double wa, wb;
-            if (dot > 0.9995)
-            {
-                // Nearly the same rotation: a straight blend is accurate and avoids dividing by ~0.
-                wa = 1.0 - tt;
-                wb = tt;
-            }
-            else
-            {
-                double theta = Math.Acos(Math.Min(1.0, dot));
-                double sinTheta = Math.Sin(theta);
-                wa = Math.Sin((1.0 - tt) * theta) / sinTheta;
-                wb = Math.Sin(tt * theta) / sinTheta;
-            }
-
-            double rx = wa * ax + wb * bx;
-            double ry = wa * ay + wb * by;
-            double rz = wa * az + wb * bz;
-            double rw = wa * aw + wb * bw;
-            double length = Math.Sqrt(rx * rx + ry * ry + rz * rz + rw * rw);
-            if (length < 1e-12) return identity;
-            return new Quaternion((float)(rx / length), (float)(ry / length), (float)(rz / length), (float)(rw / length));
         }
 
         /// <summary>

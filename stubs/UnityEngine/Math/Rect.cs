@@ -43,12 +43,6 @@ namespace UnityEngine
 
         public static Rect zero => new Rect(0f, 0f, 0f, 0f);
 
-        /// <summary>The rectangle spanning xmin..xmax and ymin..ymax.</summary>
-        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax)
-        {
-            return new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
-        }
-
         public float x { get => m_XMin; set => m_XMin = value; }
         public float y { get => m_YMin; set => m_YMin = value; }
         public float width { get => m_Width; set => m_Width = value; }

@@ -16,7 +16,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return m_Data?.name; } }
         public bool isLoaded { get { return m_Data != null && m_Data.isLoaded; } }
         public int handle { get { return m_Data?.handle ?? 0; } }
-        public int rootCount { get { return m_Data?.roots.Count ?? 0; } }
         public bool IsValid() { return m_Data != null; }
         public GameObject[] GetRootGameObjects() { return m_Data == null ? new GameObject[0] : m_Data.roots.Select(t => t.gameObject).ToArray(); }
 
@@ -38,7 +37,6 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount { get { return Engine.s_Scenes.Count; } }
         public static Scene GetActiveScene() { return Engine.ActiveScene; }
-        public static Scene GetSceneAt(int index) { return new Scene(Engine.s_Scenes[index]); }
         public static Scene GetSceneByName(string name) { return new Scene(Engine.s_Scenes.FirstOrDefault(s => s.name == name)); }
 
         public static bool SetActiveScene(Scene scene)

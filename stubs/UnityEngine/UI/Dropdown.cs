@@ -32,7 +32,6 @@ namespace UnityEngine.UI
         [SerializeField] private int m_Value;
         public DropdownEvent onValueChanged = new DropdownEvent();
 
-        public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
         public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
         public int value { get { return m_Value; } set { Set(value, true); } }
         public void SetValueWithoutNotify(int input) { Set(input, false); }

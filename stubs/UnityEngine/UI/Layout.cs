@@ -9,7 +9,6 @@ namespace UnityEngine.UI
         [SerializeField] private RectTransform m_Viewport;
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public float verticalNormalizedPosition { get; set; }
     }
 
     public abstract class LayoutGroup : EventSystems.UIBehaviour { }
