@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using com.calnero.managers.exchangeManager;
 using com.calnero.managers.inventoryManager;
 using FluxCore;
@@ -84,6 +85,42 @@ public class BoosterTests : EngineTest
     }
 
     [Fact]
+    public void TheRainbowHammerClearsTheTappedColourAndIsUsedUp()
+    {
+        Own(0, (BoosterType.RainbowHammer, 1));
+        Match3ObstacleTests.Play(Match3ObstacleTests.Board(Board, TargetType.Color1, 10));
+
+        Player.Click("BoosterPanel/RainbowHammer/Enabled");
+        Player.Tap("Container (2,0)");
+        Engine.RunSeconds(2f);
+
+        Assert.Equal(3, TargetManager.Instance.currentTargets[0].current);
+        Assert.Equal(0, Stock(BoosterType.RainbowHammer));
+        Assert.False(BoosterManager.Instance.IsRainbowHammerSelected());
+        Assert.Equal(10, LimitManager.Instance.GetRemainingMoves());
+    }
+
+    [Fact]
+    public void TheHammerTutorialShowsAtItsUnlockLevelAndCompletesWhenFollowed()
+    {
+        Own(0, (BoosterType.Hammer, 1));
+        Scenes.RegisterAll();
+        Scenes.Start("Match3Scene");
+        Engine.RunSeconds(2f);
+        StateManager.Instance.StartLevel(7, new HashSet<BoosterType>());
+        Engine.RunSeconds(3f);
+        Assert.NotNull(Player.Find("BoosterPanel/Hammer/TutorialArrow"));
+
+        Player.Click("BoosterPanel/Hammer/Enabled");
+        Player.Tap("Container (2,2)");
+        Engine.RunSeconds(1f);
+
+        Assert.True(Resolve<TutorialManager>().IsTutorialComplete(TutorialDataType.HammerTutorial));
+        Assert.False(Match3TutorialManager.Instance.HasTutorial());
+        Assert.Equal(0, Stock(BoosterType.Hammer));
+    }
+
+    [Fact]
     public void TheClaimPopupGrantsItsBoostersOnce()
     {
         MockScoreManager score = SingletonComponent<MockScoreManager>.Instance;
@@ -119,6 +156,21 @@ public class BoosterTests : EngineTest
 
         Assert.Single(Object.FindObjectsOfType<LevelEnterPopup>());
         Assert.NotNull(Player.Find("LevelEnterPopup/Panel/Boosters/RainbowBooster/Selected"));
+    }
+
+    [Fact]
+    public void GivingUpALostLevelRecommendsAnUnlockedBooster()
+    {
+        Own(0, (BoosterType.BombAndFirework, 0));
+        Match3ObstacleTests.Play(Match3ObstacleTests.Board(Board, TargetType.Color1, 10));
+        StateManager.Instance.DebugFail();
+        Engine.RunSeconds(2f);
+
+        Player.Click("LevelOutOfMovesPopup/Panel/CloseButton");
+        Engine.RunSeconds(1f);
+
+        Assert.NotNull(Player.Find("BoosterRecommendationPopup/Panel/BombFirework"));
+        Assert.Null(Player.Find("BoosterRecommendationPopup/Panel/Rainbow"));
     }
 
     [Fact]
@@ -160,6 +212,57 @@ public class BoosterTests : EngineTest
         Player.Click("DebugUI/PreviousLevel");
         Assert.Equal(4, SingletonComponent<LevelManager>.Instance.currentLevelNo);
         Assert.Equal(9, SingletonComponent<LevelManager>.Instance.currentLevel.height);
+    }
+
+    [Fact]
+    public void TheDebugPanelSelectsALevelFromTheMapAndAddsRandomPowerUps()
+    {
+        Scenes.RegisterAll();
+        Scenes.Start("Match3Scene");
+        Engine.RunSeconds(2f);
+        StateManager.Instance.StartLevel(5, new HashSet<BoosterType>());
+        Engine.RunSeconds(1f);
+
+        Player.Click("Debug/DebugButton");
+        Player.Click("DebugUI/LevelSelection");
+        Engine.RunFrames(2);
+        Assert.Equal(11, Object.FindObjectsOfType<LevelSelectionItem>().Length);
+        Player.Click("LevelSelectionPopup/Panel/Scroll/Items/LevelSelectionItem(Clone)/Normal");
+        Engine.RunSeconds(1f);
+        Assert.Equal(1, SingletonComponent<LevelManager>.Instance.currentLevelNo);
+        Assert.Null(Player.Find("LevelSelectionPopup"));
+
+        Player.Click("DebugUI/RandomPowerUps");
+        Engine.RunSeconds(1f);
+        Assert.Equal(3, BoardManager.Instance.Count(square => square.HasDrop() && PowerUpManager.Instance.IsPowerUp(square.container.drop)));
+    }
+
+    [Fact]
+    public void EachDebugActionModeActsOnTheTappedSquare()
+    {
+        Match3ObstacleTests.Play(Match3ObstacleTests.Board("135241/352413/524135/241352/413524", TargetType.Color1, 50));
+        DebugActionMode[] modes = ((DebugActionMode[])System.Enum.GetValues(typeof(DebugActionMode))).Where(mode => mode != DebugActionMode.Swap).ToArray();
+        // What each mode leaves on its square: a drop or obstacle type, or "" for a new piece; a wall mode walls it off.
+        string[] expected = { "", "", "Plane", "FireworkHorizontal", "FireworkVertical", "Bomb", "Rainbow", "", "Box1", "IceCube1", "Chain1", "Coconut1", "Stone1", "Barrel1", "BreadsterDouble1", "BreadsterSingle", "Honey1", "Almond", "Candle1", "IceCream1", "", "", "", "", "Jam1" };
+        SquarePosition[] wallSides = { SquarePosition.Left, SquarePosition.Right, SquarePosition.Down, SquarePosition.Up };
+        // This board has no move, so without hints it is not shuffled under the taps.
+        HintManager.Instance.DisableHints();
+        Player.Click("Debug/DebugButton");
+
+        for (int i = 0; i < modes.Length; i++)
+        {
+            SquareModel square = Match3ObstacleTests.Square(i % 6, i / 6);
+            ContainerModel before = square.container;
+            Player.Click("DebugUI/ActionMode");
+            Player.Click("ActionSelectionPopup/Panel/" + modes[i] + "Button");
+            Player.Tap("Square " + square.pos);
+            Engine.RunSeconds(2f);
+
+            string contents = square.container.drop?.type + " " + string.Join(" ", square.container.obstacles.Select(o => o.type));
+            if (modes[i].ToString().StartsWith("Wall")) Assert.True(WallManager.Instance.IsWallBlockingBetween(square.pos, square.pos + wallSides[i - 20]), modes[i].ToString());
+            else if (expected[i] == "") Assert.False(before == square.container, modes[i].ToString());
+            else Assert.Contains(expected[i], contents);
+        }
     }
 
     [Fact]

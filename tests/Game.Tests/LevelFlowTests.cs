@@ -54,6 +54,24 @@ public class LevelFlowTests : MainSceneTest
     }
 
     [Fact]
+    public void ABoosterSelectedInTheLevelEnterPopupIsPlacedOnTheBoardAtStart()
+    {
+        StartCafe();
+        Resolve<UnlockManager>().Unlock(UnlockType.Booster, (int)BoosterType.Rainbow);
+        Inventory.Process(new ExchangeData(ExchangeType.Booster, (int)BoosterType.Rainbow, 1));
+        Player.Click("Hud/Menu/PlayButton");
+        Engine.RunFrames(2);
+
+        Player.Click("LevelEnterPopup/Panel/Boosters/RainbowBooster/Enabled");
+        Player.Click("LevelEnterPopup/Panel/PlayButton");
+        Engine.RunSeconds(6f);
+
+        Assert.Single(BoardManager.Instance, square => square.HasDrop() && square.container.drop.type == DropType.Rainbow);
+        Assert.Equal(0, Inventory.GetValue(ExchangeType.Booster, (int)BoosterType.Rainbow));
+        Assert.False(StateManager.Instance.IsUserActionsLocked());
+    }
+
+    [Fact]
     public void AWonLevelShowsItsRewardsAndTheCafeGetsThemOnce()
     {
         PlayLevel();

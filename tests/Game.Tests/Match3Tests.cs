@@ -122,6 +122,33 @@ public class Match3Tests : EngineTest
     }
 
     [Fact]
+    public void TwoFireworksSwappedTogetherFireTheirCombo()
+    {
+        Match3ObstacleTests.Play(Match3ObstacleTests.Board("3412/HH34/1212", TargetType.Firework, 5));
+        // The combo fires a line down the first column and a cross at the second square.
+        List<ContainerModel> hit = BoardManager.Instance.Where(square => square.pos.row == 1 || square.pos.col < 2).Select(square => square.container).ToList();
+
+        Swipe(0, 1, 1, 0);
+        Engine.RunSeconds(3f);
+
+        Assert.Equal(2, TargetManager.Instance.currentTargets[0].current);
+        Assert.Equal(9, LimitManager.Instance.GetRemainingMoves());
+        List<ContainerModel> left = BoardManager.Instance.Select(square => square.container).ToList();
+        Assert.All(hit, container => Assert.DoesNotContain(container, left));
+    }
+
+    [Fact]
+    public void APauseWithoutInputPlaysAHint()
+    {
+        StartBoard(Board, 10, TargetType.Color5, 20);
+        Assert.Null(Player.Find("Board/Animations/SquareHighlightAnimation"));
+
+        Engine.RunSeconds(5f);
+
+        Assert.NotNull(Player.Find("Board/Animations/SquareHighlightAnimation"));
+    }
+
+    [Fact]
     public void BoardWithoutMovesIsShuffled()
     {
         StartBoard("123/231/312", 10, TargetType.Color5, 20);
