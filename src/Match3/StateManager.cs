@@ -355,9 +355,9 @@ namespace Match3
         protected IEnumerator UseRemainingMoves()
         {
             int moves = LimitManager.Instance.GetRemainingMoves();
-            if(moves > 0 && RandomPowerUpPositions().Count > 10)
+            List<SquareModel> randomSquares = RandomPowerUpPositions();
+            if(moves > 0 && randomSquares.Count > 10)
             {
-                List<SquareModel> randomSquares = RandomPowerUpPositions();
                 List<SquarePosition> positions = new List<SquarePosition>();
                 // Uses at most as many remaining moves as there are candidate squares minus 10, so
                 // at least ten plain squares stay untouched. Example: 7 moves and 12 candidates
