@@ -56,13 +56,14 @@ namespace UnityEngine
     {
         [SerializeField] private bool m_Enabled = true;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
 
     public class BoxCollider : Collider
     {
         public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
+        public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(size, transform.lossyScale)); } }
     }
 
     /// <summary>Keeps its clip and volume; plays nothing.</summary>

@@ -54,9 +54,6 @@ namespace UnityEngine.Headless
         private static bool Holds(Collider collider, Vector3 point)
         {
             Bounds bounds = collider.bounds;
-            if (collider is BoxCollider box) {
-                bounds = new Bounds(box.transform.TransformPoint(box.center), Vector3.Scale(box.size, box.transform.lossyScale));
-            }
             return Mathf.Abs(point.x - bounds.center.x) <= bounds.extents.x && Mathf.Abs(point.y - bounds.center.y) <= bounds.extents.y;
         }
     }
