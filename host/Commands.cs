@@ -5,7 +5,8 @@ using UnityEngine.Headless;
 
 /// <summary>
 /// The host's commands, one a line. An object is named by its name or by the end of its path in
-/// the active hierarchy, e.g. "PopupCanvas/LivesPopup/CloseButton"; a name with spaces is quoted.
+/// the active hierarchy, e.g. "PopupCanvas/LivesPopup/CloseButton"; a name with spaces is quoted,
+/// and "OBJ#N" names the Nth match in the order the screen prints them.
 /// </summary>
 public static class Commands
 {
@@ -21,7 +22,8 @@ public static class Commands
   drag OBJ DX DY       drag from an object by DX, DY screen pixels
   key NAME             press a key (Escape, Return, A...)
   screen               print the active hierarchy with texts, images and states
-  quit                 stop";
+  quit                 stop
+OBJ#N names the Nth object that matches OBJ, in the order screen prints them.";
 
     /// <summary>Runs one command line; false to stop.</summary>
     public static bool Run(string line)

@@ -3,7 +3,6 @@ using System.Linq;
 using com.calnero.managers.inventoryManager;
 using FluxCore.Adaptors;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.Headless;
 using UnityEngine.UI;
 using Xunit;
@@ -25,8 +24,10 @@ public class CheatTests : MainSceneTest, IDisposable
             Popups.Show<CheatPopup>();
             Engine.RunFrames(1);
         }
-        Click(Player.Find("CheatPopup/Panel/CheatList").GetComponentsInChildren<CheatButtonItem>()
-            .Single(item => item.GetComponentInChildren<Text>().text == name).gameObject);
+        // The rows share one name: the host names the Nth of them.
+        int row = Array.FindIndex(Player.Find("CheatPopup/Panel/CheatList").GetComponentsInChildren<CheatButtonItem>(),
+            item => item.GetComponentInChildren<Text>().text == name);
+        Player.Click("CheatButtonItem(Clone)#" + (row + 1));
     }
 
     /// <summary>The argument widget labelled with the key.</summary>
@@ -34,12 +35,6 @@ public class CheatTests : MainSceneTest, IDisposable
     {
         return Player.Find("CheatPopup/Panel/CheatView/Arguments").GetComponentsInChildren<Text>()
             .First(label => label.text == key).transform.parent.gameObject;
-    }
-
-    private static void Click(GameObject target)
-    {
-        EventSystem.current.Click(target);
-        Engine.RunFrames(1);
     }
 
     [Fact]
@@ -72,7 +67,7 @@ public class CheatTests : MainSceneTest, IDisposable
         Engine.RunFrames(1);
 
         OpenCheat("CheatSpin");
-        Click(Argument("OpenIfReady"));
+        Player.Click("CheatArgumentViewButton(Clone)/Button");
         Assert.Null(Player.Find("SpinPopup"));
 
         // A shorter cooldown does not offer the wheel before it ends.
@@ -84,7 +79,7 @@ public class CheatTests : MainSceneTest, IDisposable
         Engine.RunFrames(1);
         Assert.NotNull(Player.Find("Hud/Menu/SpinButton"));
 
-        Click(Argument("OpenIfReady"));
+        Player.Click("CheatArgumentViewButton(Clone)/Button");
         Assert.NotNull(Player.Find("SpinPopup"));
         Assert.Null(Player.Find("CheatPopup"));
     }

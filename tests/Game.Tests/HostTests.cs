@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using FluxCore.Adaptors;
+using UnityEngine.Headless;
 using Xunit;
 
 /// <summary>The start: the host's command line and its command loop.</summary>
@@ -19,21 +21,45 @@ public class HostTests : EngineTest
         Assert.Contains("There is no scene 'NoSuchScene'", error.ToString());
     }
 
-    [Fact]
-    public void TheCafeStartsRunsCommandsAndStopsOnQuit()
+    /// <summary>Starts the scene on the data folder, runs the commands and returns what the host printed.</summary>
+    private static string Run(string scene, string commands, string data)
     {
         var output = new StringWriter();
         TextReader oldIn = Console.In;
         TextWriter oldOut = Console.Out;
-        Console.SetIn(new StringReader("seconds 1\nscreen\nquit\nscreen\n"));
+        Console.SetIn(new StringReader(commands));
         Console.SetOut(output);
         try {
-            Assert.Equal(0, Program.Main(new[] { "MainScene", "--data", UnityEngine.Headless.Engine.DataPath }));
+            Assert.Equal(0, Program.Main(new[] { scene, "--data", data }));
         } finally {
             Console.SetIn(oldIn);
             Console.SetOut(oldOut);
         }
-        Assert.Contains("scene MainScene (active)", output.ToString());
-        Assert.Equal(1, System.Text.RegularExpressions.Regex.Matches(output.ToString(), "scene MainScene").Count);
+        return output.ToString();
+    }
+
+    [Fact]
+    public void TheCafeStartsRunsCommandsAndStopsOnQuit()
+    {
+        string output = Run("MainScene", "seconds 1\nscreen\nquit\nscreen\n", Engine.DataPath);
+        Assert.Contains("scene MainScene (active)", output);
+        Assert.Equal(1, System.Text.RegularExpressions.Regex.Matches(output, "scene MainScene").Count);
+    }
+
+    [Fact]
+    public void AClickFiresOnReleaseSoThePanelItOpensStaysOpen()
+    {
+        string output = Run("CutsceneTestScene", "seconds 3\ntype CutsceneId A1_Makeover\nclick PlayCutsceneButton\nseconds 1\nscreen\n", Engine.DataPath);
+        Assert.DoesNotContain("Analytics action 200304", output);
+        Assert.Contains("SkinSelectionUIController(Clone)", output);
+    }
+
+    [Fact]
+    public void TheGameClockGoesOnFromWhereTheLastRunOnTheDataFolderLeftIt()
+    {
+        string data = Engine.DataPath;
+        Run("MainScene", "seconds 60\nquit\n", data);
+        Run("MainScene", "frames 1\n", data);
+        Assert.True((Timestamp.GetServerDateTime() - DateTime.UtcNow).TotalSeconds > 55);
     }
 }

@@ -193,11 +193,11 @@ public class QuestTests : MainSceneTest, IDisposable
         Quests.ActivateNextQuest();
         Popups.Show<CheatPopup>();
         Engine.RunFrames(1);
-        EventSystem.current.Click(Player.Find("CheatPopup/Panel/CheatList").GetComponentsInChildren<CheatButtonItem>()
+        EventSystem.current.Release(Player.Find("CheatPopup/Panel/CheatList").GetComponentsInChildren<CheatButtonItem>()
             .Single(item => item.GetComponentInChildren<Text>().text == "CheatQuest").gameObject);
 
         Engine.RunFrames(1);
-        EventSystem.current.Click(Player.Find("CheatView/Arguments").GetComponentsInChildren<Text>()
+        EventSystem.current.Release(Player.Find("CheatView/Arguments").GetComponentsInChildren<Text>()
             .First(label => label.text == "End Of The Old Café").transform.parent.gameObject);
         SceneManager.LoadScene("MainScene");
         Engine.RunFrames(15);

@@ -36,7 +36,7 @@ namespace UnityEngine.EventSystems
     }
 
     /// <summary>
-    /// The scene's event system. The host's pointer reaches UI objects through Press and Click;
+    /// The scene's event system. The host's pointer reaches UI objects through Press and Release;
     /// IsPointerOverGameObject tells whether the pointer is on one.
     /// </summary>
     public class EventSystem : UIBehaviour
@@ -61,16 +61,24 @@ namespace UnityEngine.EventSystems
             if (selected != null) ExecuteEvents.Execute<ISelectHandler>(selected, new BaseEventData(this), (h, d) => h.OnSelect(d));
         }
 
-        /// <summary>Host side: the pointer goes down and up on a UI object, as a tap on the screen would.</summary>
-        public void Click(GameObject target)
+        /// <summary>Host side: the pointer goes down on a UI object, which gets OnPointerDown and becomes the selection.</summary>
+        public void Press(GameObject target)
         {
-            var data = new PointerEventData(this) { position = Input.mousePosition, pressPosition = Input.mousePosition };
-            GameObject down = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(target, data, (h, d) => h.OnPointerDown((PointerEventData)d));
+            ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(target, Data(), (h, d) => h.OnPointerDown((PointerEventData)d));
             GameObject click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
-            data.pointerPress = click ?? down;
             SetSelectedGameObject(click != null && click.GetComponent<UI.Selectable>() != null ? click : null);
+        }
+
+        /// <summary>Host side: the pointer goes up on the UI object it went down on, which is clicked.</summary>
+        public void Release(GameObject target)
+        {
+            GameObject click = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            PointerEventData data = Data();
+            data.pointerPress = click;
             if (click != null) ExecuteEvents.Execute<IPointerClickHandler>(click, data, (h, d) => h.OnPointerClick((PointerEventData)d));
         }
+
+        private PointerEventData Data() { return new PointerEventData(this) { position = Input.mousePosition, pressPosition = Input.mousePosition }; }
     }
 
     public static class ExecuteEvents

@@ -18,11 +18,16 @@ namespace UnityEngine.Headless
     {
         public static float FrameSeconds { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60); } }
 
-        /// <summary>The first active object whose path ends with the given names; null if none.</summary>
+        /// <summary>
+        /// The first active object whose path ends with the given names, or with "#N" at the end the
+        /// Nth of them in the order the screen prints them; null if none.
+        /// </summary>
         public static GameObject Find(string path)
         {
+            int hash = path.LastIndexOf('#'), n;
+            if (hash <= 0 || !int.TryParse(path.Substring(hash + 1), out n)) n = 1; else path = path.Substring(0, hash);
             string[] parts = path.Trim('/').Split('/');
-            return Engine.AllSceneObjects().FirstOrDefault(go => go.activeInHierarchy && PathEndsWith(go.transform, parts));
+            return Engine.AllSceneObjects().Where(go => go.activeInHierarchy && PathEndsWith(go.transform, parts)).Skip(n - 1).FirstOrDefault();
         }
 
         private static bool PathEndsWith(Transform t, string[] parts)
@@ -45,15 +50,16 @@ namespace UnityEngine.Headless
 
         private static bool IsUI(GameObject go) { return go.transform is RectTransform && go.GetComponentInParent<Canvas>() != null; }
 
-        /// <summary>A tap on a UI object: the pointer goes down and up on it, then a frame runs.</summary>
+        /// <summary>A tap on a UI object: the pointer goes down on it for a frame, then up, and the release frame clicks it.</summary>
         public static void Click(string path)
         {
             GameObject go = Require(path);
             Events().m_PointerOverUI = true;
             Input.SimulatePress(ScreenPoint(go));
-            Events().Click(go);
+            Engine.NextFrame(() => Events().Press(go));
             Engine.RunFrames(1);
             Input.SimulateRelease();
+            Engine.NextFrame(() => Events().Release(go));
             Engine.RunFrames(1);
             Events().m_PointerOverUI = false;
         }
@@ -90,13 +96,15 @@ namespace UnityEngine.Headless
             if (EventSystem.current != null) EventSystem.current.m_PointerOverUI = ui;
             Vector2 start = ScreenPoint(go);
             Input.SimulatePress(start);
-            if (ui && seconds <= 0f && delta == Vector2.zero) EventSystem.current.Click(go);
+            bool tap = ui && seconds <= 0f && delta == Vector2.zero;
+            if (tap) Engine.NextFrame(() => EventSystem.current.Press(go));
             int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / FrameSeconds));
             for (int i = 1; i <= frames; i++) {
                 Engine.RunFrames(1);
                 if (delta != Vector2.zero) Input.SimulateMove(start + delta * i / frames);
             }
             Input.SimulateRelease();
+            if (tap) Engine.NextFrame(() => EventSystem.current.Release(go));
             Engine.RunFrames(1);
             if (EventSystem.current != null) EventSystem.current.m_PointerOverUI = false;
         }
