@@ -3,11 +3,12 @@ using System.Linq;
 
 /// <summary>
 /// The results of the match-3 levels played since the game started, and the tries at the current
-/// level. A lost level costs a life. Meg comments on a new result once (megCommented).
+/// level. A level started from the café costs a life, which a win gives back. Meg comments on a new
+/// result once (megCommented).
 /// </summary>
 public class Match3ResultTracker : SingletonComponent<Match3ResultTracker>
 {
-    private const int LevelFailActionId = 100002;
+    private const int LevelStartActionId = 100019;
     private const int ManyFailsTryCount = 3;
     /// <summary>Share of the move limit left at a win for a great win, or at most for a close one.</summary>
     private const float GreatWinMovesLeft = 0.5f;
@@ -42,7 +43,13 @@ public class Match3ResultTracker : SingletonComponent<Match3ResultTracker>
     /// <summary>Levels lost since the last win.</summary>
     private int _failCount;
 
-    /// <summary>Records the result; a loss costs a life.</summary>
+    /// <summary>A level starts from the café, on play or on retry: it takes a life.</summary>
+    public void OnMatch3Start()
+    {
+        SingletonComponent<LifeManager>.Instance.SpendLife(1, LevelStartActionId, MockScoreManager.Instance.GetLevel());
+    }
+
+    /// <summary>Records the result.</summary>
     public void OnMatch3End(bool isWin, int remainingMoves, int moveLimit)
     {
         _sessionResults.Add(new SessionResult
@@ -58,7 +65,6 @@ public class Match3ResultTracker : SingletonComponent<Match3ResultTracker>
         if (!isWin)
         {
             _failCount++;
-            SingletonComponent<LifeManager>.Instance.SpendLife(1, LevelFailActionId, MockScoreManager.Instance.GetLevel());
         }
     }
 

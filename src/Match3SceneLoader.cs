@@ -48,6 +48,7 @@ public class Match3SceneLoader : MonoBehaviour
 		{
 			SingletonComponent<LevelManager>.Instance.levelToLoad = SingletonComponent<MockScoreManager>.Instance.GetLevel();
             StateManager.Instance.StartLevel(SingletonComponent<LevelManager>.Instance.levelToLoad, SingletonComponent<LevelManager>.Instance.selectedBoostersToLoad);
+            SingletonComponent<Match3ResultTracker>.Instance.OnMatch3Start();
 			SingletonComponent<LogManager>.Instance.logAction(LevelStartActionId, SingletonComponent<MockScoreManager>.Instance.GetLevel(), null, null, 0, string.Empty);
 
         }

@@ -77,6 +77,8 @@ public class LevelFlowTests : MainSceneTest
         PlayLevel();
         int coins = Score(ScoreType.Coin);
         int stars = Score(ScoreType.Star);
+        // The level took a life when it started; the win gives it back.
+        Assert.Equal(4, Resolve<LifeManager>().GetLife());
 
         StateManager.Instance.DebugEnd();
         for (int i = 0; i < 60 && Player.Find("LevelSuccessPopup/Rewards/Coin/Amount") == null; i++)
@@ -96,6 +98,7 @@ public class LevelFlowTests : MainSceneTest
         Assert.Equal(coins + reward, Score(ScoreType.Coin));
         Assert.Equal(stars + 1, Score(ScoreType.Star));
         Assert.Equal((coins + reward).ToString(), TextOf("Hud/Top/CoinButton/Count"));
+        Assert.Equal(5, Resolve<LifeManager>().GetLife());
     }
 
     [Fact]
@@ -134,7 +137,7 @@ public class LevelFlowTests : MainSceneTest
     }
 
     [Fact]
-    public void TheQuitPopupShowsTheGoalsAndQuittingCostsALife()
+    public void TheQuitPopupShowsTheGoalsAndQuittingCostsNoMoreThanTheStart()
     {
         PlayLevel();
         Player.Click("Canvas/SettingsPanel/QuitButton");
@@ -143,7 +146,7 @@ public class LevelFlowTests : MainSceneTest
         Player.Click("LevelQuitPopup/Panel/ContinueButton");
         Engine.RunFrames(2);
         Assert.Null(Player.Find("LevelQuitPopup"));
-        Assert.Equal(5, Resolve<LifeManager>().GetLife());
+        Assert.Equal(4, Resolve<LifeManager>().GetLife());
 
         Player.Click("Canvas/SettingsPanel/QuitButton");
         Engine.RunFrames(2);
@@ -152,5 +155,28 @@ public class LevelFlowTests : MainSceneTest
         Assert.Equal(4, Resolve<LifeManager>().GetLife());
         Assert.NotNull(Player.Find("LevelEnterPopup/Panel/RetryButton"));
         Assert.Null(Player.Find("LevelEnterPopup/Panel/PlayButton"));
+    }
+
+    [Fact]
+    public void TheLastLifeIsTakenAtTheStartSoALossEndsInTheCafeWhosePlayButtonOffersLives()
+    {
+        StartCafe();
+        Resolve<LifeManager>().SpendLife(4, 0);
+        Player.Click("Hud/Menu/PlayButton");
+        Engine.RunFrames(2);
+        Player.Click("LevelEnterPopup/Panel/PlayButton");
+        Engine.RunSeconds(5f);
+        Assert.Equal(0, Resolve<LifeManager>().GetLife());
+
+        StateManager.Instance.DebugFail();
+        Engine.RunSeconds(2f);
+        Player.Click("LevelOutOfMovesPopup/Panel/CloseButton");
+        Engine.RunSeconds(5f);
+        Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+
+        Player.Click("Hud/Menu/PlayButton");
+        Engine.RunSeconds(1f);
+        Assert.NotNull(Player.Find("LivesPopup"));
+        Assert.Null(Player.Find("LevelEnterPopup"));
     }
 }
