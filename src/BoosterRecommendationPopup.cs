@@ -74,8 +74,10 @@ public class BoosterRecommendationPopup : BasePopup
             
             ClosePopup();
 
-            // ClosePopup already opened LevelEnterPopup; the booster is preselected on it.
-            var levelEnterPopup = PopupManager.GetActivePopup<LevelEnterPopup>();
+            // ClosePopup already opened LevelEnterPopup; this Show call is repeated to preselect
+            // the booster.
+            var levelEnterPopup = PopupManager.Show<LevelEnterPopup>();
+            levelEnterPopup.Init(SingletonComponent<LevelManager>.Instance.levelToLoad, true);
             levelEnterPopup.PreSelectBoosters(new List<BoosterType> { boosterType});
         }
         else{

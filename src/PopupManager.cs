@@ -39,9 +39,11 @@ public class PopupManager : MonoBehaviour
         }
     }
 
+    /// <summary>The popup of the type that is already open, or else a new one.</summary>
     public T Show<T>() where T : BasePopup
     {
-        return Show<T>(new PopupData(typeof(T).Name), _queueLocks.Count > 0);
+        T popup = GetActivePopup<T>();
+        return popup != null ? popup : Show<T>(new PopupData(typeof(T).Name), _queueLocks.Count > 0);
     }
 
     public T Show<T>(PopupData data) where T : BasePopup

@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using com.calnero.managers.exchangeManager;
+using com.calnero.managers.inventoryManager;
+using Match3;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Headless;
@@ -85,6 +88,24 @@ public class PopupTests : MainSceneTest, System.IDisposable
         Assert.True(popup == null);
         Assert.False(Popups.IsOpen<DataSelectionPopup>());
         Assert.DoesNotContain(_log, line => line.Contains("destroyed with Destroy"));
+    }
+
+    [Fact]
+    public void UsingTheBoosterRecommendedAfterALossSelectsItOnTheOneLevelEntry()
+    {
+        Resolve<UnlockManager>().Unlock(UnlockType.Booster, (int)BoosterType.Rainbow);
+        Resolve<InventoryManager>().Process(new ExchangeData(ExchangeType.Booster, (int)BoosterType.Rainbow, 1));
+        Match3ObstacleTests.Play(Match3ObstacleTests.Board("1234/2341/3412", TargetType.Color1, 10));
+        StateManager.Instance.DebugFail();
+        Engine.RunSeconds(2f);
+        Player.Click("LevelOutOfMovesPopup/Panel/CloseButton");
+        Engine.RunSeconds(1f);
+
+        Player.Click("BoosterRecommendationPopup/Panel/UseButton");
+        Engine.RunFrames(2);
+
+        Assert.Single(Object.FindObjectsOfType<LevelEnterPopup>());
+        Assert.NotNull(Player.Find("LevelEnterPopup/Panel/Boosters/RainbowBooster/Selected"));
     }
 
     [Fact]
