@@ -1,15 +1,36 @@
 using com.calnero.sounds;
 using FluxCore;
+using UnityEngine;
 using UnityEngine.Headless;
+using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The settings popup: the toggles, kept from one start to the next, and its popups.</summary>
+/// <summary>The settings popup: the toggles, kept from one start to the next, and its popups; the camera settings popup.</summary>
 public class SettingsTests : MainSceneTest
 {
     private static void OpenSettings()
     {
         Popups.Show<SettingsPopup>();
         Engine.RunFrames(1);
+    }
+
+    [Fact]
+    public void TheCameraSettingsShowTheCornersAndZoomAndSetTheBoundsAndZoomLimits()
+    {
+        StartCafe();
+        IsometricCamera camera = Camera.main.GetComponent<IsometricCamera>();
+        Player.Click("Hud/Menu/DebugButtons/CameraSettingsButton");
+        Assert.Equal("Zoom:5", TextOf("CameraSettingsPopup/Panel/CurrentZoom"));
+
+        Player.Click("CameraSettingsPopup/Panel/SoftMin");
+        Player.Click("CameraSettingsPopup/Panel/HardMax");
+        Assert.Equal(TextOf("CameraSettingsPopup/Panel/BottomLeft"), string.Format("H: {0}\nV: {1}", camera.WorldSoftLowerBound.x, camera.WorldSoftLowerBound.z));
+        Assert.Equal(TextOf("CameraSettingsPopup/Panel/TopRight"), string.Format("H: {0}\nV: {1}", camera.WorldUpperBound.x, camera.WorldUpperBound.z));
+        Player.Click("CameraSettingsPopup/Panel/ResetMin");
+        Assert.Equal(Vector3.one * -100, camera.WorldSoftLowerBound);
+
+        Player.Find("CameraSettingsPopup/Panel/HZoomMax").GetComponent<Slider>().value = 15;
+        Assert.Equal(15, camera.ZoomLimit.y);
     }
 
     [Fact]
