@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using FluxCore;
 using FluxCore.DataGenerator;
 using FluxCore.DataProcessing.AdvancedStorage;
+using com.calnero.quests;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;
@@ -15,6 +16,8 @@ public class OfflineConflictResolver : SingletonComponent<OfflineConflictResolve
     private FluxManager fluxManager;
     [Inject]
     private DataManager dataManager;
+    [Inject]
+    private LoadingManager loadingManager;
 
     #region Unity Lifecycle
     private void Start()
@@ -29,12 +32,27 @@ public class OfflineConflictResolver : SingletonComponent<OfflineConflictResolve
     #region Conflict Callbacks
     private void OnDataConflict(Dictionary<string, SerializableData> lc, Dictionary<string, SerializableData> rc, System.Action<bool> callback)
     {
-        // The callback reaches the popup unchanged and is only invoked once the main scene is
-        // active and no cutscene runs.
+        // The callback is only invoked once the main scene is active and no cutscene runs; a
+        // chosen saved game is then put in play.
+        callback += PlayChosenData;
         StartCoroutine(WaitScene(() =>
         {
             popupManager.Show<LoadDataSelectionPopup>(new LoadDataSelectionPopupData("LoadDataSelectionPopup", lc, rc, callback));
         }));
+    }
+
+    /// <summary>
+    /// After the saved game is chosen, the game goes on from it as a restart would: the managers
+    /// that keep a copy of the data read it again and the café loads again on it.
+    /// </summary>
+    private void PlayChosenData(bool isLocalChosen)
+    {
+        if (!isLocalChosen)
+        {
+            SingletonComponent<QuestManager>.Instance.ReloadFluxData();
+            SingletonComponent<SkinInfoManager>.Instance.ReloadFluxData();
+            loadingManager.Load("MainScene");
+        }
     }
 
     private void OnAppuidConflict(string appuid)

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using com.calnero.core.objective;
 using com.calnero.managers.exchangeManager;
 using com.calnero.managers.inventoryManager;
+using com.calnero.quests;
 using FluxCore.DataGenerator;
 using FluxCore.DataProcessing.AdvancedStorage;
 using UnityEngine;
@@ -12,12 +14,17 @@ using Zenject;
 /// <summary>A local save that differs from the save server's, as the game meets it at start.</summary>
 public class ConflictTests : MainSceneTest
 {
-    private static Dictionary<string, SerializableData> Save(int level, int coins)
+    /// <summary>A save with quest 29 accepted and its first task in the given state.</summary>
+    private static Dictionary<string, SerializableData> Save(int level, int coins, TaskState firstTask = TaskState.Ready)
     {
+        var quest = new FluxQuestData { acceptedQuests = { 29 } };
+        quest.activeQuests[29] = QuestStateType.Accepted;
+        quest.taskStates[2901] = firstTask;
         return new Dictionary<string, SerializableData>
         {
             { "Common", new FluxCommonData { Level = level } },
-            { "Inventory", new FluxInventoryData { Score = new Dictionary<string, int> { { "1", coins } } } }
+            { "Inventory", new FluxInventoryData { Score = new Dictionary<string, int> { { "1", coins }, { "2", 5 } } } },
+            { "Quest", quest }
         };
     }
 
@@ -58,6 +65,28 @@ public class ConflictTests : MainSceneTest
         Assert.Null(Player.Find("LoadDataSelectionPopup"));
         Assert.Equal(3, DataManager.Instance.GetFluxData<FluxCommonData>("Common").Level);
         Assert.Equal(40, Resolve<InventoryManager>().GetValue(ExchangeType.Score, ScoreType.Coin));
+    }
+
+    [Fact]
+    public void TheChosenSavedGameIsInPlayAtOnceAndTheNextTaskBuildsOnIt()
+    {
+        PlayerPrefs.SetString("FluxAppUserID", "player-1");
+        FluxStorage.Write("FluxData.json", Save(7, 120, TaskState.Completed));
+        new RemoteSave { AppUserId = "player-1", FluxData = Save(3, 40) }.Save();
+        StartCafe();
+
+        Player.Toggle("LoadDataSelectionPopup/Panel/Saved/RemoteToggle", true);
+        Player.Click("LoadDataSelectionPopup/Panel/ChooseButton");
+        Player.Click("ConfirmationPopup/Panel/TwoButtons/AcceptButton");
+        Engine.RunSeconds(3f);
+        Assert.Equal("40", TextOf("Hud/Top/CoinButton/Count"));
+
+        Player.Click("Hud/Menu/TaskButton");
+        Engine.RunSeconds(0.5f);
+        Player.Click("TaskItem_29/TaskButton");
+        Engine.RunSeconds(1.5f);
+        ActiveQuest quest = QuestManager.Instance.activeQuestCollection.FindActiveQuestById(29);
+        Assert.Equal(2902, ExtendedQuestManager.Instance.GetActiveTask(quest).TaskId);
     }
 
     [Fact]

@@ -53,6 +53,12 @@ namespace com.calnero.managers
         {
         }
 
+        /// <summary>Reads the manager's flux data again, once the data manager holds other data.</summary>
+        public void ReloadFluxData()
+        {
+            LoadFluxData();
+        }
+
         protected virtual void SaveFluxData(bool isImmediate)
         {
         }
