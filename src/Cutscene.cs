@@ -48,19 +48,7 @@ public class Cutscene
             List<IPromise> commandPromises = new List<IPromise>();
             foreach (CutsceneCommand command in readyToStartCommands)
             {
-                try
-                {
-                    command.Start();
-                }
-                catch (System.Exception e)
-                {
-                    // A step that throws as it starts is logged and counted as done, so the
-                    // cutscene goes on instead of waiting on it for ever.
-                    Debug.LogException(e);
-                    command.CurrentState = CutsceneCommand.State.Completed;
-                    CheckForCommandTrigger();
-                    continue;
-                }
+                command.Start();
                 // Subscribing after Start still works, since a resolved promise runs Then at once.
                 command.OnCompleted
                     .Then(() => { CheckForCommandTrigger(); })

@@ -82,16 +82,14 @@ public class CutsceneTests : MainSceneTest, System.IDisposable
     }
 
     [Fact]
-    public void AStepNamingALocatorTheSceneLacksLogsItAndTheCutsceneGoesOn()
+    public void AStepThatThrowsAsItStartsIsNotSkipped()
     {
         const string nowhere = "{\"areaId\":1,\"locatorType\":2,\"name\":\"Nowhere\"}";
-        bool[] ended = Play(
+
+        Assert.Throws<System.NullReferenceException>(() => Play(
             Step<CharacterWalkTo>(1, new Dictionary<string, string> { { "CharacterName", "MegFinal" }, { "TargetLocator", nowhere } }),
-            Step<CutsceneWait>(2, new Dictionary<string, string> { { "Duration", "0.5" } }));
-        Engine.RunSeconds(1);
+            Step<CutsceneWait>(2, new Dictionary<string, string> { { "Duration", "0.5" } })));
 
         Assert.Contains("CharacterWalkTo cutscene command , targetLocator :" + nowhere + " not found on the scene", _errors);
-        Assert.True(ended[0]);
-        Assert.False(CutsceneManager.Instance.IsAnyCutsceneRunning());
     }
 }
