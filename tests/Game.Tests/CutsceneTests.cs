@@ -92,4 +92,18 @@ public class CutsceneTests : MainSceneTest, System.IDisposable
 
         Assert.Contains("CharacterWalkTo cutscene command , targetLocator :" + nowhere + " not found on the scene", _errors);
     }
+
+    [Fact]
+    public void TheNewRecipeCutsceneOffersALockedFoodAndEndsOnceItIsUnlocked()
+    {
+        bool ended = false;
+        CutsceneManager.Instance.PlayCutsceneByName("A1_NewRecipe").Then(() => ended = true);
+        Engine.RunSeconds(1);
+
+        Player.Click("Food_coffee/UnlockButton");
+        Engine.RunSeconds(1);
+
+        Assert.True(FoodManager.Instance.IsUnlocked("coffee"));
+        Assert.True(ended);
+    }
 }
