@@ -68,6 +68,20 @@ public class QuestTests : MainSceneTest, IDisposable
     }
 
     [Fact]
+    public void TheNewQuestBadgeShowsAgainAfterARestart()
+    {
+        string data = Engine.DataPath;
+        StartCafe();
+        Engine.Reset(data);
+        DropFloatController.Terminals.Clear();
+
+        StartCafe();
+
+        Assert.Equal(QuestStateType.Active, Active(29).QuestState);
+        Assert.NotNull(Player.Find("Hud/Menu/TaskButton/NewQuestBadge"));
+    }
+
+    [Fact]
     public void CompletingATaskPaysItsStarsRunsItsGroupAndTheQuestMovesOn()
     {
         StartCafe();

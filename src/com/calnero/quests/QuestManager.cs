@@ -11,7 +11,8 @@ namespace com.calnero.quests
     /// <summary>
     /// The quests (collection "Quests") and the player's progress on them, kept in the flux data
     /// under "Quest": which quests are active and in what state, their tasks' states, and which
-    /// quests were accepted and completed. Every change is saved and told to the quest subscribers.
+    /// quests were accepted and completed. Every change is saved and told to the quest subscribers,
+    /// who are also told once the data is loaded.
     /// </summary>
     public class QuestManager : BaseManager<QuestManager>
     {
@@ -36,6 +37,7 @@ namespace com.calnero.quests
             ReadCollection<QuestCollection>(CollectionName, collection => questCollection = collection);
             yield return new WaitWhile(IsWaitingAnyAsset);
             LoadFluxData();
+            TellSubscribers(null);
             SetManagerReady();
         }
 
@@ -176,6 +178,11 @@ namespace com.calnero.quests
         private void Refresh(ActiveQuest activeQuest)
         {
             Save();
+            TellSubscribers(activeQuest);
+        }
+
+        private void TellSubscribers(ActiveQuest activeQuest)
+        {
             foreach (IQuestSubscriber subscriber in _subscribers.ToList())
             {
                 subscriber.QuestRefreshed(activeQuest);
