@@ -32,6 +32,9 @@ public class CharacterTests : MainSceneTest
         Engine.RunFrames(1);
         Transform preSit = Player.Find("Table/Visual/Base/SpritePart1/Locator/PreSit").transform;
         var seat = preSit.parent.GetComponent<MapLocatorGroupComponent>();
+        var errors = new System.Collections.Generic.List<string>();
+        Application.LogCallback onLog = (condition, stackTrace, type) => { if (type == LogType.Error) errors.Add(condition); };
+        Application.logMessageReceived += onLog;
 
         Player.Tap("Table");
 
@@ -42,6 +45,8 @@ public class CharacterTests : MainSceneTest
         Engine.RunFrames(2);
         Assert.False(meg.IsMoving);
         Assert.True(IsIn(meg, "Idle"));
+        Application.logMessageReceived -= onLog;
+        Assert.Empty(errors);
     }
 
     [Fact]

@@ -63,6 +63,20 @@ public class MapTests : MainSceneTest, IDisposable
     }
 
     [Fact]
+    public void AHiddenItemAppearsWithItsAnimationWhenATaskShowsIt()
+    {
+        StartCafe();
+        var taskCommandController = SceneContainer.Resolve<TaskCommandController>();
+        _log.Clear();
+
+        TaskCommandController.ExecuteCommandGroup(taskCommandController.GetTaskCommandListOfGroup("Quest29Task1"));
+        Engine.RunSeconds(1);
+
+        Assert.Contains("Sound 7", _log);
+        Assert.Equal("Plant", Sprite("Plant/Visual/Base/SpritePart1").sprite.name);
+    }
+
+    [Fact]
     public void ATapOnAnItemPlaysThePressFeedback()
     {
         StartCafe();

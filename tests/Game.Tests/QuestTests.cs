@@ -90,7 +90,7 @@ public class QuestTests : MainSceneTest, IDisposable
         OpenTaskList();
 
         Player.Click("TaskItem_29/TaskButton");
-        Engine.RunSeconds(1.5f);
+        Engine.RunSeconds(2f);
 
         Assert.Equal(4, Inventory.GetValue(ExchangeType.Score, (int)ScoreType.Star));
         // The task's group makes the plant appear.

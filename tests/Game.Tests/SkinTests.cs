@@ -154,6 +154,22 @@ public class SkinTests : MainSceneTest
     }
 
     [Fact]
+    public void TheMakeoverCutsceneLeavesTheSofaOneLookAfterItsSetSelection()
+    {
+        StartCafe();
+        CutsceneManager.Instance.PlayCutsceneByName("A1_Makeover");
+        Engine.RunSeconds(2f);
+        Close("ConfirmButton");
+        Engine.RunSeconds(1f);
+
+        Player.Click("Skin1");
+        Close("ConfirmButton");
+
+        Assert.Null(Player.Find("Sofa/Visual/Base/SpritePart1/Sprite"));
+        Assert.Equal("SofaGreen", SofaSkin());
+    }
+
+    [Fact]
     public void ATapOnAnUnskinnedItemClosesASetSelection()
     {
         StartWithSkin();

@@ -52,6 +52,19 @@ namespace com.calnero.puzzlecafe
             foreach (MapItemVisualController visualController in areaObject.GetComponentsInChildren<MapItemVisualController>(true))
             {
                 visualController.SetItemData(itemDataManager.GetItemByTemplateName(visualController.ItemTemplateName, area.id));
+
+                // An item whose visual is inactive in the room view starts hidden. Its base is woken
+                // now and marked Invisible: woken only by its first appearance, its Awake would mark
+                // it Visible and the appear animation would be skipped.
+                if (!visualController.gameObject.activeSelf)
+                {
+                    visualController.gameObject.SetActive(true);
+                    if (visualController.baseVisualController != null)
+                    {
+                        visualController.baseVisualController.VisualState = MapItemVisualStates.Invisible;
+                    }
+                    visualController.gameObject.SetActive(false);
+                }
             }
 
             locatorLoader.LoadLocators(area);
