@@ -68,6 +68,20 @@ public class QuestTests : MainSceneTest, IDisposable
     }
 
     [Fact]
+    public void TheNewQuestBadgeShowsAgainAfterARestart()
+    {
+        string data = Engine.DataPath;
+        StartCafe();
+        Engine.Reset(data);
+        DropFloatController.Terminals.Clear();
+
+        StartCafe();
+
+        Assert.Equal(QuestStateType.Active, Active(29).QuestState);
+        Assert.NotNull(Player.Find("Hud/Menu/TaskButton/NewQuestBadge"));
+    }
+
+    [Fact]
     public void CompletingATaskPaysItsStarsRunsItsGroupAndTheQuestMovesOn()
     {
         StartCafe();
@@ -76,7 +90,7 @@ public class QuestTests : MainSceneTest, IDisposable
         OpenTaskList();
 
         Player.Click("TaskItem_29/TaskButton");
-        Engine.RunSeconds(1.5f);
+        Engine.RunSeconds(2f);
 
         Assert.Equal(4, Inventory.GetValue(ExchangeType.Score, (int)ScoreType.Star));
         // The task's group makes the plant appear.
