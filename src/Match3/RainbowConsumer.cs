@@ -56,10 +56,13 @@ namespace Match3 {
 
 		/// <summary>
 		/// The drops of the most common colour become the partner's power-up, then fire one after
-		/// another.
+		/// another. Each stays locked until it fires, so neither gravity nor the blasts before it
+		/// move or set it off.
 		/// </summary>
 		private void ConsumeRainbowPowerUp(SquarePosition rainbowPosition, SquarePosition partnerPosition, System.Func<DropType> powerUpType) {
 			List<SquarePosition> targets = GetTargets(GetMostCommonType());
+			string fireKey = rainbowPosition + "ConsumeRainbowPowerUp";
+			BoardManager.Instance.LockSquares(targets, fireKey);
 			Select(rainbowPosition, targets, () => {
 				GravityManager.Instance.CheckSquareGravity(partnerPosition);
 				foreach (SquarePosition target in targets) {
@@ -68,7 +71,10 @@ namespace Match3 {
 				string trackerKey = AnimationTracker.Instance.RegisterAnimation("ConsumeRainbowPowerUp " + rainbowPosition);
 				Sequence sequence = DOTween.Sequence();
 				foreach (SquarePosition target in targets) {
-					sequence.AppendInterval(FireTime).AppendCallback(() => PowerUpManager.Instance.UsePowerUp(target, true));
+					sequence.AppendInterval(FireTime).AppendCallback(() => {
+						BoardManager.Instance.UnlockSquare(target, fireKey);
+						PowerUpManager.Instance.UsePowerUp(target, true);
+					});
 				}
 				sequence.OnComplete(() => AnimationTracker.Instance.UnregisterAnimation(trackerKey));
 			});

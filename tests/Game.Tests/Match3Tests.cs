@@ -138,6 +138,21 @@ public class Match3Tests : EngineTest
     }
 
     [Fact]
+    public void ARainbowSwappedWithABombFiresEveryBombItMakes()
+    {
+        LevelData level = Match3ObstacleTests.Board("13524135/35241352/52413524/24135241/41352413/13524135/35241352/52413524", TargetType.Bomb, 50);
+        level.squares[0].drop = new DropData(DropType.Rainbow);
+        level.squares[1].drop = new DropData(DropType.Bomb);
+        Match3ObstacleTests.Play(level);
+
+        Swipe(0, 0, 1, 0);
+        Engine.RunSeconds(8f);
+
+        Assert.DoesNotContain(BoardManager.Instance, square => square.HasDrop() && square.container.drop.type == DropType.Bomb);
+        Assert.Equal(0, AnimationTracker.Instance.GetRegisteredAnimaitonCount());
+    }
+
+    [Fact]
     public void APauseWithoutInputPlaysAHint()
     {
         StartBoard(Board, 10, TargetType.Color5, 20);
