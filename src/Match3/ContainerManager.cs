@@ -88,7 +88,9 @@ namespace Match3 {
 		}
 
 		/// <summary>
-		/// Returns the container's object, with what it holds, to the pool.
+		/// Returns the container's object, with what it holds, to the pool. A drop animation still
+		/// playing is finished first, as when a drop is replaced, so its copy and its tracker entry
+		/// do not outlive the drop.
 		/// </summary>
 		public void DestroyContainerOf(Guid guid) {
 			ContainerController controller;
@@ -96,6 +98,9 @@ namespace Match3 {
 				return;
 			}
 			containerControllers.Remove(guid);
+			if (controller.dropController != null) {
+				controller.dropController.Clear();
+			}
 			foreach (Transform child in controller.contentRoot) {
 				TrashMan.despawn(child.gameObject);
 			}

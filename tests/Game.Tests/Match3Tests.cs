@@ -153,6 +153,24 @@ public class Match3Tests : EngineTest
     }
 
     [Fact]
+    public void APowerUpFiredWhileAFireworkShakesItEndsTheShake()
+    {
+        LevelData level = Match3ObstacleTests.Board("3412/H234/1212", TargetType.Color1, 50);
+        level.squares[2 * 4 + 2].drop = new DropData(DropType.FireworkVertical);
+        Match3ObstacleTests.Play(level);
+        Player.Tap("Container (0,1)");
+        Player.Tap("Container (0,1)");
+        Engine.RunFrames(12);
+        Assert.Contains(AnimationTracker.Instance.registeredAnimations.Keys, key => key.StartsWith("AnimateFireworkShake (2,2)"));
+
+        // The bonus phase fires power-ups the same way, and waits for every animation to end.
+        Player.Tap("Container (2,2)");
+        Engine.RunFrames(1);
+
+        Assert.DoesNotContain(AnimationTracker.Instance.registeredAnimations.Keys, key => key.StartsWith("AnimateFireworkShake (2,2)"));
+    }
+
+    [Fact]
     public void APauseWithoutInputPlaysAHint()
     {
         StartBoard(Board, 10, TargetType.Color5, 20);
