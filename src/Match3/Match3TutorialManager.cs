@@ -51,7 +51,7 @@ namespace Match3 {
 
 		/// <summary>
 		/// Starts the level's tutorial, or else its booster tutorial: the booster's button shows
-		/// its arrow.
+		/// its arrow. Hints stay off while either runs, since they would point at other moves.
 		/// </summary>
 		public void StartTutorials() {
 			levelTutorial = FindLevelTutorial();
@@ -59,14 +59,17 @@ namespace Match3 {
 			if (levelTutorial != null) {
 				tutorialText.text = LocalizationManager.Instance.GetLocalizedString(levelTutorial.textKey);
 				tutorialPanel.SetActive(true);
+				HintManager.Instance.DisableHints();
 				return;
 			}
 			boosterTutorial = FindBoosterTutorial();
 			boosterSelected = false;
 			if (boosterTutorial == BoosterType.Hammer) {
 				BoosterManager.Instance.hammerBoosterItem.SetTutorialMode(() => { });
+				HintManager.Instance.DisableHints();
 			} else if (boosterTutorial == BoosterType.RainbowHammer) {
 				BoosterManager.Instance.rainbowHammerBoosterItem.SetTutorialMode(() => { });
+				HintManager.Instance.DisableHints();
 			}
 		}
 
@@ -122,18 +125,20 @@ namespace Match3 {
 
 		/// <summary>
 		/// The level tutorial moves on to its next move and ends after the last; a booster
-		/// tutorial ends with the booster's use.
+		/// tutorial ends with the booster's use. Hints come back when a tutorial ends.
 		/// </summary>
 		private void CompleteStep() {
 			if (boosterTutorial != BoosterType.None) {
 				tutorialManager.CompleteTutorial(boosterTutorial == BoosterType.Hammer ? TutorialDataType.HammerTutorial : TutorialDataType.RainbowHammerTutorial);
 				boosterTutorial = BoosterType.None;
+				HintManager.Instance.EnableHints();
 			} else if (levelTutorial != null) {
 				stepIndex++;
 				if (stepIndex == levelTutorial.steps.Count) {
 					completedLevelNo = levelTutorial.levelNo;
 					levelTutorial = null;
 					tutorialPanel.SetActive(false);
+					HintManager.Instance.EnableHints();
 				}
 			}
 		}

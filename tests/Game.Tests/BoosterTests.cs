@@ -108,8 +108,9 @@ public class BoosterTests : EngineTest
         Scenes.Start("Match3Scene");
         Engine.RunSeconds(2f);
         StateManager.Instance.StartLevel(7, new HashSet<BoosterType>());
-        Engine.RunSeconds(3f);
+        Engine.RunSeconds(8f);
         Assert.NotNull(Player.Find("BoosterPanel/Hammer/TutorialArrow"));
+        Assert.Null(Player.Find("Board/Animations/SquareHighlightAnimation"));
 
         Player.Click("BoosterPanel/Hammer/Enabled");
         Player.Tap("Container (2,2)");
@@ -118,6 +119,8 @@ public class BoosterTests : EngineTest
         Assert.True(Resolve<TutorialManager>().IsTutorialComplete(TutorialDataType.HammerTutorial));
         Assert.False(Match3TutorialManager.Instance.HasTutorial());
         Assert.Equal(0, Stock(BoosterType.Hammer));
+        Engine.RunSeconds(6f);
+        Assert.NotNull(Player.Find("Board/Animations/SquareHighlightAnimation"));
     }
 
     [Fact]
@@ -174,14 +177,15 @@ public class BoosterTests : EngineTest
     }
 
     [Fact]
-    public void ALevelTutorialAllowsOnlyItsMove()
+    public void ALevelTutorialAllowsOnlyItsMoveAndNoHintPointsElsewhere()
     {
         Scenes.RegisterAll();
         Scenes.Start("Match3Scene");
         Engine.RunSeconds(2f);
         StateManager.Instance.StartLevel(5, new HashSet<BoosterType>());
-        Engine.RunSeconds(3f);
+        Engine.RunSeconds(8f);
         Assert.True(Player.Find("Canvas/TutorialPanel") != null);
+        Assert.Null(Player.Find("Board/Animations/SquareHighlightAnimation"));
 
         Match3ObstacleTests.Swipe(2, 3, 1, 0);
         Engine.RunSeconds(1f);
