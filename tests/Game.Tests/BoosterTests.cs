@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using com.calnero.localization;
 using com.calnero.managers.exchangeManager;
 using com.calnero.managers.inventoryManager;
 using FluxCore;
@@ -144,6 +145,29 @@ public class BoosterTests : EngineTest
         Engine.RunFrames(2);
         Assert.Null(Player.Find("BoosterClaimPopup"));
         Assert.Equal(3, Stock(BoosterType.Hammer));
+    }
+
+    [Fact]
+    public void TheLevelEnterPopupExplainsTheBoosterThatUnlocksAtItsLevel()
+    {
+        MockScoreManager score = SingletonComponent<MockScoreManager>.Instance;
+        Engine.RunFrames(5);
+        for (int level = 1; level < 13; level++) score.IncreaseAndCommitLevel();
+        Scenes.RegisterAll();
+        Scenes.Start("MainScene");
+        Engine.RunSeconds(2f);
+
+        Player.Click("Hud/Menu/PlayButton");
+        Engine.RunSeconds(1f);
+
+        Assert.Equal("Pick the rainbow to start the level with one on the board!", Player.Find("LevelEnterPopup/TutorialBubble/Bubble/Text").GetComponent<Text>().text);
+        // The other unlock levels read their texts the same way, in either language.
+        foreach (string language in new[] { "en", "de" })
+        {
+            LocalizationManager.Instance.ActiveLanguage = language;
+            Assert.All(new[] { "rainbow", "bombfirework", "doubleplanes" }, booster =>
+                Assert.NotEqual("puzzle.tutorial.booster.use." + booster, LocalizationManager.Instance.GetLocalizedString("puzzle.tutorial.booster.use." + booster)));
+        }
     }
 
     [Fact]
