@@ -254,7 +254,7 @@ public class BoosterTests : EngineTest
         Player.Click("Debug/DebugButton");
         Player.Click("DebugUI/LevelSelection");
         Engine.RunFrames(2);
-        Assert.Equal(11, Object.FindObjectsOfType<LevelSelectionItem>().Length);
+        Assert.Equal(12, Object.FindObjectsOfType<LevelSelectionItem>().Length);
         Player.Click("LevelSelectionPopup/Panel/Scroll/Items/LevelSelectionItem(Clone)/Normal");
         Engine.RunSeconds(1f);
         Assert.Equal(1, SingletonComponent<LevelManager>.Instance.currentLevelNo);

@@ -153,6 +153,30 @@ public class Match3ObstacleTests : EngineTest
     }
 
     [Fact]
+    public void TheCookieAnimalsOfLevel12LeaveAtItsExitPointsAndCount()
+    {
+        Scenes.RegisterAll();
+        Scenes.Start("Match3Scene");
+        Engine.RunSeconds(2f);
+        StateManager.Instance.StartLevel(12, new HashSet<BoosterType>());
+        Engine.RunSeconds(3f);
+        Assert.Equal(3, BoardManager.Instance.Count(square => square.HasDrop() && DropManager.Instance.IsCookie(square.container.drop.type)));
+
+        // The debug panel's hammer takes the pieces under the animals one by one, until they reach the bottom row.
+        Player.Click("Debug/DebugButton");
+        Player.Click("DebugUI/ActionMode");
+        Player.Click("ActionSelectionPopup/Panel/HammerButton");
+        for (int i = 0; i < 24; i++)
+        {
+            Player.Tap("Square " + SquarePosition.New(new[] { 1, 4, 6 }[i % 3], 0));
+            Engine.RunSeconds(1.5f);
+        }
+
+        Assert.Equal(3, Goal(TargetType.CookieAnimal));
+        Assert.DoesNotContain(BoardManager.Instance, square => square.HasDrop() && DropManager.Instance.IsCookie(square.container.drop.type));
+    }
+
+    [Fact]
     public void AGeneratorGivesThePiecesOfItsPattern()
     {
         LevelData level = Board("235/121/314", TargetType.Coconut, 5);
