@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using com.calnero.localization;
 using com.calnero.managers.exchangeManager;
 using com.calnero.managers.inventoryManager;
 using FluxCore;
@@ -108,8 +109,9 @@ public class BoosterTests : EngineTest
         Scenes.Start("Match3Scene");
         Engine.RunSeconds(2f);
         StateManager.Instance.StartLevel(7, new HashSet<BoosterType>());
-        Engine.RunSeconds(3f);
+        Engine.RunSeconds(8f);
         Assert.NotNull(Player.Find("BoosterPanel/Hammer/TutorialArrow"));
+        Assert.Null(Player.Find("Board/Animations/SquareHighlightAnimation"));
 
         Player.Click("BoosterPanel/Hammer/Enabled");
         Player.Tap("Container (2,2)");
@@ -118,6 +120,8 @@ public class BoosterTests : EngineTest
         Assert.True(Resolve<TutorialManager>().IsTutorialComplete(TutorialDataType.HammerTutorial));
         Assert.False(Match3TutorialManager.Instance.HasTutorial());
         Assert.Equal(0, Stock(BoosterType.Hammer));
+        Engine.RunSeconds(6f);
+        Assert.NotNull(Player.Find("Board/Animations/SquareHighlightAnimation"));
     }
 
     [Fact]
@@ -141,6 +145,29 @@ public class BoosterTests : EngineTest
         Engine.RunFrames(2);
         Assert.Null(Player.Find("BoosterClaimPopup"));
         Assert.Equal(3, Stock(BoosterType.Hammer));
+    }
+
+    [Fact]
+    public void TheLevelEnterPopupExplainsTheBoosterThatUnlocksAtItsLevel()
+    {
+        MockScoreManager score = SingletonComponent<MockScoreManager>.Instance;
+        Engine.RunFrames(5);
+        for (int level = 1; level < 13; level++) score.IncreaseAndCommitLevel();
+        Scenes.RegisterAll();
+        Scenes.Start("MainScene");
+        Engine.RunSeconds(2f);
+
+        Player.Click("Hud/Menu/PlayButton");
+        Engine.RunSeconds(1f);
+
+        Assert.Equal("Pick the rainbow to start the level with one on the board!", Player.Find("LevelEnterPopup/TutorialBubble/Bubble/Text").GetComponent<Text>().text);
+        // The other unlock levels read their texts the same way, in either language.
+        foreach (string language in new[] { "en", "de" })
+        {
+            LocalizationManager.Instance.ActiveLanguage = language;
+            Assert.All(new[] { "rainbow", "bombfirework", "doubleplanes" }, booster =>
+                Assert.NotEqual("puzzle.tutorial.booster.use." + booster, LocalizationManager.Instance.GetLocalizedString("puzzle.tutorial.booster.use." + booster)));
+        }
     }
 
     [Fact]
@@ -174,14 +201,15 @@ public class BoosterTests : EngineTest
     }
 
     [Fact]
-    public void ALevelTutorialAllowsOnlyItsMove()
+    public void ALevelTutorialAllowsOnlyItsMoveAndNoHintPointsElsewhere()
     {
         Scenes.RegisterAll();
         Scenes.Start("Match3Scene");
         Engine.RunSeconds(2f);
         StateManager.Instance.StartLevel(5, new HashSet<BoosterType>());
-        Engine.RunSeconds(3f);
+        Engine.RunSeconds(8f);
         Assert.True(Player.Find("Canvas/TutorialPanel") != null);
+        Assert.Null(Player.Find("Board/Animations/SquareHighlightAnimation"));
 
         Match3ObstacleTests.Swipe(2, 3, 1, 0);
         Engine.RunSeconds(1f);
@@ -226,7 +254,7 @@ public class BoosterTests : EngineTest
         Player.Click("Debug/DebugButton");
         Player.Click("DebugUI/LevelSelection");
         Engine.RunFrames(2);
-        Assert.Equal(11, Object.FindObjectsOfType<LevelSelectionItem>().Length);
+        Assert.Equal(12, Object.FindObjectsOfType<LevelSelectionItem>().Length);
         Player.Click("LevelSelectionPopup/Panel/Scroll/Items/LevelSelectionItem(Clone)/Normal");
         Engine.RunSeconds(1f);
         Assert.Equal(1, SingletonComponent<LevelManager>.Instance.currentLevelNo);

@@ -138,6 +138,39 @@ public class Match3Tests : EngineTest
     }
 
     [Fact]
+    public void ARainbowSwappedWithABombFiresEveryBombItMakes()
+    {
+        LevelData level = Match3ObstacleTests.Board("13524135/35241352/52413524/24135241/41352413/13524135/35241352/52413524", TargetType.Bomb, 50);
+        level.squares[0].drop = new DropData(DropType.Rainbow);
+        level.squares[1].drop = new DropData(DropType.Bomb);
+        Match3ObstacleTests.Play(level);
+
+        Swipe(0, 0, 1, 0);
+        Engine.RunSeconds(8f);
+
+        Assert.DoesNotContain(BoardManager.Instance, square => square.HasDrop() && square.container.drop.type == DropType.Bomb);
+        Assert.Equal(0, AnimationTracker.Instance.GetRegisteredAnimaitonCount());
+    }
+
+    [Fact]
+    public void APowerUpFiredWhileAFireworkShakesItEndsTheShake()
+    {
+        LevelData level = Match3ObstacleTests.Board("3412/H234/1212", TargetType.Color1, 50);
+        level.squares[2 * 4 + 2].drop = new DropData(DropType.FireworkVertical);
+        Match3ObstacleTests.Play(level);
+        Player.Tap("Container (0,1)");
+        Player.Tap("Container (0,1)");
+        Engine.RunFrames(12);
+        Assert.Contains(AnimationTracker.Instance.registeredAnimations.Keys, key => key.StartsWith("AnimateFireworkShake (2,2)"));
+
+        // The bonus phase fires power-ups the same way, and waits for every animation to end.
+        Player.Tap("Container (2,2)");
+        Engine.RunFrames(1);
+
+        Assert.DoesNotContain(AnimationTracker.Instance.registeredAnimations.Keys, key => key.StartsWith("AnimateFireworkShake (2,2)"));
+    }
+
+    [Fact]
     public void APauseWithoutInputPlaysAHint()
     {
         StartBoard(Board, 10, TargetType.Color5, 20);
