@@ -87,6 +87,20 @@ public class LifeManager : BaseManager<LifeManager>, ITimeRegister
 		yield break;
 	}
 
+	/// <summary>
+	/// The lives were replaced by a chosen saved game: below the cap with no refill running, the
+	/// refill starts now, as it does at a start.
+	/// </summary>
+	protected override void LoadFluxData()
+	{
+		if (!_timeManager.activeEntryExists(gameObject, TimerKey) && GetMaxGainAmount() > 0)
+		{
+			_lastKnownTimerStart = Timestamp.GetServerDateTime();
+			_timeManager.startTimeEntry(gameObject, TimerKey, LifeAddPeriod, false);
+		}
+		StartCoroutine(UpdateNotification());
+	}
+
 	public override void AddDelegate(ISubscriber subscriber)
 	{
 

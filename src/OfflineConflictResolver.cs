@@ -43,7 +43,7 @@ public class OfflineConflictResolver : SingletonComponent<OfflineConflictResolve
 
     /// <summary>
     /// After the saved game is chosen, the game goes on from it as a restart would: the managers
-    /// that keep a copy of the data read it again and the café loads again on it.
+    /// that keep a copy of the data, or a timer on it, read it again and the café loads again on it.
     /// </summary>
     private void PlayChosenData(bool isLocalChosen)
     {
@@ -51,6 +51,7 @@ public class OfflineConflictResolver : SingletonComponent<OfflineConflictResolve
         {
             SingletonComponent<QuestManager>.Instance.ReloadFluxData();
             SingletonComponent<SkinInfoManager>.Instance.ReloadFluxData();
+            SingletonComponent<LifeManager>.Instance.ReloadFluxData();
             loadingManager.Load("MainScene");
         }
     }

@@ -15,7 +15,7 @@ using Zenject;
 public class ConflictTests : MainSceneTest
 {
     /// <summary>A save with quest 29 accepted and its first task in the given state.</summary>
-    private static Dictionary<string, SerializableData> Save(int level, int coins, TaskState firstTask = TaskState.Ready)
+    private static Dictionary<string, SerializableData> Save(int level, int coins, TaskState firstTask = TaskState.Ready, int lives = 5)
     {
         var quest = new FluxQuestData { acceptedQuests = { 29 } };
         quest.activeQuests[29] = QuestStateType.Accepted;
@@ -23,7 +23,7 @@ public class ConflictTests : MainSceneTest
         return new Dictionary<string, SerializableData>
         {
             { "Common", new FluxCommonData { Level = level } },
-            { "Inventory", new FluxInventoryData { Score = new Dictionary<string, int> { { "1", coins }, { "2", 5 } } } },
+            { "Inventory", new FluxInventoryData { Score = new Dictionary<string, int> { { "1", coins }, { "2", 5 }, { "3", lives } } } },
             { "Quest", quest }
         };
     }
@@ -72,7 +72,7 @@ public class ConflictTests : MainSceneTest
     {
         PlayerPrefs.SetString("FluxAppUserID", "player-1");
         FluxStorage.Write("FluxData.json", Save(7, 120, TaskState.Completed));
-        new RemoteSave { AppUserId = "player-1", FluxData = Save(3, 40) }.Save();
+        new RemoteSave { AppUserId = "player-1", FluxData = Save(3, 40, TaskState.Ready, 3) }.Save();
         StartCafe();
 
         Player.Toggle("LoadDataSelectionPopup/Panel/Saved/RemoteToggle", true);
@@ -80,6 +80,9 @@ public class ConflictTests : MainSceneTest
         Player.Click("ConfirmationPopup/Panel/TwoButtons/AcceptButton");
         Engine.RunSeconds(3f);
         Assert.Equal("40", TextOf("Hud/Top/CoinButton/Count"));
+        // The chosen save's missing lives refill, as after a restart.
+        Engine.RunSeconds(1201f);
+        Assert.Equal(4, Resolve<LifeManager>().GetLife());
 
         Player.Click("Hud/Menu/TaskButton");
         Engine.RunSeconds(0.5f);
