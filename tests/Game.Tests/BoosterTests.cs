@@ -35,6 +35,17 @@ public class BoosterTests : EngineTest
         get { return Resolve<InventoryManager>().GetValue(ExchangeType.Score, (int)ScoreType.Coin); }
     }
 
+    /// <summary>Starts the café with the player at the level.</summary>
+    private static void StartCafeAtLevel(int playerLevel)
+    {
+        MockScoreManager score = SingletonComponent<MockScoreManager>.Instance;
+        Engine.RunFrames(5);
+        for (int level = 1; level < playerLevel; level++) score.IncreaseAndCommitLevel();
+        Scenes.RegisterAll();
+        Scenes.Start("MainScene");
+        Engine.RunSeconds(2f);
+    }
+
     /// <summary>The player owns these boosters, unlocked, and the coins.</summary>
     private static void Own(int coins, params (BoosterType type, int amount)[] boosters)
     {
@@ -127,12 +138,7 @@ public class BoosterTests : EngineTest
     [Fact]
     public void TheClaimPopupGrantsItsBoostersOnce()
     {
-        MockScoreManager score = SingletonComponent<MockScoreManager>.Instance;
-        Engine.RunFrames(5);
-        for (int level = 1; level < 8; level++) score.IncreaseAndCommitLevel();
-        Scenes.RegisterAll();
-        Scenes.Start("MainScene");
-        Engine.RunSeconds(2f);
+        StartCafeAtLevel(8);
         MainSceneLoader loader = Object.FindObjectOfType<MainSceneLoader>();
 
         loader.CheckBoosterUnlocks();
@@ -150,12 +156,7 @@ public class BoosterTests : EngineTest
     [Fact]
     public void TheLevelEnterPopupExplainsTheBoosterThatUnlocksAtItsLevel()
     {
-        MockScoreManager score = SingletonComponent<MockScoreManager>.Instance;
-        Engine.RunFrames(5);
-        for (int level = 1; level < 13; level++) score.IncreaseAndCommitLevel();
-        Scenes.RegisterAll();
-        Scenes.Start("MainScene");
-        Engine.RunSeconds(2f);
+        StartCafeAtLevel(13);
 
         Player.Click("Hud/Menu/PlayButton");
         Engine.RunSeconds(1f);
