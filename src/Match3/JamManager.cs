@@ -37,8 +37,8 @@ namespace Match3
         }
 
         /// <summary>
-        /// A second move before the pending spread runs cancels the wait and spreads at once, so
-        /// each move still gives exactly one spread.
+        /// A second move before the pending spread runs cancels the wait and spreads at once, then
+        /// waits again for its own spread, so each move still gives exactly one spread.
         /// </summary>
         public void RegisterMove()
         {
@@ -53,6 +53,7 @@ namespace Match3
                     StopCoroutine(action);
                     action = null;
                     Act();
+                    action = StartCoroutine(ActionCoroutine());
                 }
             }
         }

@@ -187,13 +187,11 @@ namespace Match3
             else if(BoosterManager.Instance.IsAnyBoosterSelected())
             {
                 yield return new WaitForSeconds(0.2f);
-                // Input is unlocked here straight away, and again in the callback when the
-                // boosters finish. Input is therefore not held while the boosters play.
+                // Input is unlocked in the callback, once the boosters have finished playing.
                 BoosterManager.Instance.ActivateBoosters(() => 
                 {
                     UnlockUserActions();
                 });
-                UnlockUserActions();
             }
             else
             {
@@ -457,17 +455,12 @@ namespace Match3
                 yield return new WaitForSeconds(0.25f);
             }
             // The state is checked again after waiting, because a level can complete while
-            // animations drain after a fail.
+            // animations drain after a fail; CompleteLevel's coroutine then gives the extra coins
+            // and shows the success popup.
             if(state == BoardState.Fail)
             {
                 yield return new WaitForSeconds(0.5f);
                 popupManager.Show<LevelOutOfMovesPopup>().Init();
-            } else if(state == BoardState.Complete)
-            {
-                extraCoinExchangeData = new ExchangeData(ExchangeType.EXTERNAL, 1, TargetManager.Instance.targetsView.extraCoinAmount);
-                exchangeManager.CommitExchange(extraCoinExchangeData, 100001, 0);
-
-                popupManager.Show<LevelSuccessPopup>().Init(starExchangeData, coinExchangeData, extraCoinExchangeData);
             }
         }
 

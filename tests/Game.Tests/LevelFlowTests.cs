@@ -1,3 +1,4 @@
+using System.Linq;
 using com.calnero.managers.exchangeManager;
 using com.calnero.managers.inventoryManager;
 using Match3;
@@ -64,6 +65,12 @@ public class LevelFlowTests : MainSceneTest
 
         Player.Click("LevelEnterPopup/Panel/Boosters/RainbowBooster/Enabled");
         Player.Click("LevelEnterPopup/Panel/PlayButton");
+        // While the booster plays, the board stays locked.
+        for (int i = 0; i < 600 && (BoardManager.Instance == null || !BoardManager.Instance.Any(square => square.HasDrop() && square.container.drop.type == DropType.Rainbow)); i++)
+        {
+            Engine.RunFrames(1);
+        }
+        Assert.True(StateManager.Instance.IsUserActionsLocked());
         Engine.RunSeconds(6f);
 
         Assert.Single(BoardManager.Instance, square => square.HasDrop() && square.container.drop.type == DropType.Rainbow);

@@ -136,6 +136,20 @@ public class Match3ObstacleTests : EngineTest
     }
 
     [Fact]
+    public void ASecondMoveBeforeTheJamHasSpreadGetsASpreadOfItsOwn()
+    {
+        Play(Board("123.5123/34512345/23451234/45123451/11213433/52341523", TargetType.Jam, 1, (3, 5, ObstacleType.Jam1)));
+
+        Swipe(3, 1, -1, 0);
+        Engine.RunSeconds(0.4f);
+        Swipe(4, 1, 1, 0);
+        Engine.RunSeconds(4f);
+
+        Assert.Equal(8, LimitManager.Instance.GetRemainingMoves());
+        Assert.Equal(3, Obstacles().Count(t => t == ObstacleType.Jam1));
+    }
+
+    [Fact]
     public void AGnomeLeavesWhenNoIceCoversIt()
     {
         LevelData level = Board("323/231/112", TargetType.Gnome, 1, (0, 0, ObstacleType.Biscuit1), (1, 0, ObstacleType.Biscuit1));

@@ -208,6 +208,21 @@ public class Match3Tests : EngineTest
     }
 
     [Fact]
+    public void ALevelThatCompletesAfterFailingShowsItsSuccessPopupOnceTheBonusIsPlayed()
+    {
+        StartBoard(Board, 10, TargetType.Color5, 20);
+        string draining = AnimationTracker.Instance.RegisterAnimation("Draining");
+        StateManager.Instance.DebugFail();
+        StateManager.Instance.DebugEnd();
+        AnimationTracker.Instance.UnregisterAnimation(draining);
+
+        Engine.RunSeconds(1f);
+        Assert.False(ProjectContext.Instance.Container.Resolve<PopupManager>().IsOpen<LevelSuccessPopup>());
+        Engine.RunSeconds(20f);
+        Assert.True(ProjectContext.Instance.Container.Resolve<PopupManager>().IsOpen<LevelSuccessPopup>());
+    }
+
+    [Fact]
     public void LastMoveWithoutTheGoalsFailsTheLevel()
     {
         StartBoard(Board, 1, TargetType.Color5, 20);
