@@ -167,7 +167,7 @@ namespace Match3 {
           },
           () => {
             onComplete.Invoke();
-            if (!square.HasObstacle()) {
+            if (removedGuid != Guid.Empty) {
               ContainerManager.Instance.DestroyContainerOf(removedGuid);
             }
           });
@@ -180,7 +180,7 @@ namespace Match3 {
 
     /// <summary>
     /// Both counters compare against the squares with an uncovered drop, the only ones that call
-    /// back. When there is none, nearEnd and onComplete never fire.
+    /// back. When there is none, nearEnd and onComplete run at once.
     /// </summary>
     public void RemoveDrops(List<SquarePosition> positions, Action nearEnd, Action onComplete) {
       int completeCount = 0;
@@ -202,6 +202,10 @@ namespace Match3 {
             }
           });
         }
+      }
+      if (targetCount == 0) {
+        nearEnd.Invoke();
+        onComplete.Invoke();
       }
     }
 
@@ -238,9 +242,8 @@ namespace Match3 {
     }
 
     /// <summary>
-    /// Empty positions count as done straight away. If the last listed position is empty, though,
-    /// that increment comes after every callback has already checked the count, so onComplete is
-    /// not reached.
+    /// Empty positions count as done straight away; when every position is empty, onComplete runs
+    /// at once.
     /// </summary>
     public void MergeDrops(List<SquarePosition> fromPositions, SquarePosition to, Action onComplete) {
       int completeCount = 0;
@@ -256,6 +259,9 @@ namespace Match3 {
           continue;
         }
         completeCount++;
+      }
+      if (completeCount == targetCount) {
+        onComplete.Invoke();
       }
     }
 

@@ -150,6 +150,18 @@ public class Match3ObstacleTests : EngineTest
     }
 
     [Fact]
+    public void AnIceCubeFallingIntoAClearedSquareLeavesNoStrayContainer()
+    {
+        Play(Board("3423/2342/3524/1121/2312", TargetType.Color1, 20, (1, 2, ObstacleType.IceCube2)));
+
+        Swipe(3, 1, -1, 0);
+        Engine.RunSeconds(3f);
+
+        Assert.True(Square(1, 1).HasObstacle());
+        Assert.Equal(BoardManager.Instance.Count(square => !square.IsEmpty()), Object.FindObjectsOfType<ContainerController>().Length);
+    }
+
+    [Fact]
     public void AGnomeLeavesWhenNoIceCoversIt()
     {
         LevelData level = Board("323/231/112", TargetType.Gnome, 1, (0, 0, ObstacleType.Biscuit1), (1, 0, ObstacleType.Biscuit1));

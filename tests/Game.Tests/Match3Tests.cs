@@ -171,6 +171,18 @@ public class Match3Tests : EngineTest
     }
 
     [Fact]
+    public void RemovingOrMergingNoDropsStillReportsTheEnd()
+    {
+        StartBoard(Board, 10, TargetType.Color5, 20);
+        var ended = new List<string>();
+
+        DropManager.Instance.RemoveDrops(new List<SquarePosition>(), () => ended.Add("near end"), () => ended.Add("removed"));
+        DropManager.Instance.MergeDrops(new List<SquarePosition>(), SquarePosition.New(0, 0), () => ended.Add("merged"));
+
+        Assert.Equal(new[] { "near end", "removed", "merged" }, ended);
+    }
+
+    [Fact]
     public void APauseWithoutInputPlaysAHint()
     {
         StartBoard(Board, 10, TargetType.Color5, 20);
