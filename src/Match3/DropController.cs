@@ -145,7 +145,8 @@ namespace Match3
 			var trackerKey = AnimationTracker.Instance.RegisterAnimation(gameObject, "ImmediateDestroy");
 
 			// Lets nearEnd fire after 0.05 s while the piece stays pooled. The finish step runs
-			// after 0.5 s, unless an earlier PrepareAnimation or Clear runs it first.
+			// after 0.5 s, unless an earlier PrepareAnimation or Clear runs it first; it then
+			// stops the delayed call.
 			DOTween.Sequence()
 				.AppendInterval(0.05f)
 				.OnComplete(() => {
@@ -155,15 +156,17 @@ namespace Match3
 			// Nothing is played in its place, so the piece simply disappears from view.
 			view.gameObject.SetActive(false);
 
+			Sequence delayedComplete = null;
 			immediateCompleteAnimation = () => {
 				immediateCompleteAnimation = null;
 
+				delayedComplete.Kill();
 				AnimationTracker.Instance.UnregisterAnimation(trackerKey);
 				TrashMan.despawn(gameObject);
 				onComplete();
 			};
 
-			DOTween.Sequence()
+			delayedComplete = DOTween.Sequence()
 				.AppendInterval(0.5f)
 				.OnComplete(() => {
 					immediateCompleteAnimation();

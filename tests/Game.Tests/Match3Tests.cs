@@ -183,6 +183,25 @@ public class Match3Tests : EngineTest
     }
 
     [Fact]
+    public void ANewLevelLoadedWhileGoalPiecesAreTakenRunsNoStaleFinishStep()
+    {
+        StartBoard(Board, 10, TargetType.Color1, 20);
+        var errors = new List<string>();
+        Application.LogCallback onLog = (condition, stackTrace, type) => { if (type == LogType.Exception) errors.Add(condition); };
+        Application.logMessageReceived += onLog;
+
+        // The matched pieces count for the goal, so they are taken at once and finished half a second later.
+        Swipe(3, 1, -1, 0);
+        Engine.RunSeconds(0.4f);
+        Player.Click("Debug/DebugButton");
+        Player.Click("DebugUI/NextLevel");
+        Engine.RunSeconds(1f);
+        Application.logMessageReceived -= onLog;
+
+        Assert.Empty(errors);
+    }
+
+    [Fact]
     public void APauseWithoutInputPlaysAHint()
     {
         StartBoard(Board, 10, TargetType.Color5, 20);
