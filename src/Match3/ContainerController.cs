@@ -267,8 +267,8 @@ namespace Match3
             
             containerAnimationComponent.RegisterAnimationCompleteEvent(() =>
             {
-                // This throws if the complete event arrives after the callback has already been
-                // cleared by an interruption.
+                // An interruption takes this handler off before it finishes the animation, so the
+                // clip playing on cannot reach the cleared callback.
                 immediateCompleteAnimation();
             });
 
@@ -893,7 +893,8 @@ namespace Match3
 
         /// <summary>
         /// Kills the tween before completing, so the killed sequence's OnComplete never runs and
-        /// onComplete fires only from the immediate path.
+        /// onComplete fires only from the immediate path. The clip's events are taken off first,
+        /// as the clip plays on.
         /// </summary>
         private void PrepareAnimation()
         {
@@ -905,6 +906,7 @@ namespace Match3
 
             if (immediateCompleteAnimation != null)
             {
+                containerAnimationComponent.ClearEvents();
                 immediateCompleteAnimation();
                 immediateCompleteAnimation = null;
             }
@@ -920,6 +922,7 @@ namespace Match3
 
             if (immediateCompleteAnimation != null)
             {
+                containerAnimationComponent.ClearEvents();
                 immediateCompleteAnimation();
                 immediateCompleteAnimation = null;
             }
