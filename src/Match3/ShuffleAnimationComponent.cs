@@ -3,13 +3,15 @@ using UnityEngine;
 
 namespace Match3 {
 	/// <summary>
-	/// ClearEvents leaves the trigger handler in place, so it outlives a reset.
+	/// The shuffle clip's events: "OnAnimationTrigger" when the piece changes, then
+	/// "OnAnimationComplete"; ClearEvents drops both handlers.
 	/// </summary>
 	public class ShuffleAnimationComponent : AnimationCompleteComponent {
 		private Action animationTriggerEvent;
 
 		public override void ClearEvents() {
 			base.ClearEvents();
+			animationTriggerEvent = null;
 		}
 
 		public void RegisterAnimationTriggerEvent(Action animationTriggerEvent) {
