@@ -61,12 +61,16 @@ public abstract class BaseMainUIButton : Button,IDialogSubscriber
 
     private void Fade(float value, float duration, System.Action callback)
     {
+        // A fade still running is killed without its callback, so an earlier fade-out cannot
+        // finish after this fade and deactivate the button.
         if (text != null)
         {
+            text.DOKill();
             text.DOFade(value, duration);
         }
         // The callback depends on the image tween; the text tween runs alongside it without a
         // callback.
+        image.DOKill();
         image.DOFade(value, duration).OnComplete(() => { callback(); });
     }
 

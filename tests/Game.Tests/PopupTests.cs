@@ -193,6 +193,22 @@ public class PopupTests : MainSceneTest, System.IDisposable
     }
 
     [Fact]
+    public void AMenuButtonComesBackWhenADialogEndsDuringItsFadeOut()
+    {
+        var canvas = new GameObject("MainCanvas", typeof(RectTransform), typeof(Canvas));
+        Object.Instantiate(Resources.Load<GameObject>("Prefabs/MainUI/Hud"), canvas.transform).name = "Hud";
+        Engine.RunFrames(1);
+        var button = Player.Find("Hud/Menu/TaskButton").GetComponent<TaskButton>();
+
+        button.DialogStarted(null);
+        Engine.RunSeconds(0.1f);
+        button.DialogEnded(null);
+        Engine.RunSeconds(0.5f);
+        Assert.True(button.gameObject.activeSelf);
+        Assert.Equal(1f, button.image.color.a);
+    }
+
+    [Fact]
     public void ASceneChangeGoesThroughTheCurtainAndEndsWithOnlyTheTargetScene()
     {
         Engine.RunFrames(2);
