@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using static com.calnero.core.assetloader.AssetLoaderService;
 using com.calnero.managers;
 using FluxCore;
@@ -46,11 +47,11 @@ public class GameConfigurationManager : BaseManager<GameConfigurationManager>
     }
     public float GetFloatConfiguration(string name, float defaultValue = 0)
     {
-        var value = GetStringConfiguration(name, defaultValue.ToString());
+        var value = GetStringConfiguration(name, defaultValue.ToString(CultureInfo.InvariantCulture));
         float result;
-        // float.TryParse uses the current culture, so a value like "1.5" may fail to parse on
-        // devices whose culture uses a comma as the decimal separator.
-        if (float.TryParse(value, out result))
+        // Stored values use a dot as the decimal separator, so they are read in the invariant
+        // culture whatever the device's culture.
+        if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             return result;
         else
         {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using FluxCore;
 using FluxCore.DataGenerator;
 using UnityEngine;
@@ -40,6 +41,20 @@ public class ManagerTests : EngineTest
         var configuration = GameConfigurationManager.Instance;
         Assert.Equal(13, configuration.GetIntConfiguration("UnlockLevel.Booster.Rainbow", 0));
         Assert.Equal(0.02f, configuration.GetFloatConfiguration("DialogSpeed", 1f));
+        // A device culture with a comma as its decimal separator (the tests run culture-invariant).
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
+        comma.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = comma;
+        try
+        {
+            Assert.Equal(0.02f, configuration.GetFloatConfiguration("DialogSpeed", 1f));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
         Assert.Equal(42, configuration.GetIntConfiguration("NoSuchSetting", 42));
     }
 }
