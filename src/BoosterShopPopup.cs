@@ -41,6 +41,7 @@ public class BoosterShopPopup : BasePopup
 	private BoosterType boosterType;
 	private int price;
 	private int buyAmount;
+	private bool closing;
 
 	public void Init(BoosterType boosterType)
 	{
@@ -115,6 +116,9 @@ public class BoosterShopPopup : BasePopup
 	/// </summary>
 	public void BuyButtonClicked()
 	{
+		// A tap while the header slides out is ignored, so the boosters are paid for once.
+		if (closing)
+			return;
 		if (inventoryManager.GetValue(ExchangeType.Score, (int) ScoreType.Coin) >= price)
 		{
 			// Hammer types log as paidBufferOpening with the metrics extras; all other types log
@@ -162,6 +166,9 @@ public class BoosterShopPopup : BasePopup
 	/// </summary>
 	private void ClosePopup()
 	{
+		if (closing)
+			return;
+		closing = true;
 		if (boosterShopHud != null)
 		{
 			boosterShopHud.Hide(() =>
