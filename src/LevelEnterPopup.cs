@@ -87,10 +87,13 @@ public class LevelEnterPopup : BasePopup
   public override void PlayShowAnimation(System.Action callback = null)
   {
 
-        // The caller's callback is not passed on; the hint check runs once the show animation
-        // ends.
+        // The hint check runs once the show animation ends, then the caller's callback.
         base.PlayShowAnimation(() => {
           CheckTutorial();
+          if (callback != null)
+          {
+            callback();
+          }
         });
       }
 
