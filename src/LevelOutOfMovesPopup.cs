@@ -129,6 +129,9 @@ public class LevelOutOfMovesPopup : BasePopup
     /// </summary>
     private void ClosePopup()
     {
+        // No second tap reaches the buttons while the HUD slides out.
+        CloseButton.interactable = false;
+        PlayOnButton.interactable = false;
         if (boosterShopHud != null)
         {
             boosterShopHud.Hide(() =>
