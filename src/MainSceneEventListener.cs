@@ -28,6 +28,7 @@ public class MainSceneEventListener : MonoBehaviour
     {
         if (_extendedQuestManager != null)
         {
+            _cutsceneSignal -= OnCutsceneSignal;
             _extendedQuestManager.OnAreaComplete -= OnAreaComplete;
             _extendedQuestManager.OnEpisodeComplete -= OnEpisodeComplete;
         }
