@@ -15,9 +15,9 @@ public class LabeledSlider : MonoBehaviour
 
 	void Start()
 	{
-		// The first value uses the current culture while later updates use the invariant one, so
-		// the decimal separator can change after the first move.
-		Value.text = Slider.value.ToString();
+		// The first value and later updates both use the invariant culture, so the decimal
+		// separator stays the same after the first move.
+		Value.text = Slider.value.ToString(CultureInfo.InvariantCulture);
 		Slider.onValueChanged.AddListener((v) => {
 			Value.text = v.ToString(CultureInfo.InvariantCulture);
 		});
