@@ -44,13 +44,15 @@ public class BlockerArea : MonoBehaviour
     }
 
     /// <summary>
-    /// When not entered only hides; otherwise slides off the same side and resets the image to rest
-    /// Y after hiding.
+    /// When not entered only hides, stopping an entry slide; otherwise slides off the same side and
+    /// resets the image to rest Y after hiding.
     /// </summary>
     public void Exit(Action callback = null)
     {
         if (!isEntered)
         {
+            // An entry slide still running is killed, so it cannot mark the hidden area entered.
+            image.transform.DOKill();
             gameObject.SetActive(false);
 
             if (callback != null)

@@ -55,9 +55,9 @@ public class CharacterSit : CutsceneCommand
             }
         }
         else {
-            // Without that component the step logs and never calls Complete, so the cutscene waits
-            // on it.
+            // Without that component the step logs and completes without seating the character.
             Debug.LogError(charController + " cant sit. yet!");
+            Complete();
         }
 
     }

@@ -28,8 +28,8 @@ public class CharacterVisualSet : CutsceneCommand
         base.Start();
 
         IPromise promise = TaskCommandController.ExecuteCommandGroup(GetCommandList());
-        // Only the resolve path is handled; a rejected promise leaves the step incomplete.
         promise.Then(()=> Complete());
+        promise.Catch(error => OnCompleted.Reject(error));
 
     }
 

@@ -3,7 +3,8 @@ using UnityEngine;
 using RSG;
 
 /// <summary>
-/// Runs a list of commands as steps, resolving OnComplete once all have completed.
+/// Runs a list of commands as steps, resolving OnComplete once all have completed and rejecting it
+/// when one fails.
 /// </summary>
 public class Cutscene
 {
@@ -56,7 +57,7 @@ public class Cutscene
                     {
                         LogManager.sendLogErrorEvent( "Cutscene Promise Catch. error.Message : " + error.Message + " stack : " + error.StackTrace, FluxCore.LogPriority.CRITICAL );
                         Debug.LogError(error.Message + " stack : " + error.StackTrace);
-                       
+                        OnComplete.Reject(error);
                     });
             }
         }

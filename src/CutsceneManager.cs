@@ -109,9 +109,10 @@ public class CutsceneManager {
 			// runs, and AfterCutsceneComplete undoes both.
 			BeforeCutsceneStart();
 			IPromise result =  currentCutscene.Start();
-			// Clearing currentCutscene on completion is what lets the next SetCutScene succeed. A
-			// rejected cutscene promise never reaches this, so the slot stays occupied.
+			// Clearing currentCutscene on completion or failure is what lets the next SetCutScene
+			// succeed.
 			result.Then(OnCutsceneComplete);
+			result.Catch(error => OnCutsceneComplete());
 			return result;
 		}
 

@@ -27,8 +27,8 @@ public class GenericUnlockSet : CutsceneCommand
         base.Start();
 
         IPromise promise = TaskCommandController.ExecuteCommandGroup(GetCommandList());
-        // A rejected promise never completes this step.
         promise.Then(()=> Complete());
+        promise.Catch(error => OnCompleted.Reject(error));
 
     }
 

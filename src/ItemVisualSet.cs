@@ -29,6 +29,7 @@ public class ItemVisualSet : CutsceneCommand
 
         IPromise promise = TaskCommandController.ExecuteCommandGroup(GetCommandList());
         promise.Then(()=> Complete());
+        promise.Catch(error => OnCompleted.Reject(error));
 
     }
 

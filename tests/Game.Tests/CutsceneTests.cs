@@ -30,13 +30,13 @@ public class CutsceneTests : MainSceneTest, System.IDisposable
             _errors.Add(condition);
     }
 
-    /// <summary>Plays a cutscene of the given steps; the flag turns true when it has ended.</summary>
+    /// <summary>Plays a cutscene of the given steps; the first flag turns true when it has ended, the second when it has failed.</summary>
     private static bool[] Play(params CutsceneCommandData[] steps)
     {
         var data = new CutsceneData { name = "test" };
         data.commandDataList.AddRange(steps);
-        var ended = new bool[1];
-        SceneContainer.Resolve<CutsceneManager>().PlayCutSceneByData(data).Then(() => ended[0] = true);
+        var ended = new bool[2];
+        SceneContainer.Resolve<CutsceneManager>().PlayCutSceneByData(data).Then(() => ended[0] = true).Catch(error => ended[1] = true);
         return ended;
     }
 
@@ -91,6 +91,47 @@ public class CutsceneTests : MainSceneTest, System.IDisposable
             Step<CutsceneWait>(2, new Dictionary<string, string> { { "Duration", "0.5" } })));
 
         Assert.Contains("CharacterWalkTo cutscene command , targetLocator :" + nowhere + " not found on the scene", _errors);
+    }
+
+    [Fact]
+    public void AStepThatFailsLaterFailsItsCutsceneAndFreesTheManager()
+    {
+        const string nowhere = "{\"areaId\":1,\"locatorType\":2,\"name\":\"Nowhere\"}";
+        bool[] ended = Play(
+            Step<CutsceneWait>(1, new Dictionary<string, string> { { "Duration", "0.2" } }),
+            Step<CharacterWalkTo>(2, new Dictionary<string, string> { { "CharacterName", "MegFinal" }, { "TargetLocator", nowhere } }));
+        Engine.RunSeconds(1);
+
+        Assert.True(ended[1]);
+        Assert.False(CutsceneManager.Instance.IsAnyCutsceneRunning());
+        Assert.True(FluxCore.SingletonComponent<ItemInteractionManager>.Instance.IsEnabled);
+    }
+
+    [Fact]
+    public void ASitStepForACharacterThatCannotSitLogsAndEnds()
+    {
+        bool[] ended = Play(Step<CharacterSit>(1, new Dictionary<string, string> { { "CharacterName", "Kyle" }, { "ItemId", "1" }, { "Instant", "true" } }));
+        Engine.RunFrames(2);
+
+        Assert.True(ended[0]);
+        Assert.Contains(_errors, error => error.EndsWith(" cant sit. yet!"));
+    }
+
+    [Fact]
+    public void ABlockerLeftWhileItSlidesInShowsOnItsNextEntry()
+    {
+        var blocker = new GameObject("Blocker").AddComponent<BlockerArea>();
+        blocker.image = new GameObject("Image").AddComponent<Image>();
+        blocker.image.transform.SetParent(blocker.transform);
+
+        blocker.Enter();
+        Engine.RunSeconds(0.2f);
+        blocker.Exit();
+        Engine.RunSeconds(1);
+        blocker.Enter();
+        Engine.RunSeconds(1);
+
+        Assert.True(blocker.gameObject.activeSelf);
     }
 
     [Fact]
