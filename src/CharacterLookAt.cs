@@ -21,6 +21,7 @@ public class CharacterLookAt : CutsceneCommand
     public string characterName;
 
     public Vector3 target;
+    bool isTargetFound = true;
 
     #region implemented abstract members of CutsceneCommand
     public override void Start()
@@ -30,7 +31,11 @@ public class CharacterLookAt : CutsceneCommand
 
         CharacterControl charController = characterManager.CreateOrGetCharacter(characterName);
 
-        charController.LookAt(target,()=>Complete());
+        // Without its target the character keeps facing where it faces.
+        if (isTargetFound)
+            charController.LookAt(target,()=>Complete());
+        else
+            Complete();
     }
 
     public override void Complete()
@@ -55,14 +60,13 @@ public class CharacterLookAt : CutsceneCommand
         // Unlike the locator-based steps, the target is a plain scene object name, not locator
         // JSON.
         GameObject locatorObject = SingletonComponent<SceneResourceHolder>.Instance.GetGameObjectOnScene(targetLocator);
+        isTargetFound = locatorObject != null;
         if(locatorObject == null)
         {
             Debug.LogError("CharacterLookAt cutscene command , targetLocator :" + targetLocator + " not found on the scene");
             return;
         }
 
-        // If the object is missing, target stays at its earlier value and the character still
-        // turns toward it.
         target = locatorObject.transform.position;
 
     }

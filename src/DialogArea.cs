@@ -24,7 +24,7 @@ public class DialogArea : BaseDialogElement
     {
         // Seconds per step read from configuration, defaulting to 0.02.
         DialogSpeed = GameConfigurationManager.Instance.GetFloatConfiguration(DialogSpeedName, 0.02f);
-        // Characters added per frame, defaulting to 2; zero would keep the typing loop from
+        // Characters added per step, defaulting to 2; zero would keep the typing loop from
         // advancing.
         DialogSpeedPerFrame = GameConfigurationManager.Instance.GetIntConfiguration(DialogSpeedPerFrameName, 2);
     }
@@ -123,8 +123,8 @@ public class DialogArea : BaseDialogElement
     }
 
     /// <summary>
-    /// Appends DialogSpeedPerFrame characters per frame, but a rich-text tag is appended whole in
-    /// one frame so markup is never shown half-typed.
+    /// Appends DialogSpeedPerFrame characters every DialogSpeed seconds, but a rich-text tag is
+    /// appended whole in one step so markup is never shown half-typed.
     /// </summary>
     private IEnumerator TypeText()
     {
@@ -139,8 +139,8 @@ public class DialogArea : BaseDialogElement
                 if (i + a < ce.Length)
                 {
                     // From a '<' the scan consumes chars until a '/' has been met and a later '>'
-                    // closes it, so an opening and closing pair like <b>x</b> goes in as one
-                    // piece.
+                    // closes it, or the message ends, so an opening and closing pair like
+                    // <b>x</b> goes in as one piece.
                     if (ce[i + a] == '<')
                     {
                         i += a;
@@ -148,7 +148,7 @@ public class DialogArea : BaseDialogElement
 
                         bool isClosingTag = false;
 
-                        while (tagCount > 0)
+                        while (tagCount > 0 && i < ce.Length)
                         {
                             letter += ce[i];
 
@@ -173,7 +173,7 @@ public class DialogArea : BaseDialogElement
                         // Offsets the outer loop's increment so the next step starts just after
                         // the tag.
                         i -= DialogSpeedPerFrame;
-                        // Leaves the inner loop, so a tag ends this frame's characters.
+                        // Leaves the inner loop, so a tag ends this step's characters.
                         break;
                     }
                     else
@@ -184,7 +184,7 @@ public class DialogArea : BaseDialogElement
             }
 
             text.text += letter;
-            yield return new WaitForFrame(1);
+            yield return new WaitForSeconds(DialogSpeed);
 
         }
         isLoading = false;

@@ -135,12 +135,13 @@ public class SpeakerImage : BaseDialogElement
 						isEmotionRotated = true;
 						img = Resources.Load<Sprite>(EmotionsFolderName + emotionprefabName);
 					}
-					// The generated template object stays in the scene alongside its instantiated
-					// copy.
+					// The generated template object is destroyed at the end of the frame, after its
+					// copy is instantiated below.
 					emotionTemplate = new GameObject();
 					var emotionImage = emotionTemplate.AddComponent<Image>();
 					emotionImage.sprite = img;
 					emotionImage.SetNativeSize();
+					Destroy(emotionTemplate);
 				}
 				emotion = Instantiate(emotionTemplate, EmotionLocater.transform);
 				lastEmotionName = emotionprefabName;
