@@ -20,6 +20,7 @@ public class CameraToPoint : CutsceneCommand
     }
 
     public Vector3 target;
+    bool isTargetFound = true;
 
     public float duration = 2;
 
@@ -32,6 +33,13 @@ public class CameraToPoint : CutsceneCommand
         base.Start();
         Camera cam = SingletonComponent<SceneResourceHolder>.Instance.GetMainCamera();
         IsometricCameraController cameraController = cam.GetComponent<IsometricCameraController>();
+
+        // Without its target the camera stays where it is.
+        if (!isTargetFound)
+        {
+            Complete();
+            return;
+        }
 
         // Completion is tied to the tween, so a tween killed before finishing never completes this
         // step.
@@ -63,14 +71,13 @@ public class CameraToPoint : CutsceneCommand
         // The locator is looked up once, at parse time, so the target is the position the locator
         // had then.
         GameObject targetLocator = locatorLoader.GetLocator(locatorData)?.gameObject;
+        isTargetFound = targetLocator != null;
 
         if (targetLocator == null)
         {
             Debug.LogError("CameraToPoint cutscene command , targetLocator :" + targetLocatorData + " not found on the scene");
             return;
         }
-        // If the locator was not found, target keeps its previous value (zero by default) and
-        // Start still moves the camera there.
         target = targetLocator.transform.position;
     }
 

@@ -108,7 +108,14 @@ public class CutsceneManager {
 			// Fires the cutscene signal and disables item interaction before the first command
 			// runs, and AfterCutsceneComplete undoes both.
 			BeforeCutsceneStart();
-			IPromise result =  currentCutscene.Start();
+			IPromise result;
+			try {
+				result = currentCutscene.Start();
+			} catch {
+				// A first step that throws as it starts frees the slot too, and the error goes on.
+				OnCutsceneComplete();
+				throw;
+			}
 			// Clearing currentCutscene on completion or failure is what lets the next SetCutScene
 			// succeed.
 			result.Then(OnCutsceneComplete);

@@ -91,6 +91,7 @@ public class CutsceneTests : MainSceneTest, System.IDisposable
             Step<CutsceneWait>(2, new Dictionary<string, string> { { "Duration", "0.5" } })));
 
         Assert.Contains("CharacterWalkTo cutscene command , targetLocator :" + nowhere + " not found on the scene", _errors);
+        Assert.False(CutsceneManager.Instance.IsAnyCutsceneRunning());
     }
 
     [Fact]
