@@ -108,10 +108,18 @@ public class CutsceneManager {
 			// Fires the cutscene signal and disables item interaction before the first command
 			// runs, and AfterCutsceneComplete undoes both.
 			BeforeCutsceneStart();
-			IPromise result =  currentCutscene.Start();
-			// Clearing currentCutscene on completion is what lets the next SetCutScene succeed. A
-			// rejected cutscene promise never reaches this, so the slot stays occupied.
+			IPromise result;
+			try {
+				result = currentCutscene.Start();
+			} catch {
+				// A first step that throws as it starts frees the slot too, and the error goes on.
+				OnCutsceneComplete();
+				throw;
+			}
+			// Clearing currentCutscene on completion or failure is what lets the next SetCutScene
+			// succeed.
 			result.Then(OnCutsceneComplete);
+			result.Catch(error => OnCutsceneComplete());
 			return result;
 		}
 
