@@ -43,6 +43,7 @@ public class SkinSelectionUIController : MonoBehaviour
     private SkinSetData           ssd;
     private MapItemSkinController skinController;
     private List<MapItemSkinController> skinControllerList;
+    private List<int>             skinControllerSelectedIndexList;
     private int                   skinControllerSelectedIndex = -1;
     private int                   selectedIndex = -1;
     private bool                  isTutorialShown;
@@ -252,12 +253,22 @@ public class SkinSelectionUIController : MonoBehaviour
             skinItemController.SetSelectionMode(false);
         }
         
-        // In set mode there is no single original skin to restore and no cancel log. The cancel
-        // button is hidden in that mode.
+        // In set mode each member gets back the skin it showed when the panel opened, unless it
+        // was just confirmed with the chosen skin; there is no cancel log. The cancel button is
+        // hidden in that mode.
         if (!isInMultipleSkinSetMode)
         {
             ActionLogSkinCancel(skinController.ItemData.id);
             skinController.SetSkin(skinControllerSelectedIndex, true);
+        }
+        else
+        {
+            for (int i = 0; i < skinControllerList.Count; i++)
+            {
+                if (skinControllerSelectedIndexList[i] >= 0 &&
+                    SkinInfoManager.Instance.GetSelectedSkin(skinControllerList[i].ItemData.id) != selectedIndex)
+                    skinControllerList[i].SetSkin(skinControllerSelectedIndexList[i], true);
+            }
         }
 
         StartHideSequence();
@@ -333,6 +344,8 @@ public class SkinSelectionUIController : MonoBehaviour
 
     private void StartHideSequence()
     {
+        // Update stops, so a tap elsewhere during the hide does not cancel a confirmed skin.
+        enabled = false;
         CheckTutorialEnd();
         // Unsubscribing here is the only place this happens. It must run before Destroy, because
         // OnDestroy does nothing.
@@ -433,6 +446,7 @@ public class SkinSelectionUIController : MonoBehaviour
         // Set mode cannot be cancelled: confirm is the only way out apart from tapping elsewhere.
         cancelButton.gameObject.SetActive(false);
         this.skinControllerList = skinControllerList;
+        skinControllerSelectedIndexList = skinControllerList.ConvertAll(c => c.ActiveSkinIndex);
         
         var area = areaDataManager.GetAreaById(ssd.areaId);
         

@@ -50,6 +50,16 @@ public class SkinTests : MainSceneTest
         Engine.RunSeconds(1f);
     }
 
+    /// <summary>Opens the selection of skin set 1, the sofa's, as the makeover cutscene does.</summary>
+    private static void StartSetSelection()
+    {
+        DiContainer container = SceneContainer;
+        var sofa = container.Resolve<AreaLoader>().GetItem(container.Resolve<ItemDataManager>().GetItemById(SofaId)).VisualController.skinController;
+        container.Resolve<SkinSelectionUIHelper>().StartSkinSetSelection(new System.Collections.Generic.List<MapItemSkinController> { sofa },
+            container.Resolve<SkinSetDataManager>().skinSetCollection.GetSkinSet(1));
+        Engine.RunSeconds(1f);
+    }
+
     private static void Close(string button)
     {
         Player.Click(Panel + "/" + button);
@@ -154,6 +164,38 @@ public class SkinTests : MainSceneTest
     }
 
     [Fact]
+    public void ATapOnOtherUIWhileTheConfirmedPanelHidesKeepsTheNewSkin()
+    {
+        StartWithSkin();
+        OpenSelection();
+        Player.Click("Skin2");
+        Player.Click(Panel + "/ConfirmButton");
+
+        Player.Tap("Hud/Top/SettingsButton");
+        Engine.RunSeconds(0.6f);
+
+        Assert.Equal("SofaBlue", SofaSkin());
+        Assert.Equal(2, SkinInfoManager.Instance.GetSelectedSkin(SofaId));
+    }
+
+    [Fact]
+    public void AFailedPaymentInASetSelectionRevertsThePreview()
+    {
+        StartWithSkin();
+        SkinInfoManager.Instance.UnlockSkin(SofaId, 1);
+        SkinInfoManager.Instance.SetSkinSelected(SofaId, 1);
+        StartSetSelection();
+
+        Player.Click("Skin2");
+        Engine.RunSeconds(0.6f);
+        Assert.Equal("SofaBlue", SofaSkin());
+        Close("ConfirmButton");
+
+        Assert.Equal("SofaGreen", SofaSkin());
+        Assert.False(SkinInfoManager.Instance.IsSkinUnlocked(SofaId, 2));
+    }
+
+    [Fact]
     public void TheMakeoverCutsceneLeavesTheSofaOneLookAfterItsSetSelection()
     {
         StartCafe();
@@ -173,12 +215,8 @@ public class SkinTests : MainSceneTest
     public void ATapOnAnUnskinnedItemClosesASetSelection()
     {
         StartWithSkin();
-        DiContainer container = SceneContainer;
-        var signal = container.Resolve<SkinSelectionSignal>();
-        var sofa = container.Resolve<AreaLoader>().GetItem(container.Resolve<ItemDataManager>().GetItemById(SofaId)).VisualController.skinController;
-        container.Resolve<SkinSelectionUIHelper>().StartSkinSetSelection(new System.Collections.Generic.List<MapItemSkinController> { sofa },
-            container.Resolve<SkinSetDataManager>().skinSetCollection.GetSkinSet(1));
-        Engine.RunSeconds(1f);
+        var signal = SceneContainer.Resolve<SkinSelectionSignal>();
+        StartSetSelection();
 
         Player.Tap("Table");
         Engine.RunSeconds(0.6f);
