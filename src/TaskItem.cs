@@ -263,8 +263,9 @@ public class TaskItem : MonoBehaviour
 
     private void OnTimedTaskFinish(int taskId)
     {
-        // The event fires for every timed task, so only this row's task triggers a refill.
-        if (taskId == ActiveTask.TaskId)
+        // The event fires for every timed task, so only this row's task triggers a refill. A row
+        // of a completed quest has no active task.
+        if (ActiveTask != null && taskId == ActiveTask.TaskId)
         {
             Fill();
         }

@@ -172,6 +172,21 @@ public class QuestTests : MainSceneTest, IDisposable
     }
 
     [Fact]
+    public void ATimedTaskEndingWhileACompletedQuestIsListedRefillsItsRow()
+    {
+        StartCafe();
+        Active(29).QuestState = QuestStateType.Completed;
+        QuestManager.Instance.ActivateQuest(30);
+        Quests.StartQuestTimer(Active(30).ActiveTaskList[0], () => { });
+        OpenTaskList();
+
+        Timestamp.Offset = TimeSpan.FromMinutes(6);
+        Engine.RunSeconds(1.5f);
+
+        Assert.Equal("Do!", TextOf("TaskItem_30/TaskButton/DoItArea/Label"));
+    }
+
+    [Fact]
     public void FinishingAnEpisodeAndThenItsAreaShowsTheirPopups()
     {
         StartCafe();
