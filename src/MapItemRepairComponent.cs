@@ -5,7 +5,7 @@ using PuzzleCafe;
 using System.Linq;
 
 /// <summary>
-/// One repair stage; its visuals are collected once, even if InitVisuals is called before Awake.
+/// One repair stage; its visuals are collected once, whether InitVisuals or Awake runs first.
 /// </summary>
 public class MapItemRepairComponent : MonoBehaviour
 {
@@ -24,10 +24,14 @@ public class MapItemRepairComponent : MonoBehaviour
 
     /// <summary>
     /// The controller calls this early on inactive stages, whose Awake has not run; the flag then
-    /// keeps Awake from adding the visuals a second time.
+    /// keeps Awake, or a second call after Awake, from adding the visuals a second time.
     /// </summary>
     public void InitVisuals()
     {
+        if (isVisualsInited)
+        {
+            return;
+        }
         IItemVisualBase[] itemVisualArray = gameObject.GetComponentsInChildren<IItemVisualBase>(true);
         if (itemVisualArray != null && itemVisualArray.Length > 0)
         {

@@ -300,8 +300,8 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
 
     private void SetBoxCollidersState(bool isEnabled)
     {
-        // The cast fails at runtime if any collected collider is not a BoxCollider.
-        foreach (BoxCollider boxCollider in boxColliders)
+        // Any kind of collider is switched, not only box colliders.
+        foreach (Collider boxCollider in boxColliders)
         {
             boxCollider.gameObject.SetActive(isEnabled);
         }
@@ -322,9 +322,12 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
 
     public void ExitSelectionMode()
     {
-        // Uses the renderer list as the tween id. Fades started by DOFade are targeted at each
-        // renderer instead.
-        DOTween.Kill(spriteRenderers);
+        // Fades started by DOFade are targeted at each renderer, so each renderer's tweens are
+        // killed.
+        foreach (var spriteRenderer in spriteRenderers)
+        {
+            spriteRenderer.DOKill();
+        }
     }
 
     public List<SpriteRenderer> SpriteRenderers => spriteRenderers;
