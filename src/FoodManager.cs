@@ -99,8 +99,8 @@ public sealed class FoodManager : BaseManager<FoodManager>
         if (_taskUnlockedFoods.Count > 0)
         {
             // Random.Range with ints excludes the upper bound, so the value lies in 1 to total
-            // minus 1. The food holding the largest cumulative value never gets its full share.
-            int randomValue = Random.Range(1, _cumulativeFoodWeight);
+            // and each food gets its full share.
+            int randomValue = Random.Range(1, _cumulativeFoodWeight + 1);
 
             for(int i = _taskUnlockedFoods.Count - 1; i >= 0; i--)
             {
@@ -115,7 +115,7 @@ public sealed class FoodManager : BaseManager<FoodManager>
         }
 
         Debug.LogError("Unlocked food count 0");
-        // Callers such as GetRandomUnlockedFoodSprite pass this null straight on.
+        // GetRandomUnlockedFoodSprite then gives no sprite.
         return null;
     }
     public FoodInfo GetFood(string id)
@@ -142,6 +142,7 @@ public sealed class FoodManager : BaseManager<FoodManager>
     }
     public Sprite GetRandomUnlockedFoodSprite()
     {
-        return GetSpriteOfFood(GetRandomUnlockedFood());
+        var food = GetRandomUnlockedFood();
+        return food != null ? GetSpriteOfFood(food) : null;
     }
 }

@@ -104,14 +104,41 @@ public class MapTests : MainSceneTest, IDisposable
     }
 
     [Fact]
+    public void ARepairStageAwakeBeforeItsControllerHoldsItsVisualOnceAndHidesWithAnyCollider()
+    {
+        StartCafe();
+        var item = new GameObject("Item");
+        var stage = new GameObject("Stage");
+        stage.transform.SetParent(item.transform);
+        var part = new GameObject("Part");
+        part.transform.SetParent(stage.transform);
+        var collider = new GameObject("Collider");
+        collider.transform.SetParent(part.transform);
+        // A collider that is not a box.
+        collider.AddComponent<Collider>();
+        part.AddComponent<SpriteItemVisual>();
+        var repairStage = stage.AddComponent<MapItemRepairComponent>();
+        item.AddComponent<MapItemRepairController>();
+
+        Assert.Single(repairStage.GetVisualList());
+        repairStage.SetVisualState(MapItemVisualStates.Invisible, true);
+        Assert.False(collider.activeSelf);
+    }
+
+    [Fact]
     public void UnlockingAFoodAddsItToTheDishesAndTheCookbook()
     {
         StartCafe();
         var taskCommandController = SceneContainer.Resolve<TaskCommandController>();
 
+        var dish = Player.Find("Table/Visual/Base/SpritePart1/Dish").GetComponent<ItemDishLocator>();
+        // Before any unlock a reserved dish shows no food.
+        dish.Reserve(null);
+        Assert.Null(dish.GetComponent<SpriteRenderer>().sprite);
+        dish.Relase();
+
         TaskCommandController.ExecuteCommandGroup(taskCommandController.GetTaskCommandListOfGroup("Quest94Task1"));
 
-        var dish = Player.Find("Table/Visual/Base/SpritePart1/Dish").GetComponent<ItemDishLocator>();
         dish.Reserve(null);
         Assert.Equal("Croissant", dish.GetComponent<SpriteRenderer>().sprite.name);
         Popups.Show<TasksPopup>(new TasksPopupData("TasksPopup", TasksPopup.CookbookTab, null, null, null, null));
