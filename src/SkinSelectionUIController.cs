@@ -248,6 +248,8 @@ public class SkinSelectionUIController : MonoBehaviour
 
     private void OnCancelButtonClick()
     {
+        // A panel that is already hiding was confirmed or cancelled before.
+        if (!enabled) return;
         foreach (var skinItemController in skinItemControllerList)
         {
             skinItemController.SetSelectionMode(false);
@@ -344,7 +346,7 @@ public class SkinSelectionUIController : MonoBehaviour
 
     private void StartHideSequence()
     {
-        // Update stops, so a tap elsewhere during the hide does not cancel a confirmed skin.
+        // Update and cancel stop, so a tap during the hide does not cancel a confirmed skin.
         enabled = false;
         CheckTutorialEnd();
         // Unsubscribing here is the only place this happens. It must run before Destroy, because

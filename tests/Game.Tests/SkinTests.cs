@@ -164,7 +164,7 @@ public class SkinTests : MainSceneTest
     }
 
     [Fact]
-    public void ATapOnOtherUIWhileTheConfirmedPanelHidesKeepsTheNewSkin()
+    public void TapsWhileTheConfirmedPanelHidesKeepTheNewSkin()
     {
         StartWithSkin();
         OpenSelection();
@@ -172,6 +172,7 @@ public class SkinTests : MainSceneTest
         Player.Click(Panel + "/ConfirmButton");
 
         Player.Tap("Hud/Top/SettingsButton");
+        Player.Click(Panel + "/CancelButton");
         Engine.RunSeconds(0.6f);
 
         Assert.Equal("SofaBlue", SofaSkin());
