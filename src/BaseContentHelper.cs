@@ -27,9 +27,9 @@ public class BaseContentHelper
         request.AddQueryList(queryList);
         restClient.ExecuteAsync(request, rr =>
         {
-            // Any status below 400 counts as success, including redirects and zero if the client
-            // reports no status.
-            if (rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
+            // Any status below 400 counts as success, including redirects; zero, where the client
+            // reports no status, is a failure.
+            if (rr.StatusCode != 0 && rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
             {
                 callback(rr.Content);
             }
@@ -52,7 +52,7 @@ public class BaseContentHelper
         }
         restClient.ExecuteAsync(request, rr =>
         {
-            if (rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
+            if (rr.StatusCode != 0 && rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
             {
                 callback(JsonSupport.LoadFromString<T>(rr.Content));
             }
@@ -73,7 +73,7 @@ public class BaseContentHelper
         }
         restClient.ExecuteAsync(request, rr =>
         {
-            if (rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
+            if (rr.StatusCode != 0 && rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
             {
                 callback(JsonSupport.LoadFromString<T>(rr.Content));
             }
@@ -91,7 +91,7 @@ public class BaseContentHelper
 
         restClient.ExecuteAsync(request, rr =>
         {
-            if (rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
+            if (rr.StatusCode != 0 && rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
             {
                 callback(JsonSupport.LoadFromString<T>(rr.Content));
             }

@@ -89,14 +89,17 @@ public class CSECommandContainerController : MonoBehaviour
 
     /// <summary>
     /// SetCommandType sets the dropdown value, which fires OnCommandTypeChanged and may load the UI
-    /// again before the data is applied. If no prefab exists for the type, commandInfoController
-    /// keeps its previous value.
+    /// again before the data is applied. If no prefab exists for the type, no controller is loaded
+    /// and there is nothing to show the data in.
     /// </summary>
     public void EditCommand(CutsceneCommandData commandData)
     {
         view.gameObject.SetActive(true);
         SetCommandType(commandData.commandType);
-        StartCoroutine(SetCommandDataAfterStart(commandInfoController, commandData));
+        if (commandInfoController != null)
+        {
+            StartCoroutine(SetCommandDataAfterStart(commandInfoController, commandData));
+        }
     }
 
     /// <summary>
