@@ -129,7 +129,9 @@ internal class CSECutsceneDataHandler : MonoBehaviour {
 
     public IPromise<bool> IsExist(CutsceneData cutsceneData) {
         Promise<bool> promise = new Promise<bool>();
-        FreezeUI(promise);
+        // Not given to FreezeUI: a timeout only closes the overlay and the check never settles, so
+        // an unanswered check is not taken for a missing cutscene.
+        FreezeUI(null);
         requester.Read(GetApiTypeName(), cutsceneData.name, (string dataList) => {
             // Only the number of entries is used, so the element type does not affect the
             // existence check.
@@ -180,6 +182,10 @@ internal class CSECutsceneDataHandler : MonoBehaviour {
         FreezeUI(promise);
         // The server reply is not inspected, so any reply counts as a successful save.
         requester.Create(GetApiTypeName(), cutsceneData.name, cutsceneData, (string result) => {
+            // A reply after the timeout finds the promise resolved false and the warning shown.
+            if (promise.CurState != PromiseState.Pending) {
+                return;
+            }
             UnfreezeUI();
             promptOverlay.SetOk().Show("saved.", PromptType.Single);
 			promise.Resolve(true);
@@ -191,6 +197,9 @@ internal class CSECutsceneDataHandler : MonoBehaviour {
 		Promise<bool> promise = new Promise<bool>();
         FreezeUI(promise);
         requester.Update(GetApiTypeName(), cutsceneData.name, cutsceneData, (string result) => {
+            if (promise.CurState != PromiseState.Pending) {
+                return;
+            }
             UnfreezeUI();
             promptOverlay.SetButtonTexts("Okay", "Play Now", string.Empty)
                          .SetButtonActions(() => {
@@ -233,9 +242,12 @@ internal class CSECutsceneDataHandler : MonoBehaviour {
         Promise<bool> promise = new Promise<bool>();
         FreezeUI(promise);
         requester.Delete(GetApiTypeName(), cutsceneData.name, (string result) => {
+            if (promise.CurState != PromiseState.Pending) {
+                return;
+            }
             Debug.Log("Delete result:"+ result);
-            promptOverlay.SetOk().Show("deleted.", PromptType.Single);
             UnfreezeUI();
+            promptOverlay.SetOk().Show("deleted.", PromptType.Single);
 			promise.Resolve(true);
         });
 		return promise;
@@ -260,7 +272,8 @@ internal class CSECutsceneDataHandler : MonoBehaviour {
     }
 
     private void FreezeTimeout() {
-       // If the reply comes later, the promise has already been resolved false by this call.
+       // If the reply comes later, the promise has already been resolved false by this call, and
+       // the reply is left unused.
        if (freezePromise != null) {
            freezePromise.Resolve(false);
        }

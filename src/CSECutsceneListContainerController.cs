@@ -66,11 +66,6 @@ public class CSECutsceneListContainerController : MonoBehaviour
             taskDataHandler.UpdateDataFromRemote();
             LoadCutsceneList();
             
-            // Locking the name field and list button means the list loads only once per screen, so
-            // items are not added twice.
-            view.listButton.interactable = false;
-            view.userName.interactable = false;
-            
             view.addButton.interactable = true;
             view.pasteButton.interactable = true;
         }
@@ -87,6 +82,11 @@ public class CSECutsceneListContainerController : MonoBehaviour
                 {
                     cutsceneItemList.Add(CreateCutsceneListItem(cutsceneData.data));
                 }
+
+                // Locking the name field and list button once the list has loaded means it loads
+                // only once per screen, so items are not added twice; a failed load can be retried.
+                view.listButton.interactable = false;
+                view.userName.interactable = false;
             });
     }
 

@@ -46,8 +46,6 @@ public class CSETaskCommandGroupListContainerController : MonoBehaviour
             cutsceneDataManager.SetUser(view.userName.text);
             LoadTaskCommandGroup();
 
-            view.listButton.interactable = false;
-            view.userName.interactable = false;
             view.addButton.interactable = true;
         }
     }
@@ -61,6 +59,9 @@ public class CSETaskCommandGroupListContainerController : MonoBehaviour
             {
                 commandGroupItemList.Add(CreateTaskCommandGroupListItem(item.data));
             }
+
+            view.listButton.interactable = false;
+            view.userName.interactable = false;
         });
     }
 

@@ -197,7 +197,9 @@ class CSETaskDataHandler : MonoBehaviour
     public IPromise<bool> IsExist(TaskCommandGroupData taskCommandGroupData)
     {
         Promise <bool> promise = new Promise<bool>();
-        FreezeUI(promise);
+        // Not given to FreezeUI: a timeout only closes the prompt and the check never settles, so
+        // an unanswered check is not taken for a missing set.
+        FreezeUI(null);
         requester.Read(GetApiTypeName(), taskCommandGroupData.name, (dataList) => 
         {
             // Only the item count is used, so the element type of the deserialized list does not
@@ -220,8 +222,7 @@ class CSETaskDataHandler : MonoBehaviour
 
     /// <summary>
     /// An existing name needs a Yes/No confirmation before it is overwritten; a new name is created
-    /// directly. The callback is never called on "No" or when a timeout resolves the existence
-    /// check with false.
+    /// directly. The callback is never called on "No" or when the existence check gets no answer.
     /// </summary>
     public void SaveOrUpdate(TaskCommandGroupData taskCommandGroupData, System.Action<bool> callback) 
     {
@@ -270,6 +271,11 @@ class CSETaskDataHandler : MonoBehaviour
         FreezeUI(promise);
         requester.Create(GetApiTypeName(), taskCommandGroupData.name, taskCommandGroupData, (result) => 
         {
+            // A reply after the timeout finds the promise resolved false and the warning shown.
+            if (promise.CurState != PromiseState.Pending)
+            {
+                return;
+            }
             UnfreezeUI();
             promptOverlay.SetOk().Show("saved.", 1);
             promise.Resolve(true);
@@ -287,6 +293,10 @@ class CSETaskDataHandler : MonoBehaviour
         FreezeUI(promise);
         requester.Update(GetApiTypeName(), taskCommandGroupData.name, taskCommandGroupData, (result) => 
         {
+            if (promise.CurState != PromiseState.Pending)
+            {
+                return;
+            }
             UnfreezeUI();
             promptOverlay.SetOk().Show("updated.", 1);
             promise.Resolve(true);
@@ -336,11 +346,15 @@ class CSETaskDataHandler : MonoBehaviour
         FreezeUI(promise);
         requester.Delete(GetApiTypeName(), taskCommandGroupData.name, (result) => 
         {
+            if (promise.CurState != PromiseState.Pending)
+            {
+                return;
+            }
             Debug.Log("Delete result:" + result);
-            // The result prompt is shown before UnfreezeUI, which closes the overlay; the order
-            // differs from Save and UpdateSave.
-            promptOverlay.SetOk().Show("deleted.", 1);
+            // UnfreezeUI closes the overlay, so the result prompt is shown after it, as in Save and
+            // UpdateSave.
             UnfreezeUI();
+            promptOverlay.SetOk().Show("deleted.", 1);
             promise.Resolve(true);
         });
 
@@ -367,7 +381,8 @@ class CSETaskDataHandler : MonoBehaviour
 
     /// <summary>
     /// Runs when no answer arrives within five seconds. It resolves the pending promise with false
-    /// and warns that the last action may have failed; a late answer can still resolve it.
+    /// and warns that the last action may have failed; a late answer to a save or delete is then
+    /// left unused.
     /// </summary>
     void FreezeTimeout()
     {

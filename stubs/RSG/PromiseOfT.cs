@@ -14,6 +14,9 @@ namespace RSG
         private bool resolved;
         private T value;
 
+        /// <summary>Pending until resolved (this stand-in's promise with a value is never rejected).</summary>
+        public PromiseState CurState { get { return resolved ? PromiseState.Resolved : PromiseState.Pending; } }
+
         public void Resolve(T value)
         {
             if (resolved)

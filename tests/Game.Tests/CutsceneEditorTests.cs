@@ -247,6 +247,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         StartEditor("ali");
         Confirm("CutsceneListItem(Clone)/RemoveButton", "silmek istediginize emin misiniz?");
 
+        Assert.Equal("deleted.", Message());
         Assert.Empty(Rows("CutsceneList/Scroll/Content"));
         Assert.Empty(Stored<CutsceneData>("CutsceneEditor-ali"));
         Assert.Empty(_errors);
@@ -361,6 +362,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
 
         Player.Click("PromtOverlay/Panel/OkButton");
         Confirm("TaskGroupListItem(Clone)/RemoveButton", "silmek istediginize emin misiniz?");
+        Assert.Equal("deleted.", Message());
         Assert.Empty(Rows("GroupList/Content"));
         Assert.Empty(Stored<TaskCommandGroupData>("TaskCommandGroupEditor-ali"));
         Assert.Empty(_errors);
@@ -409,6 +411,32 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         Engine.RunSeconds(5.1f);
         Assert.StartsWith("Serverdan beklenen cevap gelmedi", Message());
         Assert.Empty(Rows("CutsceneList/Scroll/Content"));
+
+        // The list that did not load is asked for again once the server answers.
+        _server = ContentServer.Start();
+        Store("CutsceneEditor-ali", "intro", Intro());
+        Player.Click("PromtOverlay/Panel/OkButton");
+        Player.Click("CutsceneList/ListButton");
+        Engine.RunFrames(2);
+        Assert.Equal(new[] { "intro" }, Rows("CutsceneList/Scroll/Content"));
+    }
+
+    [Fact]
+    public void AnUnansweredExistenceCheckIsNotTakenForAMissingCutscene()
+    {
+        Store("CutsceneEditor-ali", "intro", Intro());
+        StartEditor("ali");
+        Player.Click("CutsceneListItem(Clone)/EditButton");
+        _server.Dispose();
+        Player.Click("CommandList/SaveButton");
+        Engine.RunSeconds(5.1f);
+        Assert.StartsWith("Serverdan beklenen cevap gelmedi", Message());
+
+        _server = ContentServer.Start();
+        Player.Click("PromtOverlay/Panel/OkButton");
+        Engine.RunSeconds(5.1f);
+        Assert.Null(Player.Find("PromtOverlay/Panel"));
+        Assert.Equal(new[] { "intro" }, Rows("CutsceneList/Scroll/Content"));
     }
 
     private static void StartTestScene()
