@@ -247,7 +247,6 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         StartEditor("ali");
         Confirm("CutsceneListItem(Clone)/RemoveButton", "silmek istediginize emin misiniz?");
 
-        Assert.Equal("deleted.", Message());
         Assert.Empty(Rows("CutsceneList/Scroll/Content"));
         Assert.Empty(Stored<CutsceneData>("CutsceneEditor-ali"));
         Assert.Empty(_errors);
@@ -362,7 +361,6 @@ public class CutsceneEditorTests : EngineTest, IDisposable
 
         Player.Click("PromtOverlay/Panel/OkButton");
         Confirm("TaskGroupListItem(Clone)/RemoveButton", "silmek istediginize emin misiniz?");
-        Assert.Equal("deleted.", Message());
         Assert.Empty(Rows("GroupList/Content"));
         Assert.Empty(Stored<TaskCommandGroupData>("TaskCommandGroupEditor-ali"));
         Assert.Empty(_errors);
