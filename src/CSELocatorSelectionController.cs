@@ -46,9 +46,10 @@ public class CSELocatorSelectionController : MonoBehaviour {
                 AreaData area = areaDataManager.GetAreaByTemplateName(areaDropdown.options[areaDropdown.value].text);
                 OnAreaChangedAction.Invoke(area);
             }
-            // Changing the area resets the type list to None, so the user must pick a type again
-            // before locators load.
+            // Changing the area resets the type list to None and clears the locators of the old
+            // area, so the user must pick a type again before locators load.
             FillLocatorTypeDropdown();
+            OnLocatorTypeChanged(locatorTypeDropdown.value);
         } else {
             // Choosing None for area clears the locators, but the type dropdown keeps its value.
             locatorDropdown.ClearOptions();
@@ -116,11 +117,11 @@ public class CSELocatorSelectionController : MonoBehaviour {
     /// Fills the locator dropdown by checking all the available locator(s) based on selected value of area and type dropdown
     /// </summary>
     private void FillLocatorDropdown() {
-        // Expects a real area and type; with None selected the area lookup or enum parse may fail.
+        // Expects a real type; with the area at None no area is found and only "None" is listed.
         AreaData areaData = areaDataManager.GetAreaByTemplateName(areaDropdown.options[areaDropdown.value].text);
         LocatorTypeDefinitions.LocatorTypes locatorType = (LocatorTypeDefinitions.LocatorTypes)Enum.Parse(typeof(LocatorTypeDefinitions.LocatorTypes), locatorTypeDropdown.options[locatorTypeDropdown.value].text);
 
-        List<MapLocator> locatorList = locatorLoader.GetLocators(areaData.id, locatorType);
+        List<MapLocator> locatorList = areaData != null ? locatorLoader.GetLocators(areaData.id, locatorType) : new List<MapLocator>();
         
         locatorDropdown.ClearOptions();
 		List<Dropdown.OptionData> list = new List<Dropdown.OptionData>();

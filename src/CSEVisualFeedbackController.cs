@@ -45,15 +45,14 @@ public class CSEVisualFeedbackController : MonoBehaviour
     private void OnLocatorTypeChangedAction(LocatorTypeDefinitions.LocatorTypes locatorType)
     {
         // None keeps the current locators shown. Any other type hides the old set before showing
-        // the new one, so only one type is visible at a time.
-        if (locatorType != LocatorTypeDefinitions.LocatorTypes.None)
+        // the new one, so only one type is visible at a time. Without an area none are shown.
+        if (locatorType != LocatorTypeDefinitions.LocatorTypes.None && currentArea != null)
         {
             if (currentLocators != null)
             {
                 currentLocators.ForEach(loc => loc.Hide());
             }
     
-            // Requires an area to be selected first, because currentArea.id is read here.
             currentLocators = locatorLoader.GetLocators(currentArea.id, locatorType);
             currentLocators.ForEach(loc => loc.Show());
         }

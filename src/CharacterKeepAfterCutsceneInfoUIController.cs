@@ -182,6 +182,12 @@ public class CharacterKeepAfterCutsceneInfoUIController : MonoBehaviour, ITaskCo
         cd.AddParam(CharacterKeepAfterCutscene.Params.KeepType.ToString(),
             keepTypeDropdown.options[keepTypeDropdown.value].text);
 
+        // Without keep the runtime reads no target and no rotation, so none is stored.
+        if (!keepToggle.isOn)
+        {
+            return cd;
+        }
+
         // Sit stores an item id; any other keep type stores the locator serialized as JSON.
         if(keepTypeDropdown.options[keepTypeDropdown.value].text ==
             CharacterKeepAfterCutscene.KeepType.Sit.ToString())
@@ -260,6 +266,9 @@ public class CharacterKeepAfterCutsceneInfoUIController : MonoBehaviour, ITaskCo
             }
         }
 
-        rotationY.text = commandData.GetParam(CharacterKeepAfterCutscene.Params.RotationY.ToString());
+        if (commandData.HasParam(CharacterKeepAfterCutscene.Params.RotationY.ToString()))
+        {
+            rotationY.text = commandData.GetParam(CharacterKeepAfterCutscene.Params.RotationY.ToString());
+        }
     }
 }

@@ -15,11 +15,12 @@ public class CharacterPlayAnimationInfoUIController : MonoBehaviour, ICutsceneCo
 
     /// <summary>
     /// Filling the dropdown before adding listeners means the initial fill does not trigger
-    /// OnCharacterChanged.
+    /// OnCharacterChanged, so it is called here for the first character.
     /// </summary>
     private void Start()
     {
         FillCharacterDropdown();
+        OnCharacterChanged(characterDropdown.value);
 
         //add listeners
         characterDropdown.onValueChanged.AddListener(OnCharacterChanged);
@@ -29,6 +30,8 @@ public class CharacterPlayAnimationInfoUIController : MonoBehaviour, ICutsceneCo
     public void OnCharacterChanged(int characterIndex)
     {
         FillAnimationDropdown();
+        // The refill selects the first animation without raising onValueChanged.
+        OnAnimationChanged(animDropdown.value);
     }
 
     /// <summary>

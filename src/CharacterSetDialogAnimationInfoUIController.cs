@@ -13,11 +13,13 @@ public class CharacterSetDialogAnimationInfoUIController : MonoBehaviour, ICutsc
     public List<CSECharacterHelper.CSECharacterAnimData> animationList = new List<CSECharacterHelper.CSECharacterAnimData>();
 
     /// <summary>
-    /// Listeners are added after the first fill, so the initial fill does not call the handlers.
+    /// Listeners are added after the first fill, so the initial fill does not call the handlers and
+    /// the first character's animations are filled here.
     /// </summary>
     private void Start()
     {
         FillCharacterDropdown();
+        OnCharacterChanged(characterDropdown.value);
 
         //add listeners
         characterDropdown.onValueChanged.AddListener(OnCharacterChanged);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 
@@ -44,8 +45,8 @@ public class CutsceneWait : CutsceneCommand
     {
         if (commandData == null) return;
         // Duration is required; a missing key makes float.Parse throw instead of keeping the
-        // default of 2.
-        duration = float.Parse(commandData.GetParam(Params.Duration.ToString()));
+        // default of 2. It is stored in the invariant culture, whatever the machine's culture.
+        duration = float.Parse(commandData.GetParam(Params.Duration.ToString()), CultureInfo.InvariantCulture);
     }
 
     #endregion

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,17 +14,17 @@ public class CutsceneWaitInfoUIController : MonoBehaviour, ICutsceneCommandInfoU
         var commandData = new CutsceneCommandData();
         commandData.commandType = typeof(CutsceneWait);
 
-        // float.Parse throws on empty or non-numeric text. Parsing first also stores the number in
-        // a normalised form.
+        // float.Parse throws on empty or non-numeric text. The field is read in the user's culture
+        // and the number is stored in the invariant one, which CutsceneWait reads.
         var time = float.Parse(duration.text);
-        commandData.AddParam(CutsceneWait.Params.Duration.ToString(), time.ToString());
+        commandData.AddParam(CutsceneWait.Params.Duration.ToString(), time.ToString(CultureInfo.InvariantCulture));
 
         return commandData;
     }
 
     public void SetCommandData(CutsceneCommandData commandData)
     {
-        duration.text = commandData.GetParam(CutsceneWait.Params.Duration.ToString());
+        duration.text = float.Parse(commandData.GetParam(CutsceneWait.Params.Duration.ToString()), CultureInfo.InvariantCulture).ToString();
     }
 
     public GameObject GetGameObject()

@@ -48,8 +48,9 @@ public class PlayCustomMapAnimationInfoUIController : MonoBehaviour, ICutsceneCo
         var prefabName = animations.options[animations.value].text;
         commandData.AddParam(PlayCustomMapAnimation.Params.PrefabName.ToString(), prefabName);
 
-        // The duration must parse as a float, or float.Parse throws.
-        commandData.AddParam(PlayCustomMapAnimation.Params.Duration.ToString(), float.Parse(duration.text).ToString());
+        // An empty or non-numeric duration is stored as 0, as PlayCustomMapAnimation reads it.
+        float time;
+        commandData.AddParam(PlayCustomMapAnimation.Params.Duration.ToString(), float.TryParse(duration.text, out time) ? time.ToString() : "0");
 
         return commandData;
     }

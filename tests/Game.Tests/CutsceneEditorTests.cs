@@ -44,7 +44,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
             _errors.Add(condition);
     }
 
-    private static CutsceneCommandData Command(int id, Type type, params string[] keyValues)
+    internal static CutsceneCommandData Command(int id, Type type, params string[] keyValues)
     {
         var command = new CutsceneCommandData { id = id, commandType = type };
         for (int i = 0; i < keyValues.Length; i += 2) command.AddParam(keyValues[i], keyValues[i + 1]);
@@ -80,7 +80,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         return list;
     }
 
-    private static void StartEditor(string user)
+    internal static void StartEditor(string user)
     {
         Scenes.Start("CutsceneEditorSceneFixed");
         Engine.RunFrames(3);
@@ -89,20 +89,20 @@ public class CutsceneEditorTests : EngineTest, IDisposable
     }
 
     /// <summary>Picks the option with the text, as a person reading the list would.</summary>
-    private static void Select(string path, string option)
+    internal static void Select(string path, string option)
     {
         int index = Player.Find(path).GetComponent<Dropdown>().options.FindIndex(o => o.text == option);
         Assert.True(index >= 0, option + " is not offered in " + path);
         Player.Select(path, index);
     }
 
-    private static string Shown(string path)
+    internal static string Shown(string path)
     {
         var dropdown = Player.Find(path).GetComponent<Dropdown>();
         return dropdown.options[dropdown.value].text;
     }
 
-    private static string Input(string path)
+    internal static string Input(string path)
     {
         return Player.Find(path).GetComponent<InputField>().text;
     }
@@ -122,7 +122,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         Engine.RunFrames(2);
     }
 
-    private static List<string> Rows(string content)
+    internal static List<string> Rows(string content)
     {
         return Player.Find(content).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("Text").GetComponent<Text>().text).ToList();
     }
