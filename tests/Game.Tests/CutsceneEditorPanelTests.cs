@@ -1,41 +1,15 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
-using ContentBackend;
 using UnityEngine;
 using UnityEngine.Headless;
 using UnityEngine.UI;
 using Xunit;
-using static CutsceneEditorTests;
 
 /// <summary>
-/// The command panels of the cutscene editor, filled as a person would fill them, with the
-/// helpers of CutsceneEditorTests.
+/// The command panels of the cutscene editor, filled as a person would fill them.
 /// </summary>
-public class CutsceneEditorPanelTests : EngineTest, IDisposable
+public partial class CutsceneEditorTests
 {
-    private readonly ContentServer _server = ContentServer.Start();
-    private readonly List<string> _errors = new List<string>();
-
-    public CutsceneEditorPanelTests()
-    {
-        Application.logMessageReceived += OnLog;
-        Scenes.RegisterAll();
-    }
-
-    public new void Dispose()
-    {
-        Application.logMessageReceived -= OnLog;
-        _server.Dispose();
-        base.Dispose();
-    }
-
-    private void OnLog(string condition, string stackTrace, LogType type)
-    {
-        if (type == LogType.Error || type == LogType.Exception)
-            _errors.Add(condition);
-    }
-
     private static void NewCommand(string type)
     {
         Player.Click("CommandList/AddButton");
@@ -118,12 +92,7 @@ public class CutsceneEditorPanelTests : EngineTest, IDisposable
     [Fact]
     public void ACharacterNotKeptIsSavedWithoutTargetOrRotationAndOpensAgain()
     {
-        Scenes.Start("CutsceneEditorSceneFixed");
-        Engine.RunFrames(3);
-        Player.Toggle("Modes/TaskMode", true);
-        Player.Type("GroupList/UserName", "ali");
-        Player.Click("GroupList/ListButton");
-        Engine.RunFrames(2);
+        StartTaskEditor("ali");
         Player.Click("GroupList/AddButton");
         Player.Click("TaskCommandEditorCanvas/CommandList/AddButton");
         Select("TaskCommandEditorCanvas/Command/CommandType", "CharacterKeepAfterCutscene");

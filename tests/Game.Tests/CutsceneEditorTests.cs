@@ -14,7 +14,7 @@ using Xunit;
 /// The cutscene editor and its test scene, started through the host's builders and used as a
 /// person would, against the content back-end stand-in.
 /// </summary>
-public class CutsceneEditorTests : EngineTest, IDisposable
+public partial class CutsceneEditorTests : EngineTest, IDisposable
 {
     private const string Door = "{\"areaId\":1,\"locatorType\":0,\"name\":\"Door\"}";
     private const string AtCounter = "{\"areaId\":1,\"locatorType\":2,\"name\":\"AtCounter\"}";
@@ -44,7 +44,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
             _errors.Add(condition);
     }
 
-    internal static CutsceneCommandData Command(int id, Type type, params string[] keyValues)
+    private static CutsceneCommandData Command(int id, Type type, params string[] keyValues)
     {
         var command = new CutsceneCommandData { id = id, commandType = type };
         for (int i = 0; i < keyValues.Length; i += 2) command.AddParam(keyValues[i], keyValues[i + 1]);
@@ -80,7 +80,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         return list;
     }
 
-    internal static void StartEditor(string user)
+    private static void StartEditor(string user)
     {
         Scenes.Start("CutsceneEditorSceneFixed");
         Engine.RunFrames(3);
@@ -88,21 +88,31 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         Player.Click("CutsceneList/ListButton");
     }
 
+    private static void StartTaskEditor(string user)
+    {
+        Scenes.Start("CutsceneEditorSceneFixed");
+        Engine.RunFrames(3);
+        Player.Toggle("Modes/TaskMode", true);
+        Player.Type("GroupList/UserName", user);
+        Player.Click("GroupList/ListButton");
+        Engine.RunFrames(2);
+    }
+
     /// <summary>Picks the option with the text, as a person reading the list would.</summary>
-    internal static void Select(string path, string option)
+    private static void Select(string path, string option)
     {
         int index = Player.Find(path).GetComponent<Dropdown>().options.FindIndex(o => o.text == option);
         Assert.True(index >= 0, option + " is not offered in " + path);
         Player.Select(path, index);
     }
 
-    internal static string Shown(string path)
+    private static string Shown(string path)
     {
         var dropdown = Player.Find(path).GetComponent<Dropdown>();
         return dropdown.options[dropdown.value].text;
     }
 
-    internal static string Input(string path)
+    private static string Input(string path)
     {
         return Player.Find(path).GetComponent<InputField>().text;
     }
@@ -122,7 +132,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         Engine.RunFrames(2);
     }
 
-    internal static List<string> Rows(string content)
+    private static List<string> Rows(string content)
     {
         return Player.Find(content).transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.Find("Text").GetComponent<Text>().text).ToList();
     }
@@ -273,12 +283,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
     [Fact]
     public void ATaskGroupMadeThroughTheFourPanelsIsSavedOnTheBackEnd()
     {
-        Scenes.Start("CutsceneEditorSceneFixed");
-        Engine.RunFrames(3);
-        Player.Toggle("Modes/TaskMode", true);
-        Player.Type("GroupList/UserName", "ali");
-        Player.Click("GroupList/ListButton");
-        Engine.RunFrames(2);
+        StartTaskEditor("ali");
         Player.Click("GroupList/AddButton");
 
         Player.Click("TaskCommandEditorCanvas/CommandList/AddButton");
@@ -337,12 +342,7 @@ public class CutsceneEditorTests : EngineTest, IDisposable
         food.AddParam("FoodId", "cake");
         group.commandDataList.AddRange(new[] { keep, food });
         Store("TaskCommandGroupEditor-ali", group.name, group);
-        Scenes.Start("CutsceneEditorSceneFixed");
-        Engine.RunFrames(3);
-        Player.Toggle("Modes/TaskMode", true);
-        Player.Type("GroupList/UserName", "ali");
-        Player.Click("GroupList/ListButton");
-        Engine.RunFrames(2);
+        StartTaskEditor("ali");
 
         Player.Click("TaskGroupListItem(Clone)/EditButton");
         Assert.Equal(new[] { keep.ToString(), food.ToString() }, Rows("TaskCommandEditorCanvas/CommandList/Content"));
