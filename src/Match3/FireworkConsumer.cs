@@ -22,12 +22,11 @@ namespace Match3
 		private void ConsumeFirework(SquarePosition position, DropType fireworkType, bool checkGravity = true, Action boardComplete = null)
 		{
 			List<SquarePosition> positionsToRemove = this.GetFireworkTriggerPositions(position, fireworkType);
-			SquarePosition self = position;
 			// The source and every target cell are locked up front under tags derived from the
 			// source, so gravity and other consumers leave them alone until each one is reached.
 			// Each unlock must use the same tag.
-			BoardManager.Instance.LockSquare(position, self + "ConsumeFireworkSelf");
-			BoardManager.Instance.LockSquares(positionsToRemove, self + "ConsumeFirework");
+			BoardManager.Instance.LockSquare(position, position + "ConsumeFireworkSelf");
+			BoardManager.Instance.LockSquares(positionsToRemove, position + "ConsumeFirework");
 			List<SquarePosition> shakePositions = new List<SquarePosition>();
 			// Horizontal lines shake the cells above and below each cleared cell, and vertical
 			// lines shake the ones to the left and right.
@@ -54,7 +53,7 @@ namespace Match3
 			List<GameObject> fireworks = new List<GameObject>();
 			fireworks = PowerUpManager.Instance.powerUpAnimationHelper.AnimateFirework(fireworkType, position, delegate
 			{
-				BoardManager.Instance.UnlockSquare(position, self + "ConsumeFireworkSelf");
+				BoardManager.Instance.UnlockSquare(position, position + "ConsumeFireworkSelf");
 				if (checkGravity && fireworkType == DropType.FireworkHorizontal)
 				{
 					GravityManager.Instance.CheckSquareGravity(position);
@@ -77,24 +76,24 @@ namespace Match3
 					// nothing drops into it while the firework leaves.
 					if (Mathf.Abs(index) == 1)
 					{
-						BoardManager.Instance.UnlockSquare(position, self + "ConsumeFireworkSelf");
+						BoardManager.Instance.UnlockSquare(position, position + "ConsumeFireworkSelf");
 						BoardManager.Instance.AnimateSquareView(position);
 					}
-					SquarePosition squarePosition = (fireworkType != DropType.FireworkVertical) ? SquarePosition.Right : SquarePosition.Up;
-					int col = position.col + squarePosition.col * index;
-					int row = position.row + squarePosition.row * index;
+					SquarePosition lineStep = (fireworkType != DropType.FireworkVertical) ? SquarePosition.Right : SquarePosition.Up;
+					int col = position.col + lineStep.col * index;
+					int row = position.row + lineStep.row * index;
 					if (BoardManager.Instance.ValidatePosition(col, row))
 					{
 						SquarePosition positionToRemove = SquarePosition.New(col, row);
-						int col2 = position.col + squarePosition.col * (index + direction);
-						int row2 = position.row + squarePosition.row * (index + direction);
-						SquarePosition squarePosition2 = SquarePosition.New(col2, row2);
+						int nextCol = position.col + lineStep.col * (index + direction);
+						int nextRow = position.row + lineStep.row * (index + direction);
+						SquarePosition nextPosition = SquarePosition.New(nextCol, nextRow);
 						// Only cells precomputed by GetFireworkTriggerPositions are cleared, so a
 						// step that runs past a blocking obstacle or off a hole square does
 						// nothing here even though the animation keeps reporting indices.
 						if (positionsToRemove.Find((SquarePosition p) => p.Equals(positionToRemove)) != null)
 						{
-							BoardManager.Instance.UnlockSquare(positionToRemove, self + "ConsumeFirework");
+							BoardManager.Instance.UnlockSquare(positionToRemove, position + "ConsumeFirework");
 							ObstacleModel priorObstacle = ObstacleManager.Instance.GetPriorObstacle(positionToRemove);
 							TriggerByFirework(position, positionToRemove, delegate
 							{
@@ -135,13 +134,13 @@ namespace Match3
 							{
 								TriggerRouter.Trigger(positionToRemove, TriggerSource.PowerUp);
 							}
-							WallManager.Instance.DecreaseWallBetween(positionToRemove, squarePosition2);
+							WallManager.Instance.DecreaseWallBetween(positionToRemove, nextPosition);
 							if (index == 0)
 							{
 								// At the origin both edges are worn down: the wall toward
 								// index+direction and the wall one step the other way, so the two
 								// halves of the line open both sides of the source cell.
-								WallManager.Instance.DecreaseWallBetween(positionToRemove, squarePosition2 - squarePosition * 2 * direction);
+								WallManager.Instance.DecreaseWallBetween(positionToRemove, nextPosition - lineStep * 2 * direction);
 							}
 							BoardManager.Instance.AnimateSquareView(positionToRemove);
 							foreach (SquarePosition diffPos in shakePositions)
@@ -197,12 +196,12 @@ namespace Match3
 				// Two fireworks side by side in a row (row difference 0) add a vertical blast at
 				// the primary cell; stacked in a column, a horizontal one. A cross is always fired
 				// at comboPosition as well.
-				SquarePosition squarePosition = primaryPosition - secondaryPosition;
-				if (squarePosition.row == 0)
+				SquarePosition offset = primaryPosition - secondaryPosition;
+				if (offset.row == 0)
 				{
 					this.ConsumeFirework(primaryPosition, DropType.FireworkVertical, true, null);
 				}
-				else if (squarePosition.col == 0)
+				else if (offset.col == 0)
 				{
 					this.ConsumeFirework(primaryPosition, DropType.FireworkHorizontal, true, null);
 				}
@@ -313,8 +312,8 @@ namespace Match3
 					var containerGuid = ContainerManager.Instance.RemoveContainerAt(square);
 					// When the target counter cannot take this drop type, the drop plays the
 					// directional firework destroy using its offset from the source. Otherwise it
-					// is removed at once, presumably because CreateDropTween animates it toward
-					// the target.
+					// is removed at once, as CreateDropTween has sent a copy of it flying to the
+					// goal.
 					if (!TargetManager.Instance.CanAdd(type))
 					{
 						containerController.dropController.AnimateFireworkDestroy(position.col - self.col, position.row - self.row, delegate
@@ -356,27 +355,27 @@ namespace Match3
 			// and the affected cells are gathered again from the board as it is at that moment.
 			DOTween.Sequence().AppendInterval(0.7f).OnComplete(delegate
 			{
-				List<SquarePosition> list = this.GetFireworkTriggerPositions(centerPosition, DropType.FireworkHorizontal);
-				list.Add(centerPosition);
-				list.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Up, DropType.FireworkHorizontal));
-				list.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Down, DropType.FireworkHorizontal));
-				list.AddRange(this.GetFireworkTriggerPositions(centerPosition, DropType.FireworkVertical));
-				list.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Left, DropType.FireworkVertical));
-				list.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Right, DropType.FireworkVertical));
-				GravityManager.Instance.CheckSquareGravities(list);
+				List<SquarePosition> positions = this.GetFireworkTriggerPositions(centerPosition, DropType.FireworkHorizontal);
+				positions.Add(centerPosition);
+				positions.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Up, DropType.FireworkHorizontal));
+				positions.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Down, DropType.FireworkHorizontal));
+				positions.AddRange(this.GetFireworkTriggerPositions(centerPosition, DropType.FireworkVertical));
+				positions.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Left, DropType.FireworkVertical));
+				positions.AddRange(this.GetFireworkTriggerPositions(centerPosition + SquarePosition.Right, DropType.FireworkVertical));
+				GravityManager.Instance.CheckSquareGravities(positions);
 			});
 		}
 
 		public void ShakeFireworkClose(SquarePosition center, SquarePosition diffPos)
 		{
-			SquarePosition squarePosition = center + diffPos;
-			if (BoardManager.Instance.ValidatePosition(squarePosition))
+			SquarePosition shakePosition = center + diffPos;
+			if (BoardManager.Instance.ValidatePosition(shakePosition))
 			{
-				SquareModel square = BoardManager.Instance.GetSquare(squarePosition);
+				SquareModel square = BoardManager.Instance.GetSquare(shakePosition);
 				ContainerController containerController = ContainerManager.Instance.GetContainerController(square);
 				if (containerController != null && square.HasDrop() && !square.HasObstacle())
 				{
-					containerController.dropController.AnimateFireworkShake(squarePosition, diffPos.col, diffPos.row, delegate
+					containerController.dropController.AnimateFireworkShake(shakePosition, diffPos.col, diffPos.row, delegate
 					{
 						
 					});
@@ -386,31 +385,30 @@ namespace Match3
 
 		private List<SquarePosition> GetFireworkTriggerPositions(SquarePosition self, DropType primaryType)
 		{
-			List<SquarePosition> list = new List<SquarePosition>();
-			list.Add(self);
+			List<SquarePosition> positions = new List<SquarePosition>();
+			positions.Add(self);
 			// Each direction walks out from self until the board edge. The first cell with a
 			// blocking obstacle is included and then ends that side. For example, with width 8 and
 			// col 5, up to 2 steps go right and 5 go left.
 			if (primaryType == DropType.FireworkHorizontal)
 			{
-				int num = LevelManager.Instance.currentLevel.width - self.col - 1;
-				int col = self.col;
-				SquarePosition squarePosition = SquarePosition.New(self.col, self.row);
-				for (int i = 0; i < num; i++)
+				int stepsRight = LevelManager.Instance.currentLevel.width - self.col - 1;
+				SquarePosition rightPosition = SquarePosition.New(self.col, self.row);
+				for (int i = 0; i < stepsRight; i++)
 				{
-					squarePosition += SquarePosition.Right;
-					list.Add(squarePosition);
-					if (BoardManager.Instance.GetSquare(squarePosition).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(squarePosition).blockFirework)
+					rightPosition += SquarePosition.Right;
+					positions.Add(rightPosition);
+					if (BoardManager.Instance.GetSquare(rightPosition).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(rightPosition).blockFirework)
 					{
 						break;
 					}
 				}
-				SquarePosition squarePosition2 = SquarePosition.New(self.col, self.row);
-				for (int j = 0; j < col; j++)
+				SquarePosition leftPosition = SquarePosition.New(self.col, self.row);
+				for (int j = 0; j < self.col; j++)
 				{
-					squarePosition2 += SquarePosition.Left;
-					list.Add(squarePosition2);
-					if (BoardManager.Instance.GetSquare(squarePosition2).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(squarePosition2).blockFirework)
+					leftPosition += SquarePosition.Left;
+					positions.Add(leftPosition);
+					if (BoardManager.Instance.GetSquare(leftPosition).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(leftPosition).blockFirework)
 					{
 						break;
 					}
@@ -418,40 +416,39 @@ namespace Match3
 			}
 			else if (primaryType == DropType.FireworkVertical)
 			{
-				int num2 = LevelManager.Instance.currentLevel.height - self.row - 1;
-				int row = self.row;
-				SquarePosition squarePosition3 = SquarePosition.New(self.col, self.row);
-				for (int k = 0; k < num2; k++)
+				int stepsUp = LevelManager.Instance.currentLevel.height - self.row - 1;
+				SquarePosition upPosition = SquarePosition.New(self.col, self.row);
+				for (int k = 0; k < stepsUp; k++)
 				{
-					squarePosition3 += SquarePosition.Up;
-					list.Add(squarePosition3);
-					if (BoardManager.Instance.GetSquare(squarePosition3).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(squarePosition3).blockFirework)
+					upPosition += SquarePosition.Up;
+					positions.Add(upPosition);
+					if (BoardManager.Instance.GetSquare(upPosition).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(upPosition).blockFirework)
 					{
 						break;
 					}
 				}
-				SquarePosition squarePosition4 = SquarePosition.New(self.col, self.row);
-				for (int l = 0; l < row; l++)
+				SquarePosition downPosition = SquarePosition.New(self.col, self.row);
+				for (int l = 0; l < self.row; l++)
 				{
-					squarePosition4 += SquarePosition.Down;
-					list.Add(squarePosition4);
-					if (BoardManager.Instance.GetSquare(squarePosition4).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(squarePosition4).blockFirework)
+					downPosition += SquarePosition.Down;
+					positions.Add(downPosition);
+					if (BoardManager.Instance.GetSquare(downPosition).HasObstacle() && ObstacleManager.Instance.GetPriorObstacle(downPosition).blockFirework)
 					{
 						break;
 					}
 				}
 			}
-			List<SquarePosition> list2 = new List<SquarePosition>();
-			foreach (SquarePosition squarePosition5 in list)
+			List<SquarePosition> validPositions = new List<SquarePosition>();
+			foreach (SquarePosition candidate in positions)
 			{
 				// Out-of-board and SquareType.None cells are dropped here, after the walk, so
 				// holes do not stop the line.
-				if (BoardManager.Instance.ValidatePosition(squarePosition5) && BoardManager.Instance.GetSquare(squarePosition5).type != SquareType.None)
+				if (BoardManager.Instance.ValidatePosition(candidate) && BoardManager.Instance.GetSquare(candidate).type != SquareType.None)
 				{
-					list2.Add(squarePosition5);
+					validPositions.Add(candidate);
 				}
 			}
-			return list2;
+			return validPositions;
 		}
 
 		/// <summary>
@@ -460,25 +457,25 @@ namespace Match3
 		/// </summary>
 		private List<SquarePosition> GetBombFireworkPositions(SquarePosition self)
 		{
-			List<SquarePosition> list = new List<SquarePosition>();
-			list.Add(self);
-			list.Add(self + SquarePosition.Up);
-			list.Add(self + SquarePosition.TopLeft);
-			list.Add(self + SquarePosition.TopRight);
-			list.Add(self + SquarePosition.Left);
-			list.Add(self + SquarePosition.Right);
-			list.Add(self + SquarePosition.BottomLeft);
-			list.Add(self + SquarePosition.BottomRight);
-			list.Add(self + SquarePosition.Down);
-			List<SquarePosition> list2 = new List<SquarePosition>();
-			foreach (SquarePosition squarePosition in list)
+			List<SquarePosition> positions = new List<SquarePosition>();
+			positions.Add(self);
+			positions.Add(self + SquarePosition.Up);
+			positions.Add(self + SquarePosition.TopLeft);
+			positions.Add(self + SquarePosition.TopRight);
+			positions.Add(self + SquarePosition.Left);
+			positions.Add(self + SquarePosition.Right);
+			positions.Add(self + SquarePosition.BottomLeft);
+			positions.Add(self + SquarePosition.BottomRight);
+			positions.Add(self + SquarePosition.Down);
+			List<SquarePosition> validPositions = new List<SquarePosition>();
+			foreach (SquarePosition candidate in positions)
 			{
-				if (BoardManager.Instance.ValidatePosition(squarePosition) && BoardManager.Instance.GetSquare(squarePosition).type != SquareType.None)
+				if (BoardManager.Instance.ValidatePosition(candidate) && BoardManager.Instance.GetSquare(candidate).type != SquareType.None)
 				{
-					list2.Add(squarePosition);
+					validPositions.Add(candidate);
 				}
 			}
-			return list2;
+			return validPositions;
 		}
 
 		public void Clear()
