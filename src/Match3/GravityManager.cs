@@ -173,17 +173,17 @@ namespace Match3
         /// </summary>
         private bool CheckEmptyGravity(SquarePosition position)
         {
-            SquareModel mov = movableSearcher.FindMovableFor(position);
-            if (mov == null)
-                mov = movableSearcher.FindSideFallMovableFor(position);
+            SquareModel source = movableSearcher.FindMovableFor(position);
+            if (source == null)
+                source = movableSearcher.FindSideFallMovableFor(position);
 
-            if (mov != null)
+            if (source != null)
             {
-                if (SpawnManager.Instance.IsSpawnPoint(mov.pos))
+                if (SpawnManager.Instance.IsSpawnPoint(source.pos))
                 {
-                    if (mov.IsEmpty())
+                    if (source.IsEmpty())
                     {
-                        SpawnManager.Instance.ActSpawner(mov.pos);
+                        SpawnManager.Instance.ActSpawner(source.pos);
                         return true;
                     }
                     else
@@ -191,33 +191,33 @@ namespace Match3
                         // Only a source below or diagonally below, as seen from this square, is
                         // moved directly; any other direction is handed to that piece's own
                         // gravity check.
-                        SquarePosition dir = mov.pos - position;
+                        SquarePosition dir = source.pos - position;
                         if (dir.Equals(SquarePosition.Down) || dir.Equals(SquarePosition.BottomLeft) || dir.Equals(SquarePosition.BottomRight))
                         {
-                            Fall(mov, BoardManager.Instance.GetSquare(position));
-                            SetUnstable(mov);
+                            Fall(source, BoardManager.Instance.GetSquare(position));
+                            SetUnstable(source);
                             return true;
                         }
                         else
                         {
-                            return CheckMovableGravity(mov.pos);
+                            return CheckMovableGravity(source.pos);
                         }
                     }
                 }
                 else
                 {
-                    if (!mov.IsEmpty())
+                    if (!source.IsEmpty())
                     {
-                        SquarePosition dir = mov.pos - position;
+                        SquarePosition dir = source.pos - position;
                         if (dir.Equals(SquarePosition.Down) || dir.Equals(SquarePosition.BottomLeft) || dir.Equals(SquarePosition.BottomRight))
                         {
-                            Fall(mov, BoardManager.Instance.GetSquare(position));
-                            SetUnstable(mov);
+                            Fall(source, BoardManager.Instance.GetSquare(position));
+                            SetUnstable(source);
                             return true;
                         }
                         else
                         {
-                            return CheckMovableGravity(mov.pos);
+                            return CheckMovableGravity(source.pos);
                         }
                     }
                 }
@@ -239,11 +239,11 @@ namespace Match3
 
             if (square.CanMove())
             {
-                SquareModel fal = fallableSearcher.FindFallableFor(square);
+                SquareModel fallTarget = fallableSearcher.FindFallableFor(square);
 
-                if (fal != null)
+                if (fallTarget != null)
             {
-                    Fall(square, fal);
+                    Fall(square, fallTarget);
                     SetUnstable(square);
                     return true;
             }
@@ -274,13 +274,13 @@ namespace Match3
         /// </summary>
         public SquarePosition SearchTopSquare(SquarePosition position)
         {
-            SquareModel mov = movableSearcher.FindMovableFor(position);
-            if (mov == null)
+            SquareModel source = movableSearcher.FindMovableFor(position);
+            if (source == null)
             {
-                mov = movableSearcher.FindSideFallMovableFor(position);
-                if (mov != null)
+                source = movableSearcher.FindSideFallMovableFor(position);
+                if (source != null)
                 {
-                    return mov.pos;
+                    return source.pos;
 }
                 else
                 {
@@ -289,7 +289,7 @@ namespace Match3
             }
             else
             {
-                return mov.pos;
+                return source.pos;
             }
         }
 

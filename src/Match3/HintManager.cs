@@ -102,17 +102,17 @@ namespace Match3
             HintPositions hints = FindSwapHint();
             if (hints != null)
             {
-                DropController dp = ContainerManager.Instance.GetContainerController(hints.primaryPosition).dropController;
-                animatedControllers.Add(dp);
-                dp.AnimateHintPrimary(hints.primaryPosition, hints.targetPosition);
+                DropController dropController = ContainerManager.Instance.GetContainerController(hints.primaryPosition).dropController;
+                animatedControllers.Add(dropController);
+                dropController.AnimateHintPrimary(hints.primaryPosition, hints.targetPosition);
                 AnimateSquareHint(hints.targetPosition);
 
-                foreach (SquarePosition sec in hints.secondaryPositions)
+                foreach (SquarePosition secondaryPosition in hints.secondaryPositions)
                 {
-                    DropController dp2 = ContainerManager.Instance.GetContainerController(sec).dropController;
-                    animatedControllers.Add(dp2);
-                    dp2.AnimateHintSecondary();
-                    AnimateSquareHint(sec);
+                    DropController secondaryController = ContainerManager.Instance.GetContainerController(secondaryPosition).dropController;
+                    animatedControllers.Add(secondaryController);
+                    secondaryController.AnimateHintSecondary();
+                    AnimateSquareHint(secondaryPosition);
                 }
                 return true;
             }
@@ -120,15 +120,15 @@ namespace Match3
             ComboHint combo = FindComboHint();
             if (combo != null)
             {
-                DropController dp = ContainerManager.Instance.GetContainerController(combo.primary).dropController;
-                animatedControllers.Add(dp);
-                dp.AnimateHintPrimary(combo.primary, combo.secondary);
+                DropController dropController = ContainerManager.Instance.GetContainerController(combo.primary).dropController;
+                animatedControllers.Add(dropController);
+                dropController.AnimateHintPrimary(combo.primary, combo.secondary);
                 AnimateSquareHint(combo.primary);
 
                 //secondary
-                dp = ContainerManager.Instance.GetContainerController(combo.secondary).dropController;
-                animatedControllers.Add(dp);
-                dp.AnimateHintSecondary();
+                dropController = ContainerManager.Instance.GetContainerController(combo.secondary).dropController;
+                animatedControllers.Add(dropController);
+                dropController.AnimateHintSecondary();
                 AnimateSquareHint(combo.secondary);
                 return true;
             }
@@ -138,9 +138,9 @@ namespace Match3
             // that out.
             if (BoardManager.Instance.ValidatePosition(powerUp))
             {
-                DropController dp = ContainerManager.Instance.GetContainerController(powerUp).dropController;
-                animatedControllers.Add(dp);
-                dp.AnimateHintTap();
+                DropController dropController = ContainerManager.Instance.GetContainerController(powerUp).dropController;
+                animatedControllers.Add(dropController);
+                dropController.AnimateHintTap();
                 return true;
             }
 
@@ -204,19 +204,19 @@ namespace Match3
 
             foreach (SquareModel square in BoardManager.Instance)
             {
-                FittedHintTemplate hitTemp = FitHintTemplate(square.pos, templates);
-                if (hitTemp != null)
+                FittedHintTemplate fit = FitHintTemplate(square.pos, templates);
+                if (fit != null)
                 {
-                    foreach (SquarePosition templatePos in hitTemp.template.positions)
+                    foreach (SquarePosition templatePos in fit.template.positions)
                     {
-                        SquarePosition pos = hitTemp.mainPos + templatePos - hitTemp.offsetPosition;
-                        if (!pos.Equals(hitTemp.mainPos))
+                        SquarePosition pos = fit.mainPos + templatePos - fit.offsetPosition;
+                        if (!pos.Equals(fit.mainPos))
                         {
                             output.secondaryPositions.Add(pos);
                         }
                         else
                         {
-                            output.primaryPosition = hitTemp.primaryPos;
+                            output.primaryPosition = fit.primaryPos;
                         }
                     }
                     return output;
@@ -241,20 +241,20 @@ namespace Match3
             foreach (SquareModel square in BoardManager.Instance)
             {
                 //try primitive templates
-                FittedHintTemplate hitTemp = FitHintTemplate(square.pos, MatchManager.Instance.primitiveTemplates);
+                FittedHintTemplate fit = FitHintTemplate(square.pos, MatchManager.Instance.primitiveTemplates);
 
-                if (hitTemp != null)
+                if (fit != null)
                 {
                     //try complex templates
 
-                    FittedHintTemplate hitTemp2 = FitHintTemplate(square.pos, MatchManager.Instance.complexTemplates);
-                    if (hitTemp2 != null)
+                    FittedHintTemplate complexFit = FitHintTemplate(square.pos, MatchManager.Instance.complexTemplates);
+                    if (complexFit != null)
                     {
-                        allTemplates.Add(hitTemp2);
+                        allTemplates.Add(complexFit);
                     }
                     else
                     {
-                        allTemplates.Add(hitTemp);
+                        allTemplates.Add(fit);
                     }
                 }
             }
@@ -266,22 +266,22 @@ namespace Match3
                 allTemplates.Sort((x, y) => { return y.template.priority.CompareTo(x.template.priority); });
                 int maxPriority = allTemplates[0].template.priority;
                 List<FittedHintTemplate> maxPriorityItems = allTemplates.FindAll(x => { return x.template.priority == maxPriority; });
-                FittedHintTemplate hitTemp = maxPriorityItems[UnityEngine.Random.Range(0, maxPriorityItems.Count)];
+                FittedHintTemplate fit = maxPriorityItems[UnityEngine.Random.Range(0, maxPriorityItems.Count)];
 
-                foreach (SquarePosition templatePos in hitTemp.template.positions)
+                foreach (SquarePosition templatePos in fit.template.positions)
                 {
-                    SquarePosition pos = hitTemp.mainPos + templatePos - hitTemp.offsetPosition;
-                    if (!pos.Equals(hitTemp.mainPos))
+                    SquarePosition pos = fit.mainPos + templatePos - fit.offsetPosition;
+                    if (!pos.Equals(fit.mainPos))
                     {
                         output.secondaryPositions.Add(pos);
                     }
                     else
                     {
-                        output.primaryPosition = hitTemp.primaryPos;
+                        output.primaryPosition = fit.primaryPos;
                     }
                 }
 
-                output.targetPosition = hitTemp.mainPos;
+                output.targetPosition = fit.mainPos;
                 return output;
             }
 
@@ -308,15 +308,15 @@ namespace Match3
                     {
                         if (BoardManager.Instance.ValidatePosition(square.pos + dir))
                         {
-                            SquareModel square2 = BoardManager.Instance.GetSquare(square.pos + dir);
+                            SquareModel neighbour = BoardManager.Instance.GetSquare(square.pos + dir);
 
-                            if (square2.HasDrop() && !square2.HasObstacle())
+                            if (neighbour.HasDrop() && !neighbour.HasObstacle())
                             {
                                 // A rainbow piece pairs with any neighbouring drop; other
                                 // power-ups need a power-up neighbour.
-                                if (PowerUpManager.Instance.IsPowerUp(square2.container.drop) || firstType == DropType.Rainbow)
+                                if (PowerUpManager.Instance.IsPowerUp(neighbour.container.drop) || firstType == DropType.Rainbow)
                                 {
-                                    DropType secondType = square2.container.drop.type;
+                                    DropType secondType = neighbour.container.drop.type;
 
                                     ComboHint hint = new ComboHint();
                                     hint.primary = square.pos;
@@ -397,7 +397,7 @@ namespace Match3
             if (!BoardManager.Instance.IsLocked(position) && square.IsSwapable())
             {
                 List<SquarePosition> requiredSquares = new List<SquarePosition>();
-                List<SquarePosition> topSquares = new List<SquarePosition>();
+                List<SquarePosition> neighbours = new List<SquarePosition>();
 
                 foreach (MatchTemplate matchTemplate in searchTemplates)
                 {
@@ -410,24 +410,24 @@ namespace Match3
                         int count = 0;
                         foreach (SquarePosition swipePosition in matchTemplate.positions)
                         {
-                            SquarePosition k = (position + swipePosition) - offset;
+                            SquarePosition templatePosition = (position + swipePosition) - offset;
 
-                            if (BoardManager.Instance.ValidatePosition(k))
+                            if (BoardManager.Instance.ValidatePosition(templatePosition))
                             {
-                                SquareModel square2 = BoardManager.Instance.GetSquare(k);
+                                SquareModel templateSquare = BoardManager.Instance.GetSquare(templatePosition);
 
-                                if (!k.Equals(position))
+                                if (!templatePosition.Equals(position))
                                 {
-                                    if (squareValidityCache[k.hash])
+                                    if (squareValidityCache[templatePosition.hash])
                                     {
-                                        requiredSquares.Add(k);
+                                        requiredSquares.Add(templatePosition);
 
                                         if (first == null)
                                         {
-                                            first = square2.container.drop;
+                                            first = templateSquare.container.drop;
                                             count++;
                                         }
-                                        else if (!PowerUpManager.Instance.IsPowerUp(first) && square2.container.drop.IsMatch(first))
+                                        else if (!PowerUpManager.Instance.IsPowerUp(first) && templateSquare.container.drop.IsMatch(first))
                                         {
                                             count++;
                                         }
@@ -457,40 +457,40 @@ namespace Match3
                             SquarePosition aroundPosition = position - offset;
                             if (BoardManager.Instance.ValidatePosition(aroundPosition))
                             {
-                                topSquares.Clear();
-                                topSquares.Add(position + SquarePosition.Up);
-                                topSquares.Add(position + SquarePosition.Down);
-                                topSquares.Add(position + SquarePosition.Left);
-                                topSquares.Add(position + SquarePosition.Right);
-                                foreach (SquarePosition rel in topSquares)
+                                neighbours.Clear();
+                                neighbours.Add(position + SquarePosition.Up);
+                                neighbours.Add(position + SquarePosition.Down);
+                                neighbours.Add(position + SquarePosition.Left);
+                                neighbours.Add(position + SquarePosition.Right);
+                                foreach (SquarePosition neighbour in neighbours)
                                 {
                                     bool exists = false;
                                     foreach (SquarePosition swipePosition in matchTemplate.positions)
                                     {
-                                        SquarePosition k = (position + swipePosition) - offset;
+                                        SquarePosition templatePosition = (position + swipePosition) - offset;
 
-                                        if (k.Equals(rel))
+                                        if (templatePosition.Equals(neighbour))
                                         {
                                             exists = true;
                                         }
                                     }
 
-                                    if (!exists && BoardManager.Instance.ValidatePosition(rel))
+                                    if (!exists && BoardManager.Instance.ValidatePosition(neighbour))
                                     {
-                                        SquareModel top = BoardManager.Instance.GetSquare(rel);
+                                        SquareModel neighbourSquare = BoardManager.Instance.GetSquare(neighbour);
 
-                                        if (top.HasDrop() && top.IsSwapable() && !top.IsEmpty())
+                                        if (neighbourSquare.HasDrop() && neighbourSquare.IsSwapable() && !neighbourSquare.IsEmpty())
                                         {
-                                            if (!top.container.HasObstacle() || (ObstacleManager.Instance.GetPriorObstacle(rel).allowMatch))
+                                            if (!neighbourSquare.container.HasObstacle() || (ObstacleManager.Instance.GetPriorObstacle(neighbour).allowMatch))
                                             {
-                                                if (top.container.drop.isMatchable && top.container.drop.IsMatch(first) &&
-                                                    !WallManager.Instance.IsWallBlockingBetween(rel, position))
+                                                if (neighbourSquare.container.drop.isMatchable && neighbourSquare.container.drop.IsMatch(first) &&
+                                                    !WallManager.Instance.IsWallBlockingBetween(neighbour, position))
                                                 {
                                                     FittedHintTemplate fit = new FittedHintTemplate();
                                                     fit.template = matchTemplate;
                                                     fit.offsetPosition = offset;
                                                     fit.mainPos = position;
-                                                    fit.primaryPos = rel;
+                                                    fit.primaryPos = neighbour;
                                                     return fit;
                                                 }
                                             }
@@ -514,9 +514,9 @@ namespace Match3
                 timer = null;
             }
 
-            foreach (DropController dp in animatedControllers)
-                if (dp != null)
-                    dp.ClearAnimations();
+            foreach (DropController dropController in animatedControllers)
+                if (dropController != null)
+                    dropController.ClearAnimations();
 
             animatedControllers.Clear();
 

@@ -92,9 +92,9 @@ namespace Match3 {
 				ContainerManager.Instance.SwapUnavailable(point, actionPoint, () => { });
 				return;
 			}
-			var point1 = BoardManager.Instance.GetSquare(point);
-			var point2 = BoardManager.Instance.GetSquare(actionPoint);
-			if (point2.IsSwapable()) {
+			var pointSquare = BoardManager.Instance.GetSquare(point);
+			var actionSquare = BoardManager.Instance.GetSquare(actionPoint);
+			if (actionSquare.IsSwapable()) {
 				var topItemPos=GravityManager.Instance.SearchTopSquare(actionPoint);
 				// The target cell takes the swap only when it is the top of its gravity column or
 				// the source cell itself.
@@ -103,7 +103,7 @@ namespace Match3 {
 				}
 			}
  
-			if (point1.IsSwapable() && point2.IsSwapable()) {
+			if (pointSquare.IsSwapable() && actionSquare.IsSwapable()) {
 				if (!BoardManager.Instance.ValidatePosition(point)) return;
 				if (!BoardManager.Instance.ValidatePosition(actionPoint)) return;
 
@@ -111,14 +111,14 @@ namespace Match3 {
 					&& !BoardManager.Instance.IsLocked(actionPoint)
 					&& GravityManager.Instance.IsStable(point)
 					&& GravityManager.Instance.IsStable(actionPoint)
-					&&point2.type!=SquareType.Undefined
+					&&actionSquare.type!=SquareType.Undefined
 					&&ContainerManager.Instance.HasContainerAt(point)
 					 ) {
 					// Input stays locked until the swap callback runs, so a second swipe cannot
 					// start mid-animation.
 					StateManager.Instance.LockUserActions();
-					var pointType = point1.HasDrop() ? point1.container.drop.type : DropType.None;
-					var actionType = point2.HasDrop() ? point2.container.drop.type : DropType.None;
+					var pointType = pointSquare.HasDrop() ? pointSquare.container.drop.type : DropType.None;
+					var actionType = actionSquare.HasDrop() ? actionSquare.container.drop.type : DropType.None;
 					var isPointPowerUp = PowerUpManager.Instance.IsPowerUp(point);
 					var isActionPowerUp = PowerUpManager.Instance.IsPowerUp(actionPoint);
 
@@ -155,13 +155,13 @@ namespace Match3 {
 							// A rainbow partner counts only when any obstacle and the drop on that
 							// cell allow rainbow selection.
 							var isActionRainbowSelectable = actionType != DropType.Rainbow || (
-								(!point2.HasObstacle() || ObstacleManager.Instance.GetPriorObstacle(point2.pos).allowRainbowSelection) &&
-								(!point2.HasDrop() || point2.container.drop.allowRainbowSelection)
+								(!actionSquare.HasObstacle() || ObstacleManager.Instance.GetPriorObstacle(actionSquare.pos).allowRainbowSelection) &&
+								(!actionSquare.HasDrop() || actionSquare.container.drop.allowRainbowSelection)
 								);
 
 							var isPointRainbowSelectable = pointType != DropType.Rainbow || (
-								(!point1.HasObstacle() || ObstacleManager.Instance.GetPriorObstacle(point1.pos).allowRainbowSelection) &&
-								(!point1.HasDrop() || point1.container.drop.allowRainbowSelection)
+								(!pointSquare.HasObstacle() || ObstacleManager.Instance.GetPriorObstacle(pointSquare.pos).allowRainbowSelection) &&
+								(!pointSquare.HasDrop() || pointSquare.container.drop.allowRainbowSelection)
 								);
 
 							if (isPointPowerUp && isActionRainbowSelectable) {
@@ -197,7 +197,7 @@ namespace Match3 {
 						});
 					}
 				}
-			} else if (point1.IsSwapable() && !point2.IsSwapable()) {
+			} else if (pointSquare.IsSwapable() && !actionSquare.IsSwapable()) {
 				if (!BoardManager.Instance.IsLocked(point)) {
 					ContainerManager.Instance.SwapUnavailable(point, actionPoint, () => { });
 				}
