@@ -128,7 +128,7 @@ namespace Match3
 
             // Example: keys at times 0, 0.3, 0.42 and distance 2 give a duration of 0.42 − 0 =
             // 0.42 s.
-            var lastTimeValue = fallCurve.keys[lastFallCurveIndex + (int)distance].time;
+            var lastTimeValue = fallCurve.keys[lastFallCurveIndex + distance].time;
 
             var duration = lastTimeValue - firstTimeValue;
 
@@ -155,7 +155,7 @@ namespace Match3
                     .SetEase(Ease.Linear)
                 );
 
-                lastFallCurveIndex += (int)distance;
+                lastFallCurveIndex += distance;
             }
             else
             {

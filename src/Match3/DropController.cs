@@ -51,7 +51,7 @@ namespace Match3
 			{
 				view.powerUpViewObject.GetComponent<Animator>().Play("FallStop");
 				view.powerUpViewObject.GetComponent<Animator>().Update(0.0f);
-				((view.powerUpViewObject.transform.Find("FallAudio"))).GetComponent<Match3SoundComponent>().PlayAudio();
+				view.powerUpViewObject.transform.Find("FallAudio").GetComponent<Match3SoundComponent>().PlayAudio();
 			}
 		}
 
@@ -66,7 +66,7 @@ namespace Match3
 			{
 				view.powerUpViewObject.GetComponent<Animator>().Play("FallStop");
 				view.powerUpViewObject.GetComponent<Animator>().Update(0.0f);
-				((view.powerUpViewObject.transform.Find("FallAudio"))).GetComponent<Match3SoundComponent>().PlayAudio();
+				view.powerUpViewObject.transform.Find("FallAudio").GetComponent<Match3SoundComponent>().PlayAudio();
 			}
 
 			// The effect plays on a pooled copy placed at the piece's local origin under the same
@@ -805,8 +805,8 @@ namespace Match3
 			// Board positions are turned into world positions, and the tween below moves by their
 			// difference relative to where it starts. For example, origin (1,0) and target (3,0)
 			// move the copy by (2,0).
-			Vector3 originalPos = (Vector3)BoardManager.Instance.SquarePositionToRealGlobalPosition(from);
-			Vector3 target = (Vector3)BoardManager.Instance.SquarePositionToRealGlobalPosition(to);
+			Vector3 originalPos = BoardManager.Instance.SquarePositionToRealGlobalPosition(from);
+			Vector3 target = BoardManager.Instance.SquarePositionToRealGlobalPosition(to);
 			SquarePosition diff = to - from;
 
 			createPowerUpAnimation.transform.localRotation = Quaternion.identity;

@@ -131,19 +131,18 @@ namespace Match3 {
     /// callback. The new drop is marked unmatchable, so the power-up is not matched again at once.
     /// </summary>
     public void CreatePowerUp(SquarePosition position, DropType dropType, bool isFast, Action nearEnd, Action onComplete) {
-      SquarePosition lockTarget = position;
       SquareModel square = BoardManager.Instance.GetSquare(position);
       if (square.HasDrop()) {
         DestroyDropObj(square);
       }
       CreateDrop(position, dropType, true);
       square.container.drop.isMatchable = false;
-      BoardManager.Instance.LockSquare(position, lockTarget + "PowerUpSpawn");
+      BoardManager.Instance.LockSquare(position, position + "PowerUpSpawn");
       ContainerManager.Instance.GetContainerController(square).AnimateSpawnPowerUp(
         position,
         isFast,
         () => {
-          BoardManager.Instance.UnlockSquare(position, lockTarget + "PowerUpSpawn");
+          BoardManager.Instance.UnlockSquare(position, position + "PowerUpSpawn");
           nearEnd.Invoke();
         },
         () => {

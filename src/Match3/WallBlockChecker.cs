@@ -42,8 +42,7 @@ namespace Match3 {
 			// Lookup is directional: a wall stored under p→s is not found for s→p unless the
 			// caller stores both keys.
 			if (wallModels.ContainsKey(primaryPosition) && wallModels[primaryPosition].ContainsKey(secondaryPosition)) {
-				var wall= wallModels[primaryPosition][secondaryPosition];
-				return wall;
+				return wallModels[primaryPosition][secondaryPosition];
 			}
 			return null;
 		}
