@@ -195,11 +195,11 @@ namespace Match3 {
     }
 
     public void UnlockBoosters() {
-      unlockManager.Unlock(UnlockType.Booster, 4);
-      unlockManager.Unlock(UnlockType.Booster, 3);
-      unlockManager.Unlock(UnlockType.Booster, 5);
-      unlockManager.Unlock(UnlockType.Booster, 1);
-      unlockManager.Unlock(UnlockType.Booster, 2);
+      unlockManager.Unlock(UnlockType.Booster, (int)BoosterType.BombAndFirework);
+      unlockManager.Unlock(UnlockType.Booster, (int)BoosterType.RainbowHammer);
+      unlockManager.Unlock(UnlockType.Booster, (int)BoosterType.DoublePlanes);
+      unlockManager.Unlock(UnlockType.Booster, (int)BoosterType.Hammer);
+      unlockManager.Unlock(UnlockType.Booster, (int)BoosterType.Rainbow);
     }
 
     public void LoadTestLevel() {

@@ -98,14 +98,14 @@ namespace Match3
                 // The star and coin amounts are committed here, before any popup. The same objects
                 // are passed to LevelSuccessPopup later. Hard levels give 100 coins and other
                 // levels give 50.
-                starExchangeData = new ExchangeData(ExchangeType.EXTERNAL, 2, 1);
+                starExchangeData = new ExchangeData(ExchangeType.EXTERNAL, (int)ScoreType.Star, 1);
                 if(LevelManager.Instance.IsHardLevel(LevelManager.Instance.currentLevelNo, LevelType.Master))
                 {
-                    coinExchangeData = new ExchangeData(ExchangeType.EXTERNAL, 1, 100);
+                    coinExchangeData = new ExchangeData(ExchangeType.EXTERNAL, (int)ScoreType.Coin, 100);
                 } 
                 else
                 {
-                    coinExchangeData = new ExchangeData(ExchangeType.EXTERNAL, 1, 50);
+                    coinExchangeData = new ExchangeData(ExchangeType.EXTERNAL, (int)ScoreType.Coin, 50);
                 }
                 exchangeManager.CommitExchange(coinExchangeData, 100001, 0);
                 exchangeManager.CommitExchange(starExchangeData, 100001, 0);
@@ -243,7 +243,7 @@ namespace Match3
             } 
             else
             {
-                extraCoinExchangeData = new ExchangeData(ExchangeType.EXTERNAL, 1, 0);
+                extraCoinExchangeData = new ExchangeData(ExchangeType.EXTERNAL, (int)ScoreType.Coin, 0);
                 exchangeManager.CommitExchange(extraCoinExchangeData, 100001, 0);
 
                 popupManager.Show<LevelSuccessPopup>().Init(starExchangeData, coinExchangeData, extraCoinExchangeData);
@@ -439,7 +439,7 @@ namespace Match3
             else
             {
 
-                extraCoinExchangeData = new ExchangeData(ExchangeType.EXTERNAL, 1, TargetManager.Instance.targetsView.extraCoinAmount);
+                extraCoinExchangeData = new ExchangeData(ExchangeType.EXTERNAL, (int)ScoreType.Coin, TargetManager.Instance.targetsView.extraCoinAmount);
                 exchangeManager.CommitExchange(extraCoinExchangeData, 100001, 0);
 
                 popupManager.Show<LevelSuccessPopup>().Init(starExchangeData, coinExchangeData, extraCoinExchangeData);
