@@ -26,9 +26,9 @@ namespace Match3
 
             if (Input.GetKeyDown(KeyCode.A))
             {
-                foreach (var e in AnimationTracker.Instance.registeredAnimations.Keys)
+                foreach (var animationKey in AnimationTracker.Instance.registeredAnimations.Keys)
                 {
-                    Debug.LogWarning(e);
+                    Debug.LogWarning(animationKey);
                 }
             }
 

@@ -83,8 +83,8 @@ namespace Match3
                 jamPositions.Clear();
                 foreach (SquareModel square in BoardManager.Instance)
                 {
-                    ObstacleModel obs = ObstacleManager.Instance.GetPriorObstacle(square);
-                    if (obs != null && obs.type == ObstacleType.Jam1)
+                    ObstacleModel obstacle = ObstacleManager.Instance.GetPriorObstacle(square);
+                    if (obstacle != null && obstacle.type == ObstacleType.Jam1)
                     {
                         if (!BoardManager.Instance.IsLocked(square.pos))
                         {
@@ -102,13 +102,13 @@ namespace Match3
                 // are random.
                 jamPositions.Shuffle();
                 neigborLookUpPositions.Shuffle();
-                foreach (SquarePosition jPos in jamPositions)
+                foreach (SquarePosition jamPosition in jamPositions)
                 {
-                    foreach (SquarePosition neigborPos in neigborLookUpPositions)
+                    foreach (SquarePosition direction in neigborLookUpPositions)
                     {
-                        if (IsAvailable(jPos, jPos + neigborPos))
+                        if (IsAvailable(jamPosition, jamPosition + direction))
                         {
-                            CreateJam(jPos, jPos + neigborPos);
+                            CreateJam(jamPosition, jamPosition + direction);
                             // Only one cell is covered per action, even when more jams could
                             // spread.
                             return;

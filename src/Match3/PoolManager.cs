@@ -106,19 +106,19 @@ namespace Match3
 
         private void InitObstacleParticlePool(ObstacleType type, string binName)
         {
-            var candleParticleBin = TrashMan.recycleBinForGameObjectName(binName);
-            candleParticleBin.clearBin(true);
+            var particleBin = TrashMan.recycleBinForGameObjectName(binName);
+            particleBin.clearBin(true);
             if (obstacleCounts.ContainsKey(type))
             {
                 // Capped at 50: a level with 80 boxes preallocates 50 box particles, and one with
                 // none preallocates 0.
-                candleParticleBin.instancesToPreallocate = System.Math.Min(obstacleCounts[type], 50);
+                particleBin.instancesToPreallocate = System.Math.Min(obstacleCounts[type], 50);
             }
             else
             {
-                candleParticleBin.instancesToPreallocate = 0;
+                particleBin.instancesToPreallocate = 0;
             }
-            candleParticleBin.initialize();
+            particleBin.initialize();
         }
 
         public void Clear()

@@ -218,17 +218,17 @@ namespace Match3
 
             goalsCompletePanel.SetActive(true);
 
-            RectTransform rt = goalsCompletePanel.GetComponent<RectTransform>();
+            RectTransform panelTransform = goalsCompletePanel.GetComponent<RectTransform>();
             // The panel starts 1000 units above its anchor, slides down with an overshoot, stays
             // for 1.5 s, then slides back up.
-            rt.anchoredPosition = new Vector2(0.0f, 1000.0f);
-            rt.DOAnchorPosY(0.0f, 0.5f).SetEase(Ease.OutBack);
+            panelTransform.anchoredPosition = new Vector2(0.0f, 1000.0f);
+            panelTransform.DOAnchorPosY(0.0f, 0.5f).SetEase(Ease.OutBack);
 
             TargetManager.Instance.targetsView.SetCoinItemView();
 
             yield return new WaitForSeconds(1.5f);
 
-            rt.DOAnchorPosY(1000.0f, 0.5f).SetEase(Ease.InBack);
+            panelTransform.DOAnchorPosY(1000.0f, 0.5f).SetEase(Ease.InBack);
             yield return new WaitForSeconds(0.5f);
 
             goalsCompletePanel.SetActive(false);
@@ -492,32 +492,32 @@ namespace Match3
             // empty square.
             ContainerManager.Instance.DestroyContainerOf(ContainerManager.Instance.RemoveContainerAt(squareModel));
 
-            int term = 0;
+            int powerUpChoice = 0;
 
             // The power-up pool grows with the level. Levels 1 and 2 get only horizontal or
             // vertical fireworks. Level 3 adds Plane, and later levels add Bomb.
             if(FluxCore.SingletonComponent<LevelManager>.Instance.currentLevelNo > 3)
             {
-                term = UnityEngine.Random.Range(0, 4);
+                powerUpChoice = UnityEngine.Random.Range(0, 4);
             }
             else if(FluxCore.SingletonComponent<LevelManager>.Instance.currentLevelNo == 3)
             {
-                term = UnityEngine.Random.Range(0, 3);
+                powerUpChoice = UnityEngine.Random.Range(0, 3);
             }
             else
             {
-                term = UnityEngine.Random.Range(0, 2);
+                powerUpChoice = UnityEngine.Random.Range(0, 2);
             }
 
-            if(term == 0)
+            if(powerUpChoice == 0)
             {
                 DropManager.Instance.CreatePowerUp(squareModel.pos, DropType.FireworkHorizontal, true, ()=>{}, ()=>{});
             }
-            else if(term == 1)
+            else if(powerUpChoice == 1)
             {
                 DropManager.Instance.CreatePowerUp(squareModel.pos, DropType.FireworkVertical, true, ()=>{}, ()=>{});
             }
-            else if(term == 2)
+            else if(powerUpChoice == 2)
             {
                 DropManager.Instance.CreatePowerUp(squareModel.pos, DropType.Plane, true, ()=>{}, ()=>{});
             }

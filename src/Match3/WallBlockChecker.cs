@@ -19,20 +19,20 @@ namespace Match3 {
 		/// For straight neighbours this is one lookup. For diagonals the move is blocked when two
 		/// walls close it off, either as an L around one endpoint or as parallel walls on both.
 		/// </summary>
-		public bool IsWallBlockingBetween(SquarePosition p, SquarePosition s) {
+		public bool IsWallBlockingBetween(SquarePosition primaryPosition, SquarePosition secondaryPosition) {
 			wallCount = 0;
-			diff = p - s;
+			diff = primaryPosition - secondaryPosition;
 			if (diff.col == 0 || diff.row == 0) {
-				return GetWallBetween(p, s) != null;
+				return GetWallBetween(primaryPosition, secondaryPosition) != null;
 			}
 
-			if (GetWallBetween(p, p + SquarePosition.Down * diff.row) != null && GetWallBetween(p, p + SquarePosition.Left * diff.col) != null)
+			if (GetWallBetween(primaryPosition, primaryPosition + SquarePosition.Down * diff.row) != null && GetWallBetween(primaryPosition, primaryPosition + SquarePosition.Left * diff.col) != null)
 				return true;
-			if (GetWallBetween(s, s + SquarePosition.Up * diff.row) != null && GetWallBetween(s, s + SquarePosition.Right * diff.col) != null)
+			if (GetWallBetween(secondaryPosition, secondaryPosition + SquarePosition.Up * diff.row) != null && GetWallBetween(secondaryPosition, secondaryPosition + SquarePosition.Right * diff.col) != null)
 				return true;
-			if (GetWallBetween(p, p + SquarePosition.Down * diff.row) != null && GetWallBetween(s, s + SquarePosition.Up * diff.row) != null)
+			if (GetWallBetween(primaryPosition, primaryPosition + SquarePosition.Down * diff.row) != null && GetWallBetween(secondaryPosition, secondaryPosition + SquarePosition.Up * diff.row) != null)
 				return true;
-			if (GetWallBetween(p, p + SquarePosition.Left * diff.col) != null && GetWallBetween(s, s + SquarePosition.Right * diff.col) != null)
+			if (GetWallBetween(primaryPosition, primaryPosition + SquarePosition.Left * diff.col) != null && GetWallBetween(secondaryPosition, secondaryPosition + SquarePosition.Right * diff.col) != null)
 				return true;
 
 			return false;
