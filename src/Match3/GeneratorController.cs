@@ -1,9 +1,15 @@
-using System.Collections.Generic;using UnityEngine;using UnityEngine.UI;
-namespace Match3 { public class GeneratorController : MonoBehaviour { public GeneratorView generatorView;
-				/// <summary>
-				/// Plays the generator action and the matching thumbnail spawn for the first
-				/// generator type found.
-				/// </summary>
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Match3 {
+	/// <summary>
+	/// Plays the generator action and the matching thumbnail spawn for the first
+	/// generator type found.
+	/// </summary>
+	public class GeneratorController : MonoBehaviour {
+				public GeneratorView generatorView;
+
 				public Animator animator;
 
 				private SpawnPatternModel spawnPattern;
@@ -65,4 +71,5 @@ namespace Match3 { public class GeneratorController : MonoBehaviour { public Gen
 							return false;
 					}
 				}
-	} }
+	}
+}

@@ -1,10 +1,16 @@
 using DG.Tweening;
 using System;
-using System.Collections.Generic;using UnityEngine;using UnityEngine.UI;
-namespace Match3 { public class GnomeController : MonoBehaviour { public GnomeView gnomeView;
-				/// <summary>
-				/// Drives gnome animation and view from the model.
-				/// </summary>
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Match3 {
+	/// <summary>
+	/// Drives gnome animation and view from the model.
+	/// </summary>
+	public class GnomeController : MonoBehaviour {
+				public GnomeView gnomeView;
+
 				private GnomeModel gnomeModel;
 
 				private Sequence currentSequence;
@@ -33,4 +39,5 @@ namespace Match3 { public class GnomeController : MonoBehaviour { public GnomeVi
 
 				public void Clear() {
 				}
-	} }
+	}
+}
