@@ -387,11 +387,11 @@ namespace Match3
                 return;
             }
 
-            var wPosition = BoardManager.Instance.SquarePositionToRealGlobalPosition(effectPosition);
+            var effectWorldPosition = BoardManager.Instance.SquarePositionToRealGlobalPosition(effectPosition);
 
             var myPosition = BoardManager.Instance.SquarePositionToRealGlobalPosition(selfPosition);
 
-            var upVectorAbsolute = myPosition - wPosition;
+            var awayFromEffect = myPosition - effectWorldPosition;
 
             // Snaps the cell to its square first, so repeated shakes do not drift away from it.
             transform.position = myPosition;
@@ -401,7 +401,7 @@ namespace Match3
             // effectPosition equals selfPosition, this divides by zero.
             currentSequence = DOTween.Sequence().Append
             (
-                transform.DOMove(myPosition + upVectorAbsolute / Mathf.Pow(upVectorAbsolute.magnitude, parameters.diffParameterA) / parameters.diffParameterB, parameters.firstEaseTime).SetEase(parameters.firstEaseType)
+                transform.DOMove(myPosition + awayFromEffect / Mathf.Pow(awayFromEffect.magnitude, parameters.diffParameterA) / parameters.diffParameterB, parameters.firstEaseTime).SetEase(parameters.firstEaseType)
             ).Append(
                 transform.DOMove(myPosition, parameters.secondEaseTime).SetEase(parameters.secondEaseType)
             ).OnComplete(() => currentSequence = null);
@@ -421,17 +421,17 @@ namespace Match3
                 return;
             }
 
-            var wPosition = BoardManager.Instance.SquarePositionToRealGlobalPosition(effectPosition);
+            var effectWorldPosition = BoardManager.Instance.SquarePositionToRealGlobalPosition(effectPosition);
 
             var myPosition = BoardManager.Instance.SquarePositionToRealGlobalPosition(selfPosition);
 
-            var upVectorAbsolute = myPosition - wPosition;
+            var awayFromEffect = myPosition - effectWorldPosition;
 
             transform.position = myPosition;
 
             currentSequence = DOTween.Sequence().Append
             (
-                transform.DOMove(myPosition - upVectorAbsolute / Mathf.Pow(upVectorAbsolute.magnitude, parameters.diffParameterA) / parameters.diffParameterB, parameters.firstEaseTime).SetEase(parameters.firstEaseType)
+                transform.DOMove(myPosition - awayFromEffect / Mathf.Pow(awayFromEffect.magnitude, parameters.diffParameterA) / parameters.diffParameterB, parameters.firstEaseTime).SetEase(parameters.firstEaseType)
             ).Append(
                 transform.DOMove(myPosition, parameters.secondEaseTime).SetEase(parameters.secondEaseType)
             ).OnComplete(() => currentSequence = null);
@@ -447,11 +447,11 @@ namespace Match3
                 return;
             }
 
-            var wPosition = BoardManager.Instance.SquarePositionToRealGlobalPosition(effectPosition);
+            var effectWorldPosition = BoardManager.Instance.SquarePositionToRealGlobalPosition(effectPosition);
 
             var myPosition = BoardManager.Instance.SquarePositionToRealGlobalPosition(selfPosition);
 
-            var upVectorAbsolute = myPosition - wPosition;
+            var awayFromEffect = myPosition - effectWorldPosition;
 
             transform.position = myPosition;
 
@@ -459,13 +459,13 @@ namespace Match3
             // (divisors −15, +18, −25) before settling back.
             currentSequence = DOTween.Sequence().Append
             (
-                transform.DOMove(myPosition + upVectorAbsolute / Mathf.Pow(upVectorAbsolute.magnitude, 2.5f) / -15f, 0.25f).SetEase(Ease.OutBack)
+                transform.DOMove(myPosition + awayFromEffect / Mathf.Pow(awayFromEffect.magnitude, 2.5f) / -15f, 0.25f).SetEase(Ease.OutBack)
             ).Append
             (
-                transform.DOMove(myPosition + upVectorAbsolute / Mathf.Pow(upVectorAbsolute.magnitude, 2.5f) / +18f, 0.2f).SetEase(Ease.OutBack)
+                transform.DOMove(myPosition + awayFromEffect / Mathf.Pow(awayFromEffect.magnitude, 2.5f) / +18f, 0.2f).SetEase(Ease.OutBack)
             ).Append
             (
-                transform.DOMove(myPosition + upVectorAbsolute / Mathf.Pow(upVectorAbsolute.magnitude, 2.5f) / -25f, 0.15f).SetEase(Ease.OutBack)
+                transform.DOMove(myPosition + awayFromEffect / Mathf.Pow(awayFromEffect.magnitude, 2.5f) / -25f, 0.15f).SetEase(Ease.OutBack)
             ).Append(
                 transform.DOMove(myPosition, 0.15f).SetEase(Ease.InSine)
             ).OnComplete(() => currentSequence = null);

@@ -408,9 +408,9 @@ namespace Match3
                         DropModel first = null;
                         requiredSquares.Clear();
                         int count = 0;
-                        foreach (SquarePosition swipePosition in matchTemplate.positions)
+                        foreach (SquarePosition templateCell in matchTemplate.positions)
                         {
-                            SquarePosition templatePosition = (position + swipePosition) - offset;
+                            SquarePosition templatePosition = (position + templateCell) - offset;
 
                             if (BoardManager.Instance.ValidatePosition(templatePosition))
                             {
@@ -465,9 +465,9 @@ namespace Match3
                                 foreach (SquarePosition neighbour in neighbours)
                                 {
                                     bool exists = false;
-                                    foreach (SquarePosition swipePosition in matchTemplate.positions)
+                                    foreach (SquarePosition templateCell in matchTemplate.positions)
                                     {
-                                        SquarePosition templatePosition = (position + swipePosition) - offset;
+                                        SquarePosition templatePosition = (position + templateCell) - offset;
 
                                         if (templatePosition.Equals(neighbour))
                                         {
