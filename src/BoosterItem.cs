@@ -110,8 +110,8 @@ public class BoosterItem : MonoBehaviour
       }
 
       isSelected = false;
-      var balancePopup = popupManager.Show<BoosterShopPopup>();
-      balancePopup.Init(this.boosterType);
+      var boosterShopPopup = popupManager.Show<BoosterShopPopup>();
+      boosterShopPopup.Init(this.boosterType);
       if(SceneManager.GetActiveScene().name == "Match3Scene") {
         // Input stays locked in the match scene while the shop is open.
         StateManager.Instance.LockUserActions();

@@ -119,10 +119,10 @@ public class LevelEnterPopup : BasePopup
     }
 
     targets = _levelManager.GetTargetsFor(level, LevelType.Master);
-    foreach (TargetData item in targets)
+    foreach (TargetData target in targets)
     {
       LevelTargetItem levelTargetItem = Instantiate(LevelTargetItemPrefab, TargetPanel, false);
-      levelTargetItem.Init(item);
+      levelTargetItem.Init(target);
     }
 
     // In match mode (retry after a level) only Retry shows and the side panels are hidden;

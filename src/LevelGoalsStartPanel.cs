@@ -15,9 +15,9 @@ public class LevelGoalsStartPanel : MonoBehaviour
     /// </summary>
     public void Init()
     {
-        foreach (Transform transform in layout.transform)
+        foreach (Transform child in layout.transform)
         {
-            Destroy(transform.gameObject);
+            Destroy(child.gameObject);
         }
         
         foreach (TargetData target in SingletonComponent<LevelManager>.Instance.GetTargetsFor(SingletonComponent<LevelManager>.Instance.levelToLoad, LevelType.Master))

@@ -54,11 +54,11 @@ public class LevelOutOfMovesPopup : BasePopup
     public void Init()
     {
         // One remain item per current target.
-        foreach (var VARIABLE in TargetManager.Instance.currentTargets)
+        foreach (var target in TargetManager.Instance.currentTargets)
         {
             LevelRemainItem targetItem = Instantiate(LevelRemainItemPrefab, RemainPanel, false);
-            targetItem.Init(VARIABLE);
-            targetItem.GetComponent<Match3.TargetItemViewUI>().SetDropType(VARIABLE);
+            targetItem.Init(target);
+            targetItem.GetComponent<Match3.TargetItemViewUI>().SetDropType(target);
         }
         
         // The offer is picked by purchase count plus one, so the first offer uses 1 and after two

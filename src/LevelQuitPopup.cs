@@ -28,9 +28,9 @@ public class LevelQuitPopup : BasePopup
 	/// </summary>
 	public void Init()
 	{
-		foreach (Transform transform in layout.transform)
+		foreach (Transform child in layout.transform)
 		{
-			Destroy(transform.gameObject);
+			Destroy(child.gameObject);
 		}
 
 		foreach (var target in TargetManager.Instance.currentTargets)

@@ -38,9 +38,9 @@ public class LevelSelectionPopup : BasePopup
 	{
 		typeText.text = selectedLevelType.ToString();
 		
-		foreach (Transform transform in itemRoot)
+		foreach (Transform child in itemRoot)
 		{
-			Destroy(transform.gameObject);
+			Destroy(child.gameObject);
 		}
 
 		// For Master, any gap adds a single placeholder: after 3, level 6 adds one missing item,
@@ -53,8 +53,8 @@ public class LevelSelectionPopup : BasePopup
 				if (level.levelNo - lastLevel > 1 &&
 				    selectedLevelType == LevelType.Master)
 				{
-					var item2 = Instantiate(LevelSelectionItemPrefab, itemRoot, false);
-					item2.SetMissingLevel();
+					var missingLevelItem = Instantiate(LevelSelectionItemPrefab, itemRoot, false);
+					missingLevelItem.SetMissingLevel();
 				}
 
 				var item = Instantiate(LevelSelectionItemPrefab, itemRoot, false);
