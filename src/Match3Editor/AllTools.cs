@@ -15,7 +15,7 @@ namespace Match3Editor {
 		public Sprite GetSprite(ToolData toolData) {
 			// Matched by tool data equality. If no button matches, the default alpha sprite is
 			// returned.
-			var toolButton = _buttons.Find((ToolButton) => ToolButton.GetToolData().Equals(toolData));
+			var toolButton = _buttons.Find((button) => button.GetToolData().Equals(toolData));
 			if (toolButton == null) {
 				return ServiceLocator.Instance.ToolManager.DefaultAlphaSprite;
 			}
