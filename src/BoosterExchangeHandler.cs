@@ -6,7 +6,7 @@ public class BoosterExchangeHandler : IExchangeHandler
 {
     [Inject] private InventoryManager _inventoryManager;
 
-    public ExchangeType Type { get { return ExchangeType.BOOSTER; } }
+    public ExchangeType Type { get { return ExchangeType.Booster; } }
 
     public bool IsReady()
     {

@@ -62,7 +62,7 @@ public class BoosterItem : MonoBehaviour
     }
 
 
-    amount = inventoryManager.GetValue(ExchangeType.INTERNAL_INVENTORY, (int)boosterType);
+    amount = inventoryManager.GetValue(ExchangeType.Booster, (int)boosterType);
     if (unlockManager.IsUnlocked(UnlockType.Booster, (int)boosterType))
     {
       // With zero stock the plus icon shows and a click opens the shop instead of selecting.
@@ -223,7 +223,7 @@ public class BoosterItem : MonoBehaviour
   private System.Collections.IEnumerator AnimateIncrease()
   {
     int oldValue = amount;
-    int newValue = inventoryManager.GetValue(ExchangeType.INTERNAL_INVENTORY, (int)boosterType);
+    int newValue = inventoryManager.GetValue(ExchangeType.Booster, (int)boosterType);
     amount = newValue;
     if (oldValue != newValue)
     {

@@ -69,9 +69,8 @@ public class DropFloatController
 
 		Image image = GameObject.Instantiate<Image>(_CachedImage, _startPoint);
 		image.sprite = _sprite;
-		GameObject go = image.gameObject;		
 
-		return go;
+		return image.gameObject;
 	}
 }
 

@@ -55,8 +55,8 @@ public class LevelSuccessHud : MonoBehaviour
   /// </summary>
   private void UpdateInventoryProcess(ExchangeData exchange = null)
   {
-    Star.text = inventoryManager.GetValue(ExchangeType.SCORE, ScoreType.STAR).ToString();
-    Coin.text = inventoryManager.GetValue(ExchangeType.SCORE, ScoreType.COIN).ToString();
+    Star.text = inventoryManager.GetValue(ExchangeType.Score, ScoreType.Star).ToString();
+    Coin.text = inventoryManager.GetValue(ExchangeType.Score, ScoreType.Coin).ToString();
 #pragma warning disable CS0618
     Life.text = SingletonComponent<LifeManager>.Instance.GetLife().ToString();
 #pragma warning restore CS0618
@@ -73,8 +73,7 @@ public class LevelSuccessHud : MonoBehaviour
     else
     {
         timeLabel.SetLocalizationTextKey("cooldown");
-        int time = SingletonComponent<LifeManager>.Instance.GetNextUpdateRemainingTime();
-        Time.SetCountdown((int)time, 0.5f);
+        Time.SetCountdown(SingletonComponent<LifeManager>.Instance.GetNextUpdateRemainingTime(), 0.5f);
     }
   }
 
@@ -91,6 +90,6 @@ public class LevelSuccessHud : MonoBehaviour
   private void StarButtonClick()
   {
     // Only refreshes the star count; no popup opens.
-    Star.text = inventoryManager.GetValue(ExchangeType.SCORE, ScoreType.STAR).ToString();
+    Star.text = inventoryManager.GetValue(ExchangeType.Score, ScoreType.Star).ToString();
   }
 }
