@@ -136,12 +136,12 @@ public class CameraSettingsPopup : BasePopup
 
 	/// <summary>
 	/// Converts a screen point to an isometric point, then rotates it onto the H/V axes. For
-	/// example, d = (2, 0, 4) gives H = (2+4)/2 = 3 and V = (4-2)/2 = 1; y is always 0.
+	/// example, an isometric point (2, 0, 4) gives H = (2+4)/2 = 3 and V = (4-2)/2 = 1; y is always 0.
 	/// </summary>
 	private Vector3 CameraPoint(Vector3 point)
 	{
-		var d = IsometricCamera.WorldToIsometricPoint(_isometricCamera.Camera.ScreenToWorldPoint(point));
-		return new Vector3(d.x + d.z, 0, d.z - d.x) / 2;
+		var isometricPoint = IsometricCamera.WorldToIsometricPoint(_isometricCamera.Camera.ScreenToWorldPoint(point));
+		return new Vector3(isometricPoint.x + isometricPoint.z, 0, isometricPoint.z - isometricPoint.x) / 2;
 	}
 
 

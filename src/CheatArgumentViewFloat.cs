@@ -27,10 +27,10 @@ public class CheatArgumentViewFloat : CheatArgumentViewInputField
         }
 
         float? value = null;
-        float data;
-        if (float.TryParse(newValue, out data))
+        float parsed;
+        if (float.TryParse(newValue, out parsed))
         {
-            value = data;
+            value = parsed;
         }
 
         // Invalid text clears the value, so a later .Value on it throws.

@@ -24,11 +24,11 @@ public class CheatArgumentViewInt : CheatArgumentViewInputField
         }
 
         int? value = null;
-        int data;
+        int parsed;
         // Overflow such as "99999999999" fails TryParse and stores null.
-        if (int.TryParse(newValue, out data))
+        if (int.TryParse(newValue, out parsed))
         {
-            value = data;
+            value = parsed;
         }
 
         _target.Value = value;

@@ -40,13 +40,13 @@ public class CheatPopup : BasePopup
 	private void GenerateCheatList()
 	{
 		// Items go under the viewport's first child, the scroll content.
-		Transform viewport = this.ScrollView.viewport.GetChild(0);
+		Transform content = this.ScrollView.viewport.GetChild(0);
 		this._cheatItems = this._cheatManager.CheatList;
 
 		// Each call instantiates new items, so it must run once per popup.
 		for (int i = 0; i < this._cheatItems.Count; i++)
 		{
-			var itemInstance = Instantiate(CheatListItemPrefab, viewport);
+			var itemInstance = Instantiate(CheatListItemPrefab, content);
 			itemInstance.SetCheat(this._cheatItems[i], this.CheatView);
 		}
 	}

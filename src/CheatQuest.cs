@@ -29,8 +29,8 @@ public class CheatQuest : BaseCheat
         // loop variable of this iteration.
         foreach (KeyValuePair<int, int> pair in SingletonComponent<ExtendedQuestManager>.Instance.EpisodeLastQuest)
         {
-            var locStr = SingletonComponent<LocalizationManager>.Instance.GetLocalizedString(episodeDataManager.GetEpisodeById(pair.Key).name);
-            this.SetButtonArgument("End Of " + locStr, () => { JumpToQuest(pair.Value); });
+            var episodeName = SingletonComponent<LocalizationManager>.Instance.GetLocalizedString(episodeDataManager.GetEpisodeById(pair.Key).name);
+            this.SetButtonArgument("End Of " + episodeName, () => { JumpToQuest(pair.Value); });
         }
     }
 

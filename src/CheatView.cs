@@ -96,10 +96,10 @@ public class CheatView : MonoBehaviour
 			else if (argument.Value is CheatArgumentButton)
 			{
 				var instance = Instantiate(ButtonPrefab, ArgumentParent);
-				CheatArgumentButton data = argument.Value as CheatArgumentButton;
+				CheatArgumentButton buttonArgument = argument.Value as CheatArgumentButton;
 				// Passes the prefixed dictionary key; the button view strips the prefix.
 				instance.SetLabel(argument.Key);
-				instance.SetButtonCallback(data.Callback);
+				instance.SetButtonCallback(buttonArgument.Callback);
 			}
 		}
 	}

@@ -94,7 +94,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.merge.choose.device.title",
 						"ui.popup.confirmation.vendor.connection.merge.choose.device.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(true);
@@ -119,7 +119,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.merge.choose.remote.title",
 						"ui.popup.confirmation.vendor.connection.merge.choose.remote.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(false);
@@ -147,7 +147,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.switch.choose.device.title",
 						"ui.popup.confirmation.vendor.connection.switch.choose.device.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(true);
@@ -169,7 +169,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.switch.choose.remote.title",
 						"ui.popup.confirmation.vendor.connection.switch.choose.remote.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(false);
@@ -197,7 +197,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.merge.choose.device.title",
 						"ui.popup.confirmation.vendor.connection.merge.choose.device.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(true);
@@ -222,7 +222,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.switch.choose.remote.title",
 						"ui.popup.confirmation.vendor.connection.switch.choose.remote.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(false);
@@ -252,8 +252,8 @@ public class DataSelectionPopup : BasePopup
 
 		// Keys are built from the lowercase type name, e.g. MERGE gives
 		// ui.popup.dataselection.merge.title.
-		title.SetLocalizationTextKey("ui.popup.dataselection." + Data.type.ToString().ToLower() + ".title" , new string[]{ "VendorType", "VendorType." + Data.vt.ToString() });
-		description.SetLocalizationTextKey("ui.popup.dataselection." + Data.type.ToString().ToLower() + ".description" , new string[]{ "VendorType", "VendorType." + Data.vt.ToString() });
+		title.SetLocalizationTextKey("ui.popup.dataselection." + Data.type.ToString().ToLower() + ".title" , new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() });
+		description.SetLocalizationTextKey("ui.popup.dataselection." + Data.type.ToString().ToLower() + ".description" , new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() });
 	
 		// Both dictionaries must hold "Common" and "Inventory" entries of these types. Coins are
 		// read from Score under the key "1".

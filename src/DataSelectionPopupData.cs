@@ -10,7 +10,7 @@ using System;
 /// </summary>
 public class DataSelectionPopupData : PopupData
 {
-	public VendorType vt;
+	public VendorType vendorType;
 	public Dictionary<string, SerializableData> dataLocal;
 	public Dictionary<string, SerializableData> dataRemote;
 	public SelectionPopUpTypes type;
@@ -23,7 +23,7 @@ public class DataSelectionPopupData : PopupData
 	public DataSelectionPopupData
 	(
 		string name,
-		VendorType vt,
+		VendorType vendorType,
 		Dictionary<string, SerializableData> dataLocal,
 		Dictionary<string, SerializableData> dataRemote,
 		SelectionPopUpTypes type,
@@ -35,7 +35,7 @@ public class DataSelectionPopupData : PopupData
 	) 
 	: base(name, callback, parent, quickParameters)
 	{
-		this.vt = vt;
+		this.vendorType = vendorType;
 		this.dataLocal = dataLocal;
 		this.dataRemote = dataRemote;
 		this.type = type;

@@ -70,11 +70,11 @@ public class GameConfigurationManager : BaseManager<GameConfigurationManager>
     public bool GetBoolConfiguration(string name, bool defaultValue = false)
     {
         var value = GetStringConfiguration(name, defaultValue.ToString());
-        bool result2;
+        bool result;
         // Boolean.TryParse accepts "True" or "False" in any case. Since bool.ToString gives "True"
         // or "False", the default always parses.
-        if (Boolean.TryParse(value, out result2))
-            return result2;
+        if (Boolean.TryParse(value, out result))
+            return result;
         else
         {
             LogManager.sendLogErrorEvent("GameConfigurationEntity parse error: " + name, FluxCore.LogPriority.High, "GameConfigurationManager", "GetBoolConfiguration");

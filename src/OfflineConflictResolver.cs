@@ -30,14 +30,14 @@ public class OfflineConflictResolver : SingletonComponent<OfflineConflictResolve
     #endregion
 
     #region Conflict Callbacks
-    private void OnDataConflict(Dictionary<string, SerializableData> lc, Dictionary<string, SerializableData> rc, System.Action<bool> callback)
+    private void OnDataConflict(Dictionary<string, SerializableData> localData, Dictionary<string, SerializableData> remoteData, System.Action<bool> callback)
     {
         // The callback is only invoked once the main scene is active and no cutscene runs; a
         // chosen saved game is then put in play.
         callback += PlayChosenData;
         StartCoroutine(WaitScene(() =>
         {
-            popupManager.Show<LoadDataSelectionPopup>(new LoadDataSelectionPopupData("LoadDataSelectionPopup", lc, rc, callback));
+            popupManager.Show<LoadDataSelectionPopup>(new LoadDataSelectionPopupData("LoadDataSelectionPopup", localData, remoteData, callback));
         }));
     }
 

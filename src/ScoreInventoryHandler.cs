@@ -51,9 +51,9 @@ internal class ScoreInventoryHandler : IInventoryHandler
 
 public static class InventoryManagerScoreExtension
 {
-    public static int GetValue(this InventoryManager im, ExchangeType type, ScoreType subType)
+    public static int GetValue(this InventoryManager inventoryManager, ExchangeType type, ScoreType subType)
     {
-        return im.GetValue(type, (int)subType);
+        return inventoryManager.GetValue(type, (int)subType);
     }
 
 }

@@ -98,9 +98,9 @@ public class VendorConnectionButton : MonoBehaviour
     /// buttons A, B, C and A clicked: A refreshes B, B refreshes C, and the count reaches 3 and
     /// resets.
     /// </summary>
-    static void broadcastRefresh(VendorConnectionButton instant)
+    static void broadcastRefresh(VendorConnectionButton refreshedButton)
     {
-        excludes.Add(instant);
+        excludes.Add(refreshedButton);
 
         if (excludes.Count == refreshables.Count)
         {
