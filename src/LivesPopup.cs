@@ -30,14 +30,14 @@ public class LivesPopup : BasePopup
 
     const            string PopupName               = "LivesPopup";
     const            string FullTitleTranslation     = "ui.popup.lives.title.full";
-    const            string RefillitleTranslation    = "ui.popup.lives.title.refill";
+    const            string RefillTitleTranslation   = "ui.popup.lives.title.refill";
 
     float initialHeight;
     float initialWidth;
     RectTransform rectTransform;
     RectTransform refillRectTransform;
 
-    bool _openedByGetMoreStarPoup;
+    bool _openedByGetMoreStarPopup;
 
     /// <summary>
     /// The value is negative because it is a cost. RefillCost shows it with the sign flipped, so
@@ -48,9 +48,9 @@ public class LivesPopup : BasePopup
     /// <summary>
     /// Set this before Start. When it is true, closing the popup shows NoStarPopup.
     /// </summary>
-    public void Init(bool openedByGetMoreStarPoup)
+    public void Init(bool openedByGetMoreStarPopup)
     {
-        _openedByGetMoreStarPoup = openedByGetMoreStarPoup;
+        _openedByGetMoreStarPopup = openedByGetMoreStarPopup;
     }
 
     void Start()
@@ -80,7 +80,7 @@ public class LivesPopup : BasePopup
     public override void OnClose()
     {
         base.OnClose();
-        if (_openedByGetMoreStarPoup)
+        if (_openedByGetMoreStarPopup)
         {
             this.PopupManager.Show<NoStarPopup>();
         }
@@ -141,7 +141,7 @@ public class LivesPopup : BasePopup
         }
         else
         {
-            Title.SetLocalizationTextKey(RefillitleTranslation);
+            Title.SetLocalizationTextKey(RefillTitleTranslation);
             LivesFull.gameObject.SetActive(false);
             NextIn.gameObject.SetActive(true);
             Life.gameObject.SetActive(true);

@@ -54,7 +54,7 @@ public class SettingsPopup : BasePopup, ILocalizationSubscriber, ISubscriber
         RateUsButton.onClick.AddListener(OnRateUsButtonClicked);
         SupportButton.onClick.AddListener(OnSupportButtonClicked);
         TermofUseButton.onClick.AddListener(OnTermofUseButtonClicked);
-        PrivacyPolicyButton.onClick.AddListener(OnPrivacyPolicyButtonCLicked);
+        PrivacyPolicyButton.onClick.AddListener(OnPrivacyPolicyButtonClicked);
         CloseButton.onClick.AddListener(Close);
 
         // Shows the player's app UID so support can identify the account.
@@ -168,7 +168,7 @@ public class SettingsPopup : BasePopup, ILocalizationSubscriber, ISubscriber
         Application.OpenURL("http://www.publisher.example/termsofservice/");
     }
 
-    private void OnPrivacyPolicyButtonCLicked()
+    private void OnPrivacyPolicyButtonClicked()
     {
         Application.OpenURL("http://www.publisher.example/privacypolicy/");
     }

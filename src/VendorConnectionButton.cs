@@ -62,7 +62,7 @@ public class VendorConnectionButton : MonoBehaviour
     /// <summary>
     /// Order matters: Disabled wins over Connected, and Connected over Reconnect.
     /// </summary>
-    private void GetState()
+    private void UpdateState()
     {
         var socialApi = SocialApiManager.Instance.getSocialApi(vendor);
 
@@ -127,7 +127,7 @@ public class VendorConnectionButton : MonoBehaviour
 
     private void Refresh(bool startBroadcast)
     {
-        GetState();
+        UpdateState();
 
         DisabledButton.gameObject.SetActive(false);
         ConnectButton.gameObject.SetActive(false);
