@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Doozy.Engine.UI;
 using com.calnero.localization.ui;
+using com.calnero.managers.inventoryManager;
 
 using System;
 
@@ -258,10 +259,10 @@ public class DataSelectionPopup : BasePopup
 		// Both dictionaries must hold "Common" and "Inventory" entries of these types. Coins are
 		// read from Score under the key "1".
 		LocalLevel.text = ((FluxCommonData)Data.dataLocal["Common"]).Level.ToString();
-		LocalCoin.text = ((FluxInventoryData)Data.dataLocal["Inventory"]).Score[1.ToString()].ToString();
+		LocalCoin.text = ((FluxInventoryData)Data.dataLocal["Inventory"]).Score[((int)ScoreType.Coin).ToString()].ToString();
 
 		RemoteLevel.text = ((FluxCommonData)Data.dataRemote["Common"]).Level.ToString();
-		RemoteCoin.text = ((FluxInventoryData)Data.dataRemote["Inventory"]).Score[1.ToString()].ToString();
+		RemoteCoin.text = ((FluxInventoryData)Data.dataRemote["Inventory"]).Score[((int)ScoreType.Coin).ToString()].ToString();
 	}
 
 	void Close()

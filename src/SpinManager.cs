@@ -67,8 +67,7 @@ public class SpinManager : BaseManager<SpinManager>, ITimeRegister
         if (entry != null)
         {
             // Entry end minus server time; can be negative if the entry has already expired.
-            double remaining = (entry.beginDate.AddSeconds(entry.durationSeconds) - Timestamp.GetServerDateTime()).TotalSeconds;
-            return remaining;
+            return (entry.beginDate.AddSeconds(entry.durationSeconds) - Timestamp.GetServerDateTime()).TotalSeconds;
         }
         else
         {
