@@ -30,7 +30,7 @@ public class CheatSpin : BaseCheat
             }
         });
         this.SetButtonArgument("ResetTimeEntery",
-            () => { this._spinManager.DeleteTimeEntery(); });
+            () => { this._spinManager.DeleteTimeEntry(); });
         // Fields are seeded with the live spin values, so applying unedited settings keeps them as
         // they are.
         this.SetIntArgument("TimeIntervalAsSeconds", this._spinManager.GetTimeInterval());

@@ -84,7 +84,7 @@ public class SpinManager : BaseManager<SpinManager>, ITimeRegister
         var entry = _timeManager.getActiveEntry(gameObject, TimeKey);
         if (entry != null)
         {
-            DeleteTimeEntery();
+            DeleteTimeEntry();
             _timeManager.startTimeEntry(gameObject, TimeKey, timeInSeconds, false);
             SpinStateChange?.Invoke(false);
         }
@@ -94,7 +94,7 @@ public class SpinManager : BaseManager<SpinManager>, ITimeRegister
         }
     }
 
-    public void DeleteTimeEntery()
+    public void DeleteTimeEntry()
     {
         _timeManager.deleteTimeEntry(gameObject, TimeKey);
         // Deleting the entry makes spin available, so subscribers are told true.
