@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Doozy.Engine.UI;
 using com.calnero.localization.ui;
+using com.calnero.managers.inventoryManager;
 
 using System;
 
@@ -94,7 +95,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.merge.choose.device.title",
 						"ui.popup.confirmation.vendor.connection.merge.choose.device.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(true);
@@ -119,7 +120,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.merge.choose.remote.title",
 						"ui.popup.confirmation.vendor.connection.merge.choose.remote.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(false);
@@ -147,7 +148,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.switch.choose.device.title",
 						"ui.popup.confirmation.vendor.connection.switch.choose.device.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(true);
@@ -169,7 +170,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.switch.choose.remote.title",
 						"ui.popup.confirmation.vendor.connection.switch.choose.remote.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(false);
@@ -197,7 +198,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.merge.choose.device.title",
 						"ui.popup.confirmation.vendor.connection.merge.choose.device.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(true);
@@ -222,7 +223,7 @@ public class DataSelectionPopup : BasePopup
 						"ConfirmationPopup",
 						"ui.popup.confirmation.vendor.connection.switch.choose.remote.title",
 						"ui.popup.confirmation.vendor.connection.switch.choose.remote.definition",
-						new string[]{ "VendorType", "VendorType." + Data.vt.ToString() },
+						new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() },
 						() => 
 						{
 							Data.chooseFunction.Invoke(false);
@@ -252,16 +253,16 @@ public class DataSelectionPopup : BasePopup
 
 		// Keys are built from the lowercase type name, e.g. MERGE gives
 		// ui.popup.dataselection.merge.title.
-		title.SetLocalizationTextKey("ui.popup.dataselection." + Data.type.ToString().ToLower() + ".title" , new string[]{ "VendorType", "VendorType." + Data.vt.ToString() });
-		description.SetLocalizationTextKey("ui.popup.dataselection." + Data.type.ToString().ToLower() + ".description" , new string[]{ "VendorType", "VendorType." + Data.vt.ToString() });
+		title.SetLocalizationTextKey("ui.popup.dataselection." + Data.type.ToString().ToLower() + ".title" , new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() });
+		description.SetLocalizationTextKey("ui.popup.dataselection." + Data.type.ToString().ToLower() + ".description" , new string[]{ "VendorType", "VendorType." + Data.vendorType.ToString() });
 	
 		// Both dictionaries must hold "Common" and "Inventory" entries of these types. Coins are
 		// read from Score under the key "1".
 		LocalLevel.text = ((FluxCommonData)Data.dataLocal["Common"]).Level.ToString();
-		LocalCoin.text = ((FluxInventoryData)Data.dataLocal["Inventory"]).Score[1.ToString()].ToString();
+		LocalCoin.text = ((FluxInventoryData)Data.dataLocal["Inventory"]).Score[((int)ScoreType.Coin).ToString()].ToString();
 
 		RemoteLevel.text = ((FluxCommonData)Data.dataRemote["Common"]).Level.ToString();
-		RemoteCoin.text = ((FluxInventoryData)Data.dataRemote["Inventory"]).Score[1.ToString()].ToString();
+		RemoteCoin.text = ((FluxInventoryData)Data.dataRemote["Inventory"]).Score[((int)ScoreType.Coin).ToString()].ToString();
 	}
 
 	void Close()

@@ -67,8 +67,7 @@ public class SpinManager : BaseManager<SpinManager>, ITimeRegister
         if (entry != null)
         {
             // Entry end minus server time; can be negative if the entry has already expired.
-            double remaining = (entry.beginDate.AddSeconds(entry.durationSeconds) - Timestamp.GetServerDateTime()).TotalSeconds;
-            return remaining;
+            return (entry.beginDate.AddSeconds(entry.durationSeconds) - Timestamp.GetServerDateTime()).TotalSeconds;
         }
         else
         {
@@ -85,7 +84,7 @@ public class SpinManager : BaseManager<SpinManager>, ITimeRegister
         var entry = _timeManager.getActiveEntry(gameObject, TimeKey);
         if (entry != null)
         {
-            DeleteTimeEntery();
+            DeleteTimeEntry();
             _timeManager.startTimeEntry(gameObject, TimeKey, timeInSeconds, false);
             SpinStateChange?.Invoke(false);
         }
@@ -95,7 +94,7 @@ public class SpinManager : BaseManager<SpinManager>, ITimeRegister
         }
     }
 
-    public void DeleteTimeEntery()
+    public void DeleteTimeEntry()
     {
         _timeManager.deleteTimeEntry(gameObject, TimeKey);
         // Deleting the entry makes spin available, so subscribers are told true.

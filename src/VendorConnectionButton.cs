@@ -62,7 +62,7 @@ public class VendorConnectionButton : MonoBehaviour
     /// <summary>
     /// Order matters: Disabled wins over Connected, and Connected over Reconnect.
     /// </summary>
-    private void GetState()
+    private void UpdateState()
     {
         var socialApi = SocialApiManager.Instance.getSocialApi(vendor);
 
@@ -98,9 +98,9 @@ public class VendorConnectionButton : MonoBehaviour
     /// buttons A, B, C and A clicked: A refreshes B, B refreshes C, and the count reaches 3 and
     /// resets.
     /// </summary>
-    static void broadcastRefresh(VendorConnectionButton instant)
+    static void broadcastRefresh(VendorConnectionButton refreshedButton)
     {
-        excludes.Add(instant);
+        excludes.Add(refreshedButton);
 
         if (excludes.Count == refreshables.Count)
         {
@@ -127,7 +127,7 @@ public class VendorConnectionButton : MonoBehaviour
 
     private void Refresh(bool startBroadcast)
     {
-        GetState();
+        UpdateState();
 
         DisabledButton.gameObject.SetActive(false);
         ConnectButton.gameObject.SetActive(false);
