@@ -31,7 +31,7 @@ public class BlockerArea : MonoBehaviour
         gameObject.SetActive(true);
         // Sides numbered up to 15 start 300 units below rest, the others 300 above, then slide in
         // over half a second.
-        image.transform.SetPositionY(((int)side <= 15 ? -1 : 1) * 300 + positionY);
+        image.transform.SetPositionY((side <= Side.Leftin ? -1 : 1) * 300 + positionY);
         image.transform.DOMoveY(positionY, 0.5f).OnComplete(() =>
         {
             isEntered = true;
@@ -62,7 +62,7 @@ public class BlockerArea : MonoBehaviour
             return;
         }
 
-        image.transform.DOMoveY(((int)side <= 15 ? -1 : 1) * 300 + positionY, 0.5f).OnComplete(() =>
+        image.transform.DOMoveY((side <= Side.Leftin ? -1 : 1) * 300 + positionY, 0.5f).OnComplete(() =>
         {
             gameObject.SetActive(false);
             image.transform.SetPositionY(positionY);

@@ -15,10 +15,10 @@ public class DialogArea : BaseDialogElement
     private Coroutine activeTextCr;
     private bool isLoading;
     float DialogSpeed;
-    int DialogSpeedPerFrame;
+    int DialogCharacterPerFrame;
 
     private const string DialogSpeedName = "DialogSpeed";
-    private const string DialogSpeedPerFrameName = "DialogCharacterPerFrame";
+    private const string DialogCharacterPerFrameName = "DialogCharacterPerFrame";
 
     void Start()
     {
@@ -26,7 +26,7 @@ public class DialogArea : BaseDialogElement
         DialogSpeed = GameConfigurationManager.Instance.GetFloatConfiguration(DialogSpeedName, 0.02f);
         // Characters added per step, defaulting to 2; zero would keep the typing loop from
         // advancing.
-        DialogSpeedPerFrame = GameConfigurationManager.Instance.GetIntConfiguration(DialogSpeedPerFrameName, 2);
+        DialogCharacterPerFrame = GameConfigurationManager.Instance.GetIntConfiguration(DialogCharacterPerFrameName, 2);
     }
 
     public void Fill(string _text, Side _side)
@@ -123,38 +123,38 @@ public class DialogArea : BaseDialogElement
     }
 
     /// <summary>
-    /// Appends DialogSpeedPerFrame characters every DialogSpeed seconds, but a rich-text tag is
+    /// Appends DialogCharacterPerFrame characters every DialogSpeed seconds, but a rich-text tag is
     /// appended whole in one step so markup is never shown half-typed.
     /// </summary>
     private IEnumerator TypeText()
     {
         isLoading = true;
-        var ce = message.ToCharArray();
+        var characters = message.ToCharArray();
 
-        for (int i = 0; i < ce.Length; i += DialogSpeedPerFrame)
+        for (int i = 0; i < characters.Length; i += DialogCharacterPerFrame)
         {
-            var letter = string.Empty;
-            for (int a = 0; a < DialogSpeedPerFrame; a++)
+            var chunk = string.Empty;
+            for (int offset = 0; offset < DialogCharacterPerFrame; offset++)
             {
-                if (i + a < ce.Length)
+                if (i + offset < characters.Length)
                 {
                     // From a '<' the scan consumes chars until a '/' has been met and a later '>'
                     // closes it, or the message ends, so an opening and closing pair like
                     // <b>x</b> goes in as one piece.
-                    if (ce[i + a] == '<')
+                    if (characters[i + offset] == '<')
                     {
-                        i += a;
+                        i += offset;
                         int tagCount = 1;
 
                         bool isClosingTag = false;
 
-                        while (tagCount > 0 && i < ce.Length)
+                        while (tagCount > 0 && i < characters.Length)
                         {
-                            letter += ce[i];
+                            chunk += characters[i];
 
                             if (isClosingTag)
                             {
-                                if (ce[i] == '>')
+                                if (characters[i] == '>')
                                 {
                                     tagCount--;
                                     isClosingTag = false;
@@ -162,7 +162,7 @@ public class DialogArea : BaseDialogElement
                             }
                             else
                             {
-                                if (ce[i] == '/')
+                                if (characters[i] == '/')
                                 {
                                     isClosingTag = true;
                                 }
@@ -172,18 +172,18 @@ public class DialogArea : BaseDialogElement
 
                         // Offsets the outer loop's increment so the next step starts just after
                         // the tag.
-                        i -= DialogSpeedPerFrame;
+                        i -= DialogCharacterPerFrame;
                         // Leaves the inner loop, so a tag ends this step's characters.
                         break;
                     }
                     else
                     {
-                        letter += ce[i + a];
+                        chunk += characters[i + offset];
                     }
                 }
             }
 
-            text.text += letter;
+            text.text += chunk;
             yield return new WaitForSeconds(DialogSpeed);
 
         }

@@ -37,10 +37,10 @@ public class DialogCollection : ScriptableObject, ISerializationCallbackReceiver
 
     public void OnAfterDeserialize()
     {
-        foreach (var d in Dialogs)
+        foreach (var dialog in Dialogs)
         {
             // A later dialog with a duplicate trimmed id overwrites the earlier one.
-            CacheDictionary[d.id.Trim()] = d;
+            CacheDictionary[dialog.id.Trim()] = dialog;
         }
     }
     #endregion

@@ -61,11 +61,11 @@ public class DialogManager : SingletonComponent<DialogManager>
         StartDialog(Dialogs.GetDialogById(id));
     }
 
-    private void ShowSpeech(Speech sp, string dialogId, System.Action callback, System.Action endCallback)
+    private void ShowSpeech(Speech speech, string dialogId, System.Action callback, System.Action endCallback)
     {
         if (OnSpeechStarted != null)
-            OnSpeechStarted(sp);
-        DialogWindow.Create(sp, dialogId, callback, endCallback);
+            OnSpeechStarted(speech);
+        DialogWindow.Create(speech, dialogId, callback, endCallback);
     }
 
     /// <summary>
@@ -74,24 +74,24 @@ public class DialogManager : SingletonComponent<DialogManager>
     private void ShowSpeechList(string id, List<Speech> list, System.Action endCallback)
     {
         // Works on a copy so removing entries never changes the caller's list.
-        List<Speech> tmpList = new List<Speech>();
-        tmpList.AddRange(list);
+        List<Speech> remainingSpeeches = new List<Speech>();
+        remainingSpeeches.AddRange(list);
 
         // Only the last speech has no next callback; every window receives the end callback. An
         // empty list fails at PopAt.
-        if (tmpList.Count > 1)
+        if (remainingSpeeches.Count > 1)
         {
-            Speech tmpSp = tmpList.PopAt(0);
-            ShowSpeech(tmpSp, id, () =>
+            Speech speech = remainingSpeeches.PopAt(0);
+            ShowSpeech(speech, id, () =>
             {
                 if (OnSpeechPassed != null)
-                    OnSpeechPassed(tmpSp);
+                    OnSpeechPassed(speech);
 
-                ShowSpeechList(id, tmpList, endCallback);
+                ShowSpeechList(id, remainingSpeeches, endCallback);
             }, endCallback);
         }
         else
-            ShowSpeech(tmpList.PopAt(0), id, null, endCallback);
+            ShowSpeech(remainingSpeeches.PopAt(0), id, null, endCallback);
     }
 
     /// <summary>

@@ -38,7 +38,7 @@ public class DialogWindow : MonoBehaviour
 		"A1_Task2Pre1"
 	};
 
-	private Side mode;
+	private Side activeSide;
 	System.Action callback;
 	System.Action endCallback;
 
@@ -96,7 +96,7 @@ public class DialogWindow : MonoBehaviour
 				item.Value.Hide();
 			}
 		}
-        instance.mode = speech.side;
+        instance.activeSide = speech.side;
 		instance.callback = null;
 		instance.endCallback = null;
 
@@ -179,7 +179,7 @@ public class DialogWindow : MonoBehaviour
 		});
 		foreach (var item in speakerDic)
 		{
-			if (item.Key == mode)
+			if (item.Key == activeSide)
 			{
 				item.Value.Activate();
 			}

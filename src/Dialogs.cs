@@ -47,9 +47,9 @@ public class Speech : ISerializationCallbackReceiver
 
     public void OnAfterDeserialize()
     {
-        foreach (var s in speakersList)
+        foreach (var speaker in speakersList)
         {
-            speakers[s.side] = s;
+            speakers[speaker.side] = speaker;
         }
     }
 

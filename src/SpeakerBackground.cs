@@ -93,7 +93,7 @@ public class SpeakerBackground : BaseDialogElement
         gameObject.SetActive(true);
         // Sides at 15 or below start 300 units to the left and the others 300 to the right, then
         // slide to the stored x over 0.3 s.
-        image.transform.SetPositionX(((int)side <= 15 ? -1 : 1) * 300 + positionX);
+        image.transform.SetPositionX((side <= Side.Leftin ? -1 : 1) * 300 + positionX);
         image.transform.DOMoveX(positionX, 0.3f).OnComplete(delegate {
             isEntered = true;
         });
@@ -110,7 +110,7 @@ public class SpeakerBackground : BaseDialogElement
             gameObject.SetActive(false);
             return;
         }
-        image.transform.DOMoveX(((int)side <= 15 ? -1 : 1) * 300 + positionX, 0.3f).OnComplete(delegate {
+        image.transform.DOMoveX((side <= Side.Leftin ? -1 : 1) * 300 + positionX, 0.3f).OnComplete(delegate {
             gameObject.SetActive(false);
             image.transform.SetPositionX(positionX);
             isEntered = false;

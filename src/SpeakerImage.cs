@@ -60,7 +60,7 @@ public class SpeakerImage : BaseDialogElement
 		ActiveImage.transform.localEulerAngles = Vector3.zero;
 		// Sides 30 and above are mirrored by a 180 degree Y rotation; the rotation is reset first
 		// so that repeated fills do not accumulate it.
-		if ((int)side >= 30)
+		if (side >= Side.Rightin)
 		{
 			ActiveImage.transform.Rotate(new Vector3(0, 180, 0));
 		}
@@ -84,7 +84,7 @@ public class SpeakerImage : BaseDialogElement
 	{
 		get
 		{
-			if(isPhoneAcive && (int)side >= 30)
+			if(isPhoneAcive && side >= Side.Rightin)
 			{
 				image.gameObject.SetActive(false);
 				return phoneImage;
@@ -124,7 +124,7 @@ public class SpeakerImage : BaseDialogElement
 				if(emotionTemplate == null)
 				{
 					Sprite img = null;
-					if((int)side >= 30)
+					if(side >= Side.Rightin)
 					{
 						img = Resources.Load<Sprite>(EmotionsFolderName + emotionprefabName + rightPostfix);
 					}
@@ -146,7 +146,7 @@ public class SpeakerImage : BaseDialogElement
 				emotion = Instantiate(emotionTemplate, EmotionLocater.transform);
 				lastEmotionName = emotionprefabName;
 				emotion.transform.localEulerAngles = Vector3.zero;
-				if((int)side >= 30 && isEmotionRotated)
+				if(side >= Side.Rightin && isEmotionRotated)
 				{
 					emotion.transform.Rotate(new Vector3(0, 180, 0));
 				}
@@ -191,7 +191,7 @@ public class SpeakerImage : BaseDialogElement
             }
 		}
         else
-            animator.Play("Enter_Character" + getAnimatinName(), () => {
+            animator.Play("Enter_Character" + GetSideSuffix(), () => {
                 if (callback != null)
                 {
                     callback();
@@ -206,7 +206,7 @@ public class SpeakerImage : BaseDialogElement
 
         // A speaker already in its disabled state calls the callback immediately instead of
         // playing exit.
-        if (animator.animator.GetCurrentAnimatorStateInfo(0).IsName("Disabled_Character" + getAnimatinName()))
+        if (animator.animator.GetCurrentAnimatorStateInfo(0).IsName("Disabled_Character" + GetSideSuffix()))
         {
             if (callback != null)
             {
@@ -214,7 +214,7 @@ public class SpeakerImage : BaseDialogElement
             }
         }
         else
-            animator.Play("Exit_Character" + getAnimatinName(), () => {
+            animator.Play("Exit_Character" + GetSideSuffix(), () => {
                 if (callback != null)
                 {
                     callback();
@@ -226,7 +226,7 @@ public class SpeakerImage : BaseDialogElement
     /// Sides other than the four listed give an empty suffix, so the animation names lose their
     /// side part.
     /// </summary>
-    string getAnimatinName()
+    string GetSideSuffix()
     {
         var id = string.Empty;
         switch(side)
