@@ -228,19 +228,19 @@ public class SpeakerImage : BaseDialogElement
     /// </summary>
     string GetSideSuffix()
     {
-        var id = string.Empty;
+        var suffix = string.Empty;
         switch(side)
         {
             case Side.Left:
-                id = "L1"; break;
+                suffix = "L1"; break;
             case Side.Leftin:
-                id = "L2"; break;
+                suffix = "L2"; break;
             case Side.Rightin:
-                id = "R2"; break;
+                suffix = "R2"; break;
             case Side.Right:
-                id = "R1";break;
+                suffix = "R1";break;
         }
-        return id;
+        return suffix;
     }
     #endregion
 }
