@@ -58,9 +58,9 @@ public class CharacterInfoManager
     {
         // Sprite names are "UI_friends_image_" + template name, with "Inactive" appended for
         // locked ones.
-        string id = FluxCore.FluxUtils.stringArrayToString(new string[] { "UI_friends_image_", info.TemplateName, isLocked ? "Inactive" :  (string.Empty) });
+        string spriteName = FluxCore.FluxUtils.stringArrayToString(new string[] { "UI_friends_image_", info.TemplateName, isLocked ? "Inactive" :  (string.Empty) });
 
-        return CharacterUnlockAtlas.GetSprite(id);
+        return CharacterUnlockAtlas.GetSprite(spriteName);
     }
 
     /// <summary>

@@ -69,8 +69,8 @@ public class CharacterKeepAfterCutscene : TaskCommand
             {
                 itemId = int.Parse(commandData.GetParam(Params.ItemId.ToString()));
                 var itemData = itemDataManager.GetItemById(itemId);
-				var area = areaLoader.GetItem(itemData);
-				var mapLocatorGroups = area.VisualController.GetActiveLocatorGroups();
+				var item = areaLoader.GetItem(itemData);
+				var mapLocatorGroups = item.VisualController.GetActiveLocatorGroups();
                 
                 if(mapLocatorGroups.Count > 0)
                 {

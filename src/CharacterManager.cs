@@ -72,9 +72,9 @@ public class CharacterManager
         if (prefabName == null)
             prefabName = characterName;
 
-        GameObject characterPrefab = UnityEngine.Object.Instantiate(Resources.Load("Characters/" + prefabName)) as GameObject;
-        characterPrefab.name = characterName;
-        CharacterControl character = characterPrefab.GetComponent<CharacterControl>();
+        GameObject characterObject = UnityEngine.Object.Instantiate(Resources.Load("Characters/" + prefabName)) as GameObject;
+        characterObject.name = characterName;
+        CharacterControl character = characterObject.GetComponent<CharacterControl>();
         _characters.Add(characterName, character);
         character.PrefabName = prefabName;
         // New characters inherit the current hide state.
@@ -110,11 +110,11 @@ public class CharacterManager
     {
         foreach (string characterName in _visitorCharacters.Keys)
         {
-            CharacterControl c = CreateOrGetCharacter(characterName);
-            CutsceneCharacterAI cc = c.GetComponent<CutsceneCharacterAI>();
+            CharacterControl character = CreateOrGetCharacter(characterName);
+            CutsceneCharacterAI cutsceneCharacterAI = character.GetComponent<CutsceneCharacterAI>();
 
-            if (cc != null)
-                cc.ProcessKeepData(_visitorCharacters[characterName]);
+            if (cutsceneCharacterAI != null)
+                cutsceneCharacterAI.ProcessKeepData(_visitorCharacters[characterName]);
             else
                 Debug.LogError("Only cutscene characters (janet etc.) can be visitor. Current character is " + characterName);
         }
@@ -129,18 +129,18 @@ public class CharacterManager
 
         if (_characters.ContainsKey(characterName))
         {
-            CharacterControl cc = _characters[characterName];
+            CharacterControl character = _characters[characterName];
             _characters.Remove(characterName);
-            UnityEngine.Object.Destroy(cc.gameObject);
+            UnityEngine.Object.Destroy(character.gameObject);
         }
         else Debug.LogError("CharacterManager:" + characterName + " is not found for destory.");
     }
 
     public void HideCharacters(string key)
     {
-        foreach (CharacterControl cc in _characters.Values)
+        foreach (CharacterControl character in _characters.Values)
         {
-            cc.Hide();
+            character.Hide();
         }
         // The lock is recorded after hiding; ShowCharacters shows them only when every key is
         // released.
@@ -151,9 +151,9 @@ public class CharacterManager
     {
         _hideKeys.RemoveLock(key);
         if (_hideKeys.IsOpen())
-            foreach (CharacterControl cc in _characters.Values)
+            foreach (CharacterControl character in _characters.Values)
             {
-                cc.Show();
+                character.Show();
             }
     }
 

@@ -111,9 +111,9 @@ public class CutsceneCharacterAI : CharacterAI
 
         //move to exit position
         var target = SpawnLocators.GetRandomElement().transform;
-        Character.MoveTo(target, (a, b) =>
+        Character.MoveTo(target, (character, arrived) =>
         {
-            Debug.Log(this.name + " finished moving to " + target + " " + a + " " + b);
+            Debug.Log(this.name + " finished moving to " + target + " " + character + " " + arrived);
             // The manager destroys the object once the walk completes, so nothing should touch
             // this character after the callback.
             characterManager.DestroyCharacter(name);
@@ -156,7 +156,7 @@ public class CutsceneCharacterAI : CharacterAI
         SetCurrentLocator(locatorGroup);
         ItemPreSitMapLocator prelocator = locatorGroup.GetPreSitLocator();
 
-        Character.MoveTo(prelocator.transform, (b, s) =>
+        Character.MoveTo(prelocator.transform, (character, arrived) =>
         {
             ItemSitMapLocator looklocator = locatorGroup.GetSitLocator();
 
@@ -174,7 +174,7 @@ public class CutsceneCharacterAI : CharacterAI
         SetCurrentLocator(locatorGroup);
         ItemPreSitMapLocator prelocator = locatorGroup.GetPreSitLocator();
 
-        Character.MoveTo(prelocator.transform, (b, s) =>
+        Character.MoveTo(prelocator.transform, (character, arrived) =>
         {
             ItemSitMapLocator looklocator = locatorGroup.GetSitLocator();
 

@@ -205,7 +205,7 @@ public class MegAI : CharacterAI
         //birseye yoneldi cidilince yanina gitme aksiyonu baslatilmasi lazim.
         //tipe gore sit or stand action calistir. 
         Transform moveLocation = target.GetMoveLocation();
-        this.Character.MoveTo(moveLocation, (s, b) => 
+        this.Character.MoveTo(moveLocation, (character, arrived) => 
         {
             DecideItemAction(target);
         });
@@ -297,20 +297,20 @@ public class MegAI : CharacterAI
     /// </summary>
     private MapLocatorGroupComponent FindItemTarget()
     {
-        List<MapLocatorGroupComponent> a = new List<MapLocatorGroupComponent>();
+        List<MapLocatorGroupComponent> candidates = new List<MapLocatorGroupComponent>();
 
         // The item root is fetched again each call so a replaced scene root is picked up.
         _itemLocatorRoot = SceneResourceHolder.Instance.ItemRoot;
 
-        var r = _itemLocatorRoot.GetComponentsInChildren<MapLocatorGroupComponent>();
+        var itemLocators = _itemLocatorRoot.GetComponentsInChildren<MapLocatorGroupComponent>();
 
-        a.AddRange(r);
-        a.AddRange(WalkLocators);
+        candidates.AddRange(itemLocators);
+        candidates.AddRange(WalkLocators);
 
-        a = a.FindAll(l => !l.IsReserved() && l != GetCurrentLocator());
+        candidates = candidates.FindAll(l => !l.IsReserved() && l != GetCurrentLocator());
 
-        if (a.Count > 0)
-            return a[UnityEngine.Random.Range(0, a.Count)];
+        if (candidates.Count > 0)
+            return candidates[UnityEngine.Random.Range(0, candidates.Count)];
         else
             Debug.LogError("ai find target has no target");
 
