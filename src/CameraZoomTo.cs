@@ -30,9 +30,9 @@ public class CameraZoomTo : CutsceneCommand
         IsometricCameraController cameraController = cam.GetComponent<IsometricCameraController>();
 
 
-        Tweener moveToTween = cameraController.ZoomTo(zoomLevel, duration);
+        Tweener zoomTween = cameraController.ZoomTo(zoomLevel, duration);
         // Completion depends on the tween reaching its end.
-        moveToTween.OnComplete(() => Complete());
+        zoomTween.OnComplete(() => Complete());
 
     }
 

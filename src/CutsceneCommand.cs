@@ -26,8 +26,7 @@ public class CutsceneCommand
         public CutsceneCommand Create(string type)
         {
             // Type.GetType with a bare name only finds types in the calling assembly or mscorlib.
-            CutsceneCommand command = container.Resolve(Type.GetType(type)) as CutsceneCommand;
-            return command;
+            return container.Resolve(Type.GetType(type)) as CutsceneCommand;
         }
     }
     public string cutsceneName;

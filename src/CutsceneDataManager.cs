@@ -36,9 +36,9 @@ public class CutsceneDataManager {
 	public void AddUpdateCutsceneData(CutsceneData cutsceneData) {
 		// Upsert keyed by name: an existing entry keeps its position and is replaced, otherwise
 		// the new one is appended.
-		CutsceneData cs = cutsceneDataCollection.cutsceneList.FirstOrDefault(data => data.name == cutsceneData.name);
-		if (cs!=null) {
-			int index = cutsceneDataCollection.cutsceneList.IndexOf(cs);
+		CutsceneData existing = cutsceneDataCollection.cutsceneList.FirstOrDefault(data => data.name == cutsceneData.name);
+		if (existing!=null) {
+			int index = cutsceneDataCollection.cutsceneList.IndexOf(existing);
 			cutsceneDataCollection.cutsceneList[index] = cutsceneData;
 		}
 		else {
@@ -52,9 +52,9 @@ public class CutsceneDataManager {
 	/// </summary>
 	/// <param name="cutsceneData"></param>
 	public void DeleteCutsceneData(CutsceneData cutsceneData) {
-		CutsceneData cs = cutsceneDataCollection.cutsceneList.FirstOrDefault(data => data.name == cutsceneData.name);
-		if (cs != null) {
-			cutsceneDataCollection.cutsceneList.Remove(cs);
+		CutsceneData existing = cutsceneDataCollection.cutsceneList.FirstOrDefault(data => data.name == cutsceneData.name);
+		if (existing != null) {
+			cutsceneDataCollection.cutsceneList.Remove(existing);
 		}
 	}
 
@@ -64,8 +64,7 @@ public class CutsceneDataManager {
 	/// <param name="name"></param>
 	/// <returns></returns>
 	public CutsceneData GetCutsceneDataByName(string name) {
-		CutsceneData cs = cutsceneDataCollection.cutsceneList.FirstOrDefault(data => data.name == name);
-		return cs;
+		return cutsceneDataCollection.cutsceneList.FirstOrDefault(data => data.name == name);
 	}
 
 	/// <summary>
@@ -74,8 +73,8 @@ public class CutsceneDataManager {
 	/// <param name="name"></param>
 	/// <returns></returns>
 	public bool HasCutscene(string name) {
-		CutsceneData cs = cutsceneDataCollection.cutsceneList.FirstOrDefault(data => data.name == name);
-		if (cs != null) {
+		CutsceneData existing = cutsceneDataCollection.cutsceneList.FirstOrDefault(data => data.name == name);
+		if (existing != null) {
 			return true;
 		}
 		

@@ -38,12 +38,11 @@ public class CutsceneManager {
 	}
 	
 	public Cutscene GetCutscene(CutsceneData cutsceneData) {
-		CutsceneData data = cutsceneData;
 		Cutscene cutscene = null;
-		if (data != null) {
+		if (cutsceneData != null) {
 			cutscene = new Cutscene();
-			cutscene.CutSceneId = data.name;
-			foreach (var commandData in data.commandDataList) {
+			cutscene.CutSceneId = cutsceneData.name;
+			foreach (var commandData in cutsceneData.commandDataList) {
 				CutsceneCommand command = cutsceneCommandFactory.Create(commandData.commandType.ToString());
 				command.commandData = commandData;
 				command.cutsceneName = cutsceneData.name;

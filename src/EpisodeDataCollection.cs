@@ -11,8 +11,7 @@ public class EpisodeDataCollection : ScriptableObject, ISerializationCallbackRec
 	/// </summary>
 	public EpisodeData GetEpisodeById(int id)
 	{
-		EpisodeData foundData = episodeList.FirstOrDefault(ad => ad.id == id);
-		return foundData;
+		return episodeList.FirstOrDefault(episode => episode.id == id);
 	}
 
 	#region ISerializationCallbackReceiver Impl

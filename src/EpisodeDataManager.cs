@@ -25,8 +25,7 @@ public class EpisodeDataManager
     /// </summary>
     public EpisodeData GetEpisodeById(int episodeId)
     {
-        EpisodeData episode = episodeDataCollection.GetEpisodeById(episodeId);
-        return episode;
+        return episodeDataCollection.GetEpisodeById(episodeId);
     }
 
     /// <summary>
