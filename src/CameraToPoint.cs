@@ -31,8 +31,7 @@ public class CameraToPoint : CutsceneCommand
     {
 
         base.Start();
-        Camera cam = SingletonComponent<SceneResourceHolder>.Instance.GetMainCamera();
-        IsometricCameraController cameraController = cam.GetComponent<IsometricCameraController>();
+        IsometricCameraController cameraController = SingletonComponent<SceneResourceHolder>.Instance.GetMainCamera().GetComponent<IsometricCameraController>();
 
         // Without its target the camera stays where it is.
         if (!isTargetFound)

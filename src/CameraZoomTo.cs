@@ -26,8 +26,7 @@ public class CameraZoomTo : CutsceneCommand
     {
 
         base.Start();
-        Camera cam = SingletonComponent<SceneResourceHolder>.Instance.GetMainCamera();
-        IsometricCameraController cameraController = cam.GetComponent<IsometricCameraController>();
+        IsometricCameraController cameraController = SingletonComponent<SceneResourceHolder>.Instance.GetMainCamera().GetComponent<IsometricCameraController>();
 
 
         Tweener zoomTween = cameraController.ZoomTo(zoomLevel, duration);

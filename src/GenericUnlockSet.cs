@@ -52,8 +52,8 @@ public class GenericUnlockSet : CutsceneCommand
     {
         List<TaskCommand> unlockCommands = new List<TaskCommand>();
 
-        List<TaskCommand> result =  taskCommandController.GetTaskCommandListOfGroup(visualTaskGroupName);
-        foreach (TaskCommand taskCommand in result)
+        List<TaskCommand> groupCommands =  taskCommandController.GetTaskCommandListOfGroup(visualTaskGroupName);
+        foreach (TaskCommand taskCommand in groupCommands)
         {
             // Other command types in the group are skipped.
             if(taskCommand is UnlockCommand)

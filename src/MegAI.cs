@@ -174,7 +174,7 @@ public class MegAI : CharacterAI
         float dice = UnityEngine.Random.Range(0f, 1f);
         if (dice < IdlePercentage)
         {
-            //d00n random animation i0n p00lace. any custom event may reside here as long as it is an action not move action.
+            //do random animation in place. any custom event may reside here as long as it is an action not move action.
             DoItemlessAction();
         }
         else

@@ -31,8 +31,8 @@ public class StartSkinSetSelection : CutsceneCommand {
 			// Every item in the set must resolve to a placed item with a visual controller, or the
 			// whole command throws.
 			foreach (int  itemId in skinSet.itemIdList) {
-				GameObject go = areaLoader.GetItem(itemDataManager.GetItemById(itemId)).gameObject;
-				MapItemVisualController itemVisualController = go.GetComponentInChildren<MapItemVisualController>(true);
+				GameObject itemObject = areaLoader.GetItem(itemDataManager.GetItemById(itemId)).gameObject;
+				MapItemVisualController itemVisualController = itemObject.GetComponentInChildren<MapItemVisualController>(true);
 				MapItemSkinController itemSkinVisualController = itemVisualController.skinController;
 				skinControllers.Add(itemSkinVisualController);
 			}
