@@ -26,13 +26,12 @@ public class CameraZoomTo : CutsceneCommand
     {
 
         base.Start();
-        Camera cam = SingletonComponent<SceneResourceHolder>.Instance.GetMainCamera();
-        IsometricCameraController cameraController = cam.GetComponent<IsometricCameraController>();
+        IsometricCameraController cameraController = SingletonComponent<SceneResourceHolder>.Instance.GetMainCamera().GetComponent<IsometricCameraController>();
 
 
-        Tweener moveToTween = cameraController.ZoomTo(zoomLevel, duration);
+        Tweener zoomTween = cameraController.ZoomTo(zoomLevel, duration);
         // Completion depends on the tween reaching its end.
-        moveToTween.OnComplete(() => Complete());
+        zoomTween.OnComplete(() => Complete());
 
     }
 
