@@ -40,7 +40,7 @@ public class SkinSelectionUIController : MonoBehaviour
     public  GameObject            selectionBase;
     
     private bool                  isInMultipleSkinSetMode;
-    private SkinSetData           ssd;
+    private SkinSetData           skinSetData;
     private MapItemSkinController skinController;
     private List<MapItemSkinController> skinControllerList;
     private List<int>             skinControllerSelectedIndexList;
@@ -180,7 +180,7 @@ public class SkinSelectionUIController : MonoBehaviour
             // In set mode the set itself is logged once, and each member item is then confirmed on
             // its own. Each member can therefore pay or take its free first skin separately; a
             // failed payment stops the remaining members.
-            ActionLogSkinSetSelectionFirstTime(ssd.id, selectedIndex);
+            ActionLogSkinSetSelectionFirstTime(skinSetData.id, selectedIndex);
             foreach (var skinCtrl in skinControllerList)
             {
                 if (!ConfirmSkin(skinCtrl, selectedIndex)) break;
@@ -318,28 +318,28 @@ public class SkinSelectionUIController : MonoBehaviour
 
         var seq = DOTween.Sequence();
         
-        // Despite the variable names, this block moves confirmButton in from the right and the
+        // This block moves confirmButton in from the right and the
         // next moves cancelButton in from the left. Both start after a 0.5 s delay so they follow
         // the base panel.
-        var cancelButtonRect = confirmButton.GetComponent<RectTransform>();
+        var confirmButtonRect = confirmButton.GetComponent<RectTransform>();
         
-        cancelButtonRect.DOKill();
-        cancelButtonRect.anchoredPosition = confirmButtonPos + new Vector2(200f, 0f);
+        confirmButtonRect.DOKill();
+        confirmButtonRect.anchoredPosition = confirmButtonPos + new Vector2(200f, 0f);
         seq.AppendInterval(0.5f)
            .Append(
-            cancelButtonRect
+            confirmButtonRect
                 .DOAnchorPosX(confirmButtonPos.x, 0.5f)
                 .SetEase(Ease.OutQuint));
 
         var seq2 = DOTween.Sequence();
         
-        var confirmButtonRect = cancelButton.GetComponent<RectTransform>();
+        var cancelButtonRect = cancelButton.GetComponent<RectTransform>();
         
-        confirmButtonRect.DOKill();
-        confirmButtonRect.anchoredPosition = cancelButtonPos - new Vector2(200f, 0f);
+        cancelButtonRect.DOKill();
+        cancelButtonRect.anchoredPosition = cancelButtonPos - new Vector2(200f, 0f);
         seq2.AppendInterval(0.5f)
             .Append(
-                confirmButtonRect
+                cancelButtonRect
                     .DOAnchorPosX(cancelButtonPos.x, 0.5f)
                     .SetEase(Ease.OutQuint));
     }
@@ -364,19 +364,19 @@ public class SkinSelectionUIController : MonoBehaviour
             .DOAnchorPosY(selectionBasePos.y - 200f, 0.5f)
             .SetEase(Ease.OutQuint);
         
-        var cancelButtonRect = confirmButton.GetComponent<RectTransform>();
+        var confirmButtonRect = confirmButton.GetComponent<RectTransform>();
         
-        cancelButtonRect.DOKill();
-        cancelButtonRect
+        confirmButtonRect.DOKill();
+        confirmButtonRect
             .DOAnchorPosX(confirmButtonPos.x + 200f, 0.5f)
             .SetEase(Ease.OutQuint);
         
-        var confirmButtonRect = cancelButton.GetComponent<RectTransform>();
+        var cancelButtonRect = cancelButton.GetComponent<RectTransform>();
         
-        confirmButtonRect.DOKill();
+        cancelButtonRect.DOKill();
         // The completion of this last tween owns teardown. It destroys the panel, restores the HUD
         // and signals exit, so killing this tween skips all three.
-        confirmButtonRect
+        cancelButtonRect
             .DOAnchorPosX(cancelButtonPos.x - 200f, 0.5f)
             .SetEase(Ease.OutQuint)
             .OnComplete(() =>
@@ -441,20 +441,20 @@ public class SkinSelectionUIController : MonoBehaviour
         }
     }
 
-    public void ShowSetSelection(List<MapItemSkinController> skinControllerList, SkinSetData ssd)
+    public void ShowSetSelection(List<MapItemSkinController> skinControllerList, SkinSetData skinSetData)
     {
         isInMultipleSkinSetMode = true;
-        this.ssd = ssd;
+        this.skinSetData = skinSetData;
         // Set mode cannot be cancelled: confirm is the only way out apart from tapping elsewhere.
         cancelButton.gameObject.SetActive(false);
         this.skinControllerList = skinControllerList;
         skinControllerSelectedIndexList = skinControllerList.ConvertAll(c => c.ActiveSkinIndex);
         
-        var area = areaDataManager.GetAreaById(ssd.areaId);
+        var area = areaDataManager.GetAreaById(skinSetData.areaId);
         
         for (int i = 0; i < skinItemControllerList.Count; i++)
         {
-            skinItemControllerList[i].Set(area, ssd, i, true);
+            skinItemControllerList[i].Set(area, skinSetData, i, true);
         }
 
         // Set mode always starts on index 0, whatever the items currently show.
