@@ -157,9 +157,9 @@ public class TaskItem : MonoBehaviour
             if (ActiveQuest.ActiveTaskList.Count > 1)
             {
                 _stepQuest = true;
-                int num = ActiveQuest.ActiveTaskList.FindAll((ActiveTask activeTask) => activeTask.State == TaskState.Completed).Count;
+                int completedTaskCount = ActiveQuest.ActiveTaskList.FindAll((ActiveTask activeTask) => activeTask.State == TaskState.Completed).Count;
                 TaskItemSlider.gameObject.SetActive(true);
-                TaskItemSlider.Init(num, ActiveQuest.ActiveTaskList.Count);
+                TaskItemSlider.Init(completedTaskCount, ActiveQuest.ActiveTaskList.Count);
             }
             if (ActiveTask.TaskInfo.Type == 1)
             {
@@ -170,7 +170,7 @@ public class TaskItem : MonoBehaviour
                     _arrow = PointerArrow.AddArrow(TaskButton.transform as RectTransform, PointerArrow.Direction.Up, 25);
                 }
             }
-            else if (ActiveTask.TaskInfo.Type == 2)
+            else if (ActiveTask.TaskInfo.Type == PayXStarWaitYMinute.TaskType)
             {
                 _timedTask = true;
                 extendedQuestManager.RefreshTimedTaskStatus(ActiveTask);
@@ -180,8 +180,8 @@ public class TaskItem : MonoBehaviour
                     // The Y parameter is read as minutes and turned into seconds, so "5" gives 300
                     // seconds. Find returns null if the key is absent, and float.Parse uses the
                     // current culture.
-                    float num2 = float.Parse(ActiveTask.TaskInfo.TaskParameters.Find((TaskParameter taskParameter) => taskParameter.Key == PayXStarWaitYMinute.YParameterName).Value) * 60f;
-                    Timer.SetTimeSpan(TimeSpan.FromSeconds(num2));
+                    float waitSeconds = float.Parse(ActiveTask.TaskInfo.TaskParameters.Find((TaskParameter taskParameter) => taskParameter.Key == PayXStarWaitYMinute.YParameterName).Value) * 60f;
+                    Timer.SetTimeSpan(TimeSpan.FromSeconds(waitSeconds));
                 }
                 else if (ActiveTask.State == TaskState.Timing)
                 {
@@ -288,7 +288,7 @@ public class TaskItem : MonoBehaviour
             {
                 // Stars are deducted only after the animation, and only if the validity check in
                 // PlaySpendAnimation passed.
-                InventoryManager.Instance.Process(new ExchangeData(ExchangeType.BUY, 2, -1 * _startAmount), 200201, taskId);
+                InventoryManager.Instance.Process(new ExchangeData(ExchangeType.BUY, (int)ScoreType.Star, -1 * _startAmount), 200201, taskId);
                 _tasksPopup.Close();
                 extendedQuestManager.CompleteTask(ActiveTask);
                 LogManager.Instance.logAction(200202, ActiveTask.TaskId);
@@ -306,7 +306,7 @@ public class TaskItem : MonoBehaviour
     {
         PlaySpendAnimation(delegate
         {
-            InventoryManager.Instance.Process(new ExchangeData(ExchangeType.BUY, 2, -1 * _startAmount));
+            InventoryManager.Instance.Process(new ExchangeData(ExchangeType.BUY, (int)ScoreType.Star, -1 * _startAmount));
             _tasksPopup.Close();
             // The callback checks the state again because the timer may already have finished by
             // the time it runs.
@@ -329,18 +329,18 @@ public class TaskItem : MonoBehaviour
     {
         // If the balance is too low, nothing is spent and the "not enough stars" popup replaces
         // this one. In that case the callback never runs.
-        if (ExchangeManager.Instance.CheckExchangeValidity(new ExchangeData(ExchangeType.BUY, 2, -1 * _startAmount)).isValid)
+        if (ExchangeManager.Instance.CheckExchangeValidity(new ExchangeData(ExchangeType.BUY, (int)ScoreType.Star, -1 * _startAmount)).isValid)
         {
             soundManager.PlaySound("3");
-            int num = 0;
+            int starIndex = 0;
             // One star flies per unit of price. The first price minus 1 are decorative, and each
             // starts 0.2 s after the previous one. With a price of 4, three stars start at 0, 0.2
             // and 0.4 s.
-            for (num = 0; num < _startAmount - 1; num++)
+            for (starIndex = 0; starIndex < _startAmount - 1; starIndex++)
             {
                 GameObject starTweenUI = UnityEngine.Object.Instantiate(StarTweenUIObjectPrefab, _tasksPopup.transform, worldPositionStays: false);
                 starTweenUI.transform.position = DropFloatController.Terminals[DropFloatTerminalType.Star].transform.position;
-                DOTween.Sequence().AppendInterval((float)num * 0.2f).Append(starTweenUI.transform.DOJump(MiniStarTween.transform.position, 2f, 1, 0.75f).SetEase(Ease.InQuad))
+                DOTween.Sequence().AppendInterval(starIndex * 0.2f).Append(starTweenUI.transform.DOJump(MiniStarTween.transform.position, 2f, 1, 0.75f).SetEase(Ease.InQuad))
                     .AppendCallback(delegate
                     {
                         UnityEngine.Object.Destroy(starTweenUI);
@@ -351,7 +351,7 @@ public class TaskItem : MonoBehaviour
             // The last star starts after the others, 0.6 s for a price of 4. After it, the button
             // fades out and the "-price" label rises. The callback runs only once this whole chain
             // has finished.
-            DOTween.Sequence().AppendInterval((float)num * 0.2f).Append(mainStarTweenUI.transform.DOJump(MiniStarTween.transform.position, 2f, 1, 0.75f).SetEase(Ease.InQuad))
+            DOTween.Sequence().AppendInterval(starIndex * 0.2f).Append(mainStarTweenUI.transform.DOJump(MiniStarTween.transform.position, 2f, 1, 0.75f).SetEase(Ease.InQuad))
                 .AppendCallback(delegate
                 {
                     UnityEngine.Object.Destroy(mainStarTweenUI);
