@@ -46,22 +46,22 @@ public class ItemCreator
 		{
 			Init();
 		}
-		GameObject gameObject = new GameObject();
-		gameObject.name = item.gameObject.name;
-		gameObject.AddComponent<MapItemBase>();
-		gameObject.transform.localPosition = item.localPosition;
-		gameObject.transform.localRotation = item.localRotation;
-		gameObject.transform.localScale = item.localScale;
-		Transform transform = item.transform.Find("Visual");
-		if (transform != null)
+		GameObject newItem = new GameObject();
+		newItem.name = item.gameObject.name;
+		newItem.AddComponent<MapItemBase>();
+		newItem.transform.localPosition = item.localPosition;
+		newItem.transform.localRotation = item.localRotation;
+		newItem.transform.localScale = item.localScale;
+		Transform visualSource = item.transform.Find("Visual");
+		if (visualSource != null)
 		{
-			Transform target = CopyVisual(transform, gameObject.transform);
+			Transform target = CopyVisual(visualSource, newItem.transform);
 			// Takes the source's activeInHierarchy, so a visual under an inactive parent comes out
 			// inactive even if its own flag was on.
-			target.gameObject.SetActive(transform.gameObject.activeInHierarchy);
-			Transform baseSource = transform.Find("Base");
-			Transform skinSource = transform.Find("Skin");
-			Transform repairSource = transform.Find("Repair");
+			target.gameObject.SetActive(visualSource.gameObject.activeInHierarchy);
+			Transform baseSource = visualSource.Find("Base");
+			Transform skinSource = visualSource.Find("Skin");
+			Transform repairSource = visualSource.Find("Repair");
 			// Base, Skin and Repair are each optional; absent ones are just skipped.
 			if (baseSource != null)
 			{
@@ -76,25 +76,25 @@ public class ItemCreator
 				CopyRepair(repairSource, target);
 			}
 		}
-		return gameObject;
+		return newItem;
 	}
 
 	private Transform CopyVisual(Transform source, Transform target)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(visualPrefab, target.transform);
-		gameObject.name = visualPrefab.name;
-		gameObject.transform.localPosition = source.localPosition;
-		return gameObject.transform;
+		GameObject visual = UnityEngine.Object.Instantiate(visualPrefab, target.transform);
+		visual.name = visualPrefab.name;
+		visual.transform.localPosition = source.localPosition;
+		return visual.transform;
 	}
 
 	private Transform CopyBase(Transform baseVisual, Transform visual)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(basePrefab, visual);
-		gameObject.SetActive(baseVisual.gameObject.activeInHierarchy);
-		gameObject.name = basePrefab.name;
-		gameObject.transform.localPosition = baseVisual.localPosition;
-		CopySpriteVisuals(baseVisual, gameObject.transform);
-		return gameObject.transform;
+		GameObject baseObject = UnityEngine.Object.Instantiate(basePrefab, visual);
+		baseObject.SetActive(baseVisual.gameObject.activeInHierarchy);
+		baseObject.name = basePrefab.name;
+		baseObject.transform.localPosition = baseVisual.localPosition;
+		CopySpriteVisuals(baseVisual, baseObject.transform);
+		return baseObject.transform;
 	}
 
 	/// <summary>
@@ -102,37 +102,37 @@ public class ItemCreator
 	/// </summary>
 	private Transform CopySkin(Transform skinVisual, Transform visual)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(skinPrefab, visual);
-		gameObject.SetActive(skinVisual.gameObject.activeInHierarchy);
-		gameObject.name = skinPrefab.name;
-		gameObject.transform.localPosition = skinVisual.localPosition;
+		GameObject skin = UnityEngine.Object.Instantiate(skinPrefab, visual);
+		skin.SetActive(skinVisual.gameObject.activeInHierarchy);
+		skin.name = skinPrefab.name;
+		skin.transform.localPosition = skinVisual.localPosition;
 		for (int i = 0; i < skinVisual.childCount; i++)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(skinPartPrefab, gameObject.transform);
-			gameObject2.SetActive(skinVisual.GetChild(i).gameObject.activeInHierarchy);
-			gameObject2.transform.localPosition = skinVisual.GetChild(i).transform.localPosition;
-			gameObject2.name = "Part" + (i + 1);
-			CopySpriteVisuals(skinVisual.GetChild(i), gameObject2.transform);
+			GameObject skinPart = UnityEngine.Object.Instantiate(skinPartPrefab, skin.transform);
+			skinPart.SetActive(skinVisual.GetChild(i).gameObject.activeInHierarchy);
+			skinPart.transform.localPosition = skinVisual.GetChild(i).transform.localPosition;
+			skinPart.name = "Part" + (i + 1);
+			CopySpriteVisuals(skinVisual.GetChild(i), skinPart.transform);
 		}
-		return gameObject.transform;
+		return skin.transform;
 	}
 
 	private Transform CopyRepair(Transform repairVisual, Transform visual)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(repairPrefab, visual);
-		gameObject.SetActive(repairVisual.gameObject.activeInHierarchy);
-		gameObject.name = repairPrefab.name;
-		gameObject.transform.localPosition = repairVisual.localPosition;
+		GameObject repair = UnityEngine.Object.Instantiate(repairPrefab, visual);
+		repair.SetActive(repairVisual.gameObject.activeInHierarchy);
+		repair.name = repairPrefab.name;
+		repair.transform.localPosition = repairVisual.localPosition;
 		// Parts are named Repair1, Repair2, ... in child order.
 		for (int i = 0; i < repairVisual.childCount; i++)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(repairPartPrefab, gameObject.transform);
-			gameObject2.SetActive(repairVisual.GetChild(i).gameObject.activeInHierarchy);
-			gameObject2.transform.localPosition = repairVisual.GetChild(i).transform.localPosition;
-			gameObject2.name = "Repair" + (i + 1);
-			CopySpriteVisuals(repairVisual.GetChild(i), gameObject2.transform);
+			GameObject repairPart = UnityEngine.Object.Instantiate(repairPartPrefab, repair.transform);
+			repairPart.SetActive(repairVisual.GetChild(i).gameObject.activeInHierarchy);
+			repairPart.transform.localPosition = repairVisual.GetChild(i).transform.localPosition;
+			repairPart.name = "Repair" + (i + 1);
+			CopySpriteVisuals(repairVisual.GetChild(i), repairPart.transform);
 		}
-		return gameObject.transform;
+		return repair.transform;
 	}
 
 	/// <summary>
@@ -141,24 +141,24 @@ public class ItemCreator
 	/// </summary>
 	private void CopySpriteVisuals(Transform source, Transform target)
 	{
-		List<Transform> list = new List<Transform>();
+		List<Transform> spriteSources = new List<Transform>();
 		for (int i = 0; i < source.childCount; i++)
 		{
 			if (source.GetChild(i).gameObject.name.Contains("Sprite"))
 			{
-				list.Add(source.GetChild(i));
+				spriteSources.Add(source.GetChild(i));
 			}
 		}
-		int num = 0;
-		foreach (Transform item in list)
+		int partNumber = 0;
+		foreach (Transform item in spriteSources)
 		{
-			num++;
-			GameObject gameObject = UnityEngine.Object.Instantiate(spriteVisualPrefab, target.transform);
-			gameObject.name = "SpritePart" + num;
-			gameObject.transform.localPosition = item.transform.localPosition;
-			gameObject.transform.localRotation = item.transform.localRotation;
-			gameObject.transform.localScale = item.transform.localScale;
-			CopyChildrenOn(item, gameObject.transform);
+			partNumber++;
+			GameObject spritePart = UnityEngine.Object.Instantiate(spriteVisualPrefab, target.transform);
+			spritePart.name = "SpritePart" + partNumber;
+			spritePart.transform.localPosition = item.transform.localPosition;
+			spritePart.transform.localRotation = item.transform.localRotation;
+			spritePart.transform.localScale = item.transform.localScale;
+			CopyChildrenOn(item, spritePart.transform);
 		}
 	}
 
@@ -171,16 +171,16 @@ public class ItemCreator
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform child = transform.GetChild(i);
-			if ((bool)child.gameObject.GetComponent<LocatorGizmoHelper>())
+			if (child.gameObject.GetComponent<LocatorGizmoHelper>())
 			{
 				// DestroyImmediate so the removed components are gone before new ones are added in
 				// the same pass.
 				UnityEngine.Object.DestroyImmediate(child.gameObject.GetComponent<LocatorGizmoHelper>());
 			}
-			ReservableMapLocator[] components = child.GetComponents<ReservableMapLocator>();
-			foreach (ReservableMapLocator obj in components)
+			ReservableMapLocator[] oldLocators = child.GetComponents<ReservableMapLocator>();
+			foreach (ReservableMapLocator oldLocator in oldLocators)
 			{
-				UnityEngine.Object.DestroyImmediate(obj);
+				UnityEngine.Object.DestroyImmediate(oldLocator);
 			}
 			// Inactive children lose their old locators but gain no new one.
 			if (child.gameObject.activeSelf)
@@ -210,12 +210,12 @@ public class ItemCreator
 	{
 		for (int i = 0; i < source.transform.childCount; i++)
 		{
-			Transform transform = UnityEngine.Object.Instantiate(source.transform.GetChild(i), target.transform);
-			transform.name = source.transform.GetChild(i).name;
+			Transform copy = UnityEngine.Object.Instantiate(source.transform.GetChild(i), target.transform);
+			copy.name = source.transform.GetChild(i).name;
 			// Only copied children whose names contain "Locator" have their locators rebuilt.
-			if (transform.name.Contains("Locator"))
+			if (copy.name.Contains("Locator"))
 			{
-				AddLocators(transform);
+				AddLocators(copy);
 			}
 		}
 	}
