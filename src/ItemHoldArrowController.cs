@@ -14,7 +14,7 @@ public class ItemHoldArrowController : MonoBehaviour
     [ContextMenu("StartAnimation")]
     public RSG.IPromise StartAnimation()
     {
-        RSG.Promise p = new RSG.Promise();
+        RSG.Promise promise = new RSG.Promise();
 
         List<Tweener> tweenerList = new List<Tweener>();
 
@@ -33,10 +33,10 @@ public class ItemHoldArrowController : MonoBehaviour
         
         sequence.OnComplete(()=> 
         {
-            p.Resolve();
+            promise.Resolve();
         });
 
-        return p;
+        return promise;
     }
 
     public void EndAnimation()

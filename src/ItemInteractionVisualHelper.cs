@@ -12,16 +12,16 @@ public static class ItemInteractionVisualHelper
 		{
 			return;
 		}
-		Sequence seq1 = DOTween.Sequence();
+		Sequence squashSequence = DOTween.Sequence();
 		// Scale Y dips to 0.98 and returns to 1 over 0.2 s in total.
-		seq1.Append(item.InteractionGameObject.transform.DOScaleY(0.98f, 0.1f)).Append(item.InteractionGameObject.transform.DOScaleY(1f, 0.1f));
-		Sequence seq2 = DOTween.Sequence();
+		squashSequence.Append(item.InteractionGameObject.transform.DOScaleY(0.98f, 0.1f)).Append(item.InteractionGameObject.transform.DOScaleY(1f, 0.1f));
+		Sequence hopSequence = DOTween.Sequence();
 		// Rises 0.08 above OriginalPosition.y and settles back on it, so the item ends at its
 		// stored height, not wherever it was mid-tween.
-		seq2.Append(item.InteractionGameObject.transform.DOMoveY(item.OriginalPosition.y + 0.08f, 0.1f)).Append(item.InteractionGameObject.transform.DOMoveY(item.OriginalPosition.y, 0.1f));
+		hopSequence.Append(item.InteractionGameObject.transform.DOMoveY(item.OriginalPosition.y + 0.08f, 0.1f)).Append(item.InteractionGameObject.transform.DOMoveY(item.OriginalPosition.y, 0.1f));
 		// Both sequences are joined so they run in parallel and OnAnimationComplete fires once,
 		// after 0.2 s.
-		DOTween.Sequence().Join(seq1).Join(seq2).OnComplete(item.OnAnimationComplete);
+		DOTween.Sequence().Join(squashSequence).Join(hopSequence).OnComplete(item.OnAnimationComplete);
 	}
 
 	public static void EnterSkinSelectionMode(IItemVisualBase item)

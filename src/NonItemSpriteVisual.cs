@@ -14,20 +14,20 @@ public class NonItemSpriteVisual : MonoBehaviour
     {
         SpriteRenderer[] renderers = gameObject.GetComponentsInChildren<SpriteRenderer>(true);
 
-        foreach (var item in renderers)
+        foreach (var renderer in renderers)
         {
-            if (item.gameObject.activeSelf)
+            if (renderer.gameObject.activeSelf)
             {
                 // Renderers with an ItemDishLocator are left out and get no atlas sprite.
-                if (item.gameObject.GetComponent<ItemDishLocator>() == null)
+                if (renderer.gameObject.GetComponent<ItemDishLocator>() == null)
                 {
-                    spriteRenderers.Add(item);
+                    spriteRenderers.Add(renderer);
                 }
             }
             else
             {
                 // Inactive children are removed, not kept unassigned.
-                DestroyImmediate(item.gameObject);
+                DestroyImmediate(renderer.gameObject);
             }
         }
     }

@@ -19,10 +19,10 @@ public class SpriteColorSetter : MonoBehaviour
 	{
 		animationComponent = base.gameObject.GetComponent<SpriteItemVisualAnimationComponent>();
 		// Includes inactive children, so renderers switched on later are still tinted.
-		SpriteRenderer[] componentsInChildren = base.gameObject.GetComponentsInChildren<SpriteRenderer>(true);
-		if (componentsInChildren != null && componentsInChildren.Length > 0)
+		SpriteRenderer[] renderers = base.gameObject.GetComponentsInChildren<SpriteRenderer>(true);
+		if (renderers != null && renderers.Length > 0)
 		{
-			spriteRenderers.AddRange(componentsInChildren);
+			spriteRenderers.AddRange(renderers);
 		}
 	}
 

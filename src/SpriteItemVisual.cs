@@ -21,7 +21,7 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
     [SerializeField]
     private List<SpriteRenderer> spriteRenderers = new List<SpriteRenderer>();
     
-    private List<Collider>    boxColliders = new List<Collider>();
+    private List<Collider>    itemColliders = new List<Collider>();
     
     public  List<string>      spritePaths  = new List<string>();
     
@@ -54,8 +54,8 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
     /// </summary>
     public void PreProcess()
     {
-        var srs = gameObject.GetComponentsInChildren<SpriteRenderer>(true);
-        foreach (var sr in srs)
+        var renderers = gameObject.GetComponentsInChildren<SpriteRenderer>(true);
+        foreach (var sr in renderers)
         {
             if (sr.gameObject.activeSelf && sr.sprite != null)
             {  
@@ -130,7 +130,7 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
         var colliders = gameObject.GetComponentsInChildren<Collider>(true);
         if (colliders != null && colliders.Length > 0)
         {
-            boxColliders.AddRange(colliders);
+            itemColliders.AddRange(colliders);
         }
 
         locatorGroup = gameObject.GetComponentInChildren<MapLocatorGroupComponent>(true);
@@ -200,7 +200,7 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
         var promise = new Promise();
 
         gameObject.SetActive(true);
-        SetBoxCollidersState(true);
+        SetCollidersState(true);
         SetMapLocatorGroupState(true);
         if (spriteRenderers.Count > 0)
         {
@@ -245,7 +245,7 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
     {
         var promise = new Promise();
         
-        SetBoxCollidersState(false);
+        SetCollidersState(false);
         SetMapLocatorGroupState(false);
         
         if (instant || spriteRenderers.Count == 0)
@@ -261,14 +261,13 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
         {
             foreach (var spriteRenderer in spriteRenderers)
             {
-                var sr = spriteRenderer;
                 spriteRenderer
                     .DOFade(0f, UnityEngine.Random.Range(0.1f, 0.6f))
                     .OnComplete(
                         () =>
                         {
-                            sr.gameObject.SetActive(false);
-                            SetAlpha(sr, 1f);
+                            spriteRenderer.gameObject.SetActive(false);
+                            SetAlpha(spriteRenderer, 1f);
                             
                             if (promise.CurState != PromiseState.Resolved)
                             {
@@ -290,7 +289,7 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
 
     public List<Collider> GetVisualColliders3D()
     {
-        return boxColliders;
+        return itemColliders;
     }
 
     public MapLocatorGroupComponent GetMapLocatorGroup()
@@ -298,12 +297,11 @@ public class SpriteItemVisual : MonoBehaviour, IItemVisualBase
         return locatorGroup;
     }
 
-    private void SetBoxCollidersState(bool isEnabled)
+    private void SetCollidersState(bool isEnabled)
     {
-        // Any kind of collider is switched, not only box colliders.
-        foreach (Collider boxCollider in boxColliders)
+        foreach (Collider itemCollider in itemColliders)
         {
-            boxCollider.gameObject.SetActive(isEnabled);
+            itemCollider.gameObject.SetActive(isEnabled);
         }
     }
     

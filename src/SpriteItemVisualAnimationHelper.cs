@@ -18,7 +18,7 @@ public class SpriteItemVisualAnimationHelper : MonoBehaviour
 		Disappear
 	}
 
-	private SpriteItemVisual siv;
+	private SpriteItemVisual spriteItemVisual;
 
 	private Transform container;
 
@@ -38,17 +38,17 @@ public class SpriteItemVisualAnimationHelper : MonoBehaviour
 
 	private void Awake()
 	{
-		siv = base.gameObject.GetComponent<SpriteItemVisual>();
+		spriteItemVisual = base.gameObject.GetComponent<SpriteItemVisual>();
 		container = base.transform.Find("Container");
 	}
 
 	private SpriteItemVisual GetSpriteItemVisual()
 	{
-		if (siv == null)
+		if (spriteItemVisual == null)
 		{
-			siv = GetComponent<SpriteItemVisual>();
+			spriteItemVisual = GetComponent<SpriteItemVisual>();
 		}
-		return siv;
+		return spriteItemVisual;
 	}
 
 	/// <summary>
@@ -84,13 +84,13 @@ public class SpriteItemVisualAnimationHelper : MonoBehaviour
 		{
 			// Reads the wrapper from the first renderer, so at least one renderer is required
 			// here.
-			Transform parent2 = GetSpriteItemVisual().GetRenderers()[0].transform.parent;
+			Transform wrapper = GetSpriteItemVisual().GetRenderers()[0].transform.parent;
 			SpriteRenderer[] renderers = GetSpriteItemVisual().GetRenderers().ToArray();
 			foreach (SpriteRenderer spriteRenderer in renderers)
 			{
 				spriteRenderer.transform.SetParent(containerParent);
 			}
-			UnityEngine.Object.Destroy(parent2.gameObject);
+			UnityEngine.Object.Destroy(wrapper.gameObject);
 		}
 		// Resolve comes before the helper destroys itself, so continuations run while it still
 		// exists.
@@ -135,38 +135,38 @@ public class SpriteItemVisualAnimationHelper : MonoBehaviour
 			// must return at least one.
 			SpriteRenderer spriteRenderer = GetSpriteItemVisual().GetRenderers()[0];
 			containerParent = spriteRenderer.transform.parent;
-			GameObject gameObject = new GameObject();
-			gameObject.transform.SetParent(base.transform);
-			gameObject.transform.localPosition = Vector3.zero;
+			GameObject wrapper = new GameObject();
+			wrapper.transform.SetParent(base.transform);
+			wrapper.transform.localPosition = Vector3.zero;
 			SpriteRenderer[] renderers = GetSpriteItemVisual().GetRenderers().ToArray();
-			foreach (SpriteRenderer spriteRenderer2 in renderers)
+			foreach (SpriteRenderer renderer in renderers)
 			{
-				spriteRenderer2.transform.SetParent(gameObject.transform);
+				renderer.transform.SetParent(wrapper.transform);
 			}
-			animationComponent = gameObject.gameObject.AddComponent<SpriteItemVisualAnimationComponent>();
+			animationComponent = wrapper.AddComponent<SpriteItemVisualAnimationComponent>();
 			// Tip animates no color, so no SpriteColorSetter is added for it.
 			if (animType != AnimType.Tip)
 			{
-				spriteColorSetter = gameObject.gameObject.AddComponent<SpriteColorSetter>();
+				spriteColorSetter = wrapper.AddComponent<SpriteColorSetter>();
 			}
-			animator = gameObject.AddComponent<Animator>();
+			animator = wrapper.AddComponent<Animator>();
 			animator.runtimeAnimatorController = Resources.Load("Animations/MapItemAnimations/itemAnimController") as RuntimeAnimatorController;
 		}
 		else
 		{
 			containerParent = container.parent;
-			GameObject gameObject2 = new GameObject();
-			gameObject2.transform.SetParent(base.transform);
-			gameObject2.transform.localPosition = Vector3.zero;
+			GameObject wrapper = new GameObject();
+			wrapper.transform.SetParent(base.transform);
+			wrapper.transform.localPosition = Vector3.zero;
 			// The container path tilts the wrapper by (30, -45, 0); the renderer path does not.
-			gameObject2.transform.Rotate(new Vector3(30f, -45f, 0f));
-			container.transform.SetParent(gameObject2.transform);
-			animationComponent = gameObject2.gameObject.AddComponent<SpriteItemVisualAnimationComponent>();
+			wrapper.transform.Rotate(new Vector3(30f, -45f, 0f));
+			container.transform.SetParent(wrapper.transform);
+			animationComponent = wrapper.AddComponent<SpriteItemVisualAnimationComponent>();
 			if (animType != AnimType.Tip)
 			{
-				spriteColorSetter = gameObject2.gameObject.AddComponent<SpriteColorSetter>();
+				spriteColorSetter = wrapper.AddComponent<SpriteColorSetter>();
 			}
-			animator = gameObject2.AddComponent<Animator>();
+			animator = wrapper.AddComponent<Animator>();
 			animator.runtimeAnimatorController = Resources.Load("Animations/MapItemAnimations/itemAnimController") as RuntimeAnimatorController;
 		}
 		// spriteColorSetter is only set when it was created, so Tip must skip this.
