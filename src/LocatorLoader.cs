@@ -21,17 +21,17 @@ public class LocatorLoader
 
 	public void LoadLocators(AreaData area)
 	{
-		string text = area.templateName + "_Locators";
+		string locatorName = area.templateName + postFix;
 		GameObject locator = area.GetLocator();
 		if (locator == null)
 		{
 			Debug.LogWarning("Locator not found for area : " + area.templateName);
 			return;
 		}
-		GameObject gameObject = Object.Instantiate(locator);
-		gameObject.name = text;
+		GameObject locatorObject = Object.Instantiate(locator);
+		locatorObject.name = locatorName;
 		// Reloading an area overwrites the entry, but the earlier instance stays in the scene.
-		mapLocatorGroupDict[area.templateName] = gameObject.GetComponent<MapAreaLocatorController>();
+		mapLocatorGroupDict[area.templateName] = locatorObject.GetComponent<MapAreaLocatorController>();
 	}
 
 	/// <summary>
@@ -39,7 +39,7 @@ public class LocatorLoader
 	/// </summary>
 	public MapAreaLocatorController GetLocatorGroup(AreaData area)
 	{
-		if ((object)mapLocatorGroupDict != null && mapLocatorGroupDict.ContainsKey(area.templateName))
+		if (mapLocatorGroupDict != null && mapLocatorGroupDict.ContainsKey(area.templateName))
 		{
 			return mapLocatorGroupDict[area.templateName];
 		}
@@ -51,8 +51,8 @@ public class LocatorLoader
 	/// </summary>
 	public List<MapLocatorGroupComponent> GetLocatorGroupList(int areaId, LocatorTypeDefinitions.LocatorGroupTypes type)
 	{
-		AreaData areaById = areaDataManager.GetAreaById(areaId);
-		MapAreaLocatorController locatorGroup = GetLocatorGroup(areaById);
+		AreaData area = areaDataManager.GetAreaById(areaId);
+		MapAreaLocatorController locatorGroup = GetLocatorGroup(area);
 		if (locatorGroup != null)
 		{
 			return locatorGroup.GetLocatorGroupList(type);
@@ -62,8 +62,8 @@ public class LocatorLoader
 
 	public MapLocator GetLocator(LocatorData locatorData)
 	{
-		AreaData areaById = areaDataManager.GetAreaById(locatorData.areaId);
-		MapAreaLocatorController locatorGroup = GetLocatorGroup(areaById);
+		AreaData area = areaDataManager.GetAreaById(locatorData.areaId);
+		MapAreaLocatorController locatorGroup = GetLocatorGroup(area);
 		if (locatorGroup != null)
 		{
 			return locatorGroup.GetLocator(locatorData.locatorType, locatorData.name);
@@ -73,8 +73,8 @@ public class LocatorLoader
 
 	public List<MapLocator> GetLocators(int areaId, LocatorTypeDefinitions.LocatorTypes type)
 	{
-		AreaData areaById = areaDataManager.GetAreaById(areaId);
-		MapAreaLocatorController locatorGroup = GetLocatorGroup(areaById);
+		AreaData area = areaDataManager.GetAreaById(areaId);
+		MapAreaLocatorController locatorGroup = GetLocatorGroup(area);
 		if (locatorGroup != null)
 		{
 			return locatorGroup.GetLocators(type);

@@ -211,11 +211,11 @@ public class MapItemBaseVisualController : MonoBehaviour, IItemVisualController
         var activeLocatorList = new List<MapLocatorGroupComponent>();
         if (_visualState == MapItemVisualStates.Visible)
         {
-            MapLocatorGroupComponent mapLocator = null;
+            MapLocatorGroupComponent locatorGroup = null;
             foreach (IItemVisualBase itemVisual in itemVisualList)
             {
-                mapLocator = itemVisual.GetMapLocatorGroup();
-                if (mapLocator != null && mapLocator.IsActive())
+                locatorGroup = itemVisual.GetMapLocatorGroup();
+                if (locatorGroup != null && locatorGroup.IsActive())
                 {
                     activeLocatorList.Add(itemVisual.GetMapLocatorGroup());
                 }

@@ -174,11 +174,11 @@ public class MapItemRepairController : MonoBehaviour, IItemVisualController {
         var activeLocatorList = new List<MapLocatorGroupComponent>();
         if(activeRepairIndex > -1)
         {
-            MapLocatorGroupComponent mapLocator = null;
+            MapLocatorGroupComponent locatorGroup = null;
             foreach(IItemVisualBase itemVisual in repairStateList[activeRepairIndex].GetVisualList())
             {
-                mapLocator = itemVisual.GetMapLocatorGroup();
-                if(mapLocator != null && mapLocator.IsActive())
+                locatorGroup = itemVisual.GetMapLocatorGroup();
+                if(locatorGroup != null && locatorGroup.IsActive())
                 {
                     activeLocatorList.Add(itemVisual.GetMapLocatorGroup());
                 }

@@ -127,7 +127,7 @@ public class MapItemSkinController : MonoBehaviour, IItemVisualController
         // selection.
         if (skinSelectionSignal.IsInSelection()) return;
 
-        Vector2 CanvasSize = _canvas.pixelRect.size;
+        Vector2 canvasSize = _canvas.pixelRect.size;
 
         // The prefab is cached in a static field and shared by all instances, so it is loaded only
         // once.
@@ -140,7 +140,7 @@ public class MapItemSkinController : MonoBehaviour, IItemVisualController
 
         // Places the arrow above the object's screen point by 3/25 of canvas height, e.g. 120 px
         // on a 1000 px tall canvas.
-        arrowObj.transform.position = (Camera.main.WorldToScreenPoint(item.GameObject.transform.position) + new Vector3(0, CanvasSize.y * 3 / 25, 0)); //3 / 25
+        arrowObj.transform.position = (Camera.main.WorldToScreenPoint(item.GameObject.transform.position) + new Vector3(0, canvasSize.y * 3 / 25, 0)); //3 / 25
 
         holdArrowController = arrowObj.GetComponent<ItemHoldArrowController>();
 
@@ -259,13 +259,13 @@ public class MapItemSkinController : MonoBehaviour, IItemVisualController
         // Without an active look there are no locators, and an empty list is returned.
         if (activeSkinIndex > -1)
         {
-            MapLocatorGroupComponent component = null;
+            MapLocatorGroupComponent locatorGroup = null;
 
             foreach (var item in skinList[activeSkinIndex].GetVisualList())
             {
-                component = item.GetMapLocatorGroup();
+                locatorGroup = item.GetMapLocatorGroup();
 
-                if (component != null && component.IsActive())
+                if (locatorGroup != null && locatorGroup.IsActive())
                 {
                     outList.Add(item.GetMapLocatorGroup());
                 }

@@ -50,12 +50,12 @@ public class MapLocatorGroupComponent : MonoBehaviour
     /// Only reservable locators are touched; reserving an already taken one logs an error and keeps
     /// the first owner.
     /// </summary>
-    public void ReserveAll(CharacterControl c) {
-        LocatorList.FindAll(l => l is ReservableMapLocator).ForEach(l => (l as ReservableMapLocator).Reserve(c));
+    public void ReserveAll(CharacterControl character) {
+        LocatorList.FindAll(l => l is ReservableMapLocator).ForEach(l => (l as ReservableMapLocator).Reserve(character));
     }
 
-    public void RelaseAll(CharacterControl c) {
-        LocatorList.FindAll(l => l is ReservableMapLocator).ForEach(l => (l as ReservableMapLocator).Relase(c));
+    public void RelaseAll(CharacterControl character) {
+        LocatorList.FindAll(l => l is ReservableMapLocator).ForEach(l => (l as ReservableMapLocator).Relase(character));
     }
     public bool HasSitLocator() {
         return LocatorList.Any(l => l is ItemSitMapLocator);
