@@ -26,14 +26,12 @@ public class ItemDataCollection : ScriptableObject, ISerializationCallbackReceiv
 
 	public ItemData GetItemById(int id)
 	{
-		ItemData result = Enumerable.FirstOrDefault(itemList, (ItemData it) => it.id == id);
-		return result;
+		return Enumerable.FirstOrDefault(itemList, (ItemData it) => it.id == id);
 	}
 
 	public ItemData GetItemByTemplateName(string templateName)
 	{
-		ItemData result = Enumerable.FirstOrDefault(itemList, (ItemData it) => it.templateName == templateName);
-		return result;
+		return Enumerable.FirstOrDefault(itemList, (ItemData it) => it.templateName == templateName);
 	}
 
 	public void OnAfterDeserialize()

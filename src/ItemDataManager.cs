@@ -29,8 +29,7 @@ public class ItemDataManager
 
 	public List<ItemData> GetItemListByAreaId(int areaId)
 	{
-		List<ItemData> result = itemDataCollection.itemList.FindAll((ItemData i) => i.areaId == areaId);
-		return result;
+		return itemDataCollection.itemList.FindAll((ItemData i) => i.areaId == areaId);
 	}
 
 	private void LoadItemDataCollection()

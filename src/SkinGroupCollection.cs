@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using com.calnero.managers.exchangeManager;
+using com.calnero.managers.inventoryManager;
 using UnityEngine;
 
 [Serializable]
@@ -49,21 +50,21 @@ public class SkinGroupCollection : ScriptableObject, ISerializationCallbackRecei
                     {
                         index = 0, name = itemId + "_1", price = new ExchangeData()
                         {
-                            Type = ExchangeType.VirtualItem, SubType = 1, Value = -10
+                            Type = ExchangeType.VirtualItem, SubType = (int)ScoreType.Coin, Value = -10
                         }
                     },
                     new SkinInfo()
                     {
                         index = 1, name = itemId + "_2", price = new ExchangeData()
                         {
-                            Type = ExchangeType.VirtualItem, SubType = 1, Value = -10
+                            Type = ExchangeType.VirtualItem, SubType = (int)ScoreType.Coin, Value = -10
                         }
                     },
                     new SkinInfo()
                     {
                         index = 2, name = itemId + "_3", price = new ExchangeData()
                         {
-                            Type = ExchangeType.VirtualItem, SubType = 1, Value = -10
+                            Type = ExchangeType.VirtualItem, SubType = (int)ScoreType.Coin, Value = -10
                         }
                     },
                 }

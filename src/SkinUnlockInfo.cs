@@ -73,9 +73,9 @@ public class SkinUnlockInfo
         if (data != null)
         {
             var copy = new Dictionary<string, int>();
-            foreach (var s in data)
+            foreach (var entry in data)
             {
-                copy.Add(s.Key, s.Value);
+                copy.Add(entry.Key, entry.Value);
             }
             return copy;
         }
@@ -92,14 +92,14 @@ public class SkinUnlockInfo
         if (data != null)
         {
             var copy = new Dictionary<string, List<int>>();
-            foreach (var s in data)
+            foreach (var entry in data)
             {
                 var newList = new List<int>();
-                foreach (var o in s.Value)
+                foreach (var skinIndex in entry.Value)
                 {
-                    newList.Add(o);
+                    newList.Add(skinIndex);
                 }
-                copy.Add(s.Key, newList);
+                copy.Add(entry.Key, newList);
             }
             return copy;
         }

@@ -51,9 +51,7 @@ public class TaskCommandDataManager
 
     public TaskCommandGroupData GetTaskCommandGroupDataByName(string name)
     {
-        var data = dataCollection.taskCommandGroupList.FirstOrDefault(cs => cs.name == name);
-
-        return data;
+        return dataCollection.taskCommandGroupList.FirstOrDefault(cs => cs.name == name);
     }
 
     public bool HasTaskCommandGroup(string name)
@@ -76,7 +74,7 @@ public class TaskCommandDataManager
     /// Reloads from Resources, dropping any edits made through this manager since the last load
     /// that were not saved.
     /// </summary>
-    public void RefreshCutsceneDataFromAssets()
+    public void RefreshTaskCommandDataFromAssets()
     {
         dataCollection = JsonSupport.LoadFromResources<TaskCommandGroupDataCollection>("AssetLoader/Collections/" + this.path, null);
     }
