@@ -100,7 +100,7 @@ public class TaskItem : MonoBehaviour
 
     private TasksPopup _tasksPopup;
 
-    private int _startAmount;
+    private int _starAmount;
 
     private PointerArrow _arrow;
 
@@ -150,8 +150,8 @@ public class TaskItem : MonoBehaviour
             ActiveTask = extendedQuestManager.GetActiveTask(ActiveQuest);
             // The price is the number of stars to spend. The TimeSuccess branch resets it to 0 so
             // that claiming costs nothing.
-            _startAmount = ActiveTask.TaskInfo.Price.Value;
-            StarButtonText.text = _startAmount.ToString();
+            _starAmount = ActiveTask.TaskInfo.Price.Value;
+            StarButtonText.text = _starAmount.ToString();
             // Quests with more than one task show step progress. With 3 tasks and 1 completed, the
             // slider starts at 1 of 3.
             if (ActiveQuest.ActiveTaskList.Count > 1)
@@ -205,7 +205,7 @@ public class TaskItem : MonoBehaviour
                     Timer.SetCompleteCallback(null);
                     // A claim with a zero price skips the spend animation and the exchange in
                     // CompleteTask.
-                    _startAmount = 0;
+                    _starAmount = 0;
                     CoinArea.gameObject.SetActive(false);
                     StarArea.gameObject.SetActive(false);
                     DoItArea.gameObject.SetActive(true);
@@ -222,10 +222,10 @@ public class TaskItem : MonoBehaviour
             TaskButton.gameObject.SetActive(false);
             // A completed quest shows the price of its task with the highest Order. Last() throws
             // if the task list is empty.
-            _startAmount = (from activeTask in ActiveQuest.ActiveTaskList
+            _starAmount = (from activeTask in ActiveQuest.ActiveTaskList
                             orderby activeTask.TaskInfo.Order
                             select activeTask).Last().TaskInfo.Price.Value;
-            StarButtonText.text = _startAmount.ToString();
+            StarButtonText.text = _starAmount.ToString();
         }
     }
 
@@ -282,13 +282,13 @@ public class TaskItem : MonoBehaviour
         {
             TaskItemSlider.IncreaseValue();
         }
-        if (_startAmount > 0)
+        if (_starAmount > 0)
         {
             PlaySpendAnimation(delegate
             {
                 // Stars are deducted only after the animation, and only if the validity check in
                 // PlaySpendAnimation passed.
-                InventoryManager.Instance.Process(new ExchangeData(ExchangeType.BUY, (int)ScoreType.Star, -1 * _startAmount), 200201, taskId);
+                InventoryManager.Instance.Process(new ExchangeData(ExchangeType.BUY, (int)ScoreType.Star, -1 * _starAmount), 200201, taskId);
                 _tasksPopup.Close();
                 extendedQuestManager.CompleteTask(ActiveTask);
                 LogManager.Instance.logAction(200202, ActiveTask.TaskId);
@@ -306,7 +306,7 @@ public class TaskItem : MonoBehaviour
     {
         PlaySpendAnimation(delegate
         {
-            InventoryManager.Instance.Process(new ExchangeData(ExchangeType.BUY, (int)ScoreType.Star, -1 * _startAmount));
+            InventoryManager.Instance.Process(new ExchangeData(ExchangeType.BUY, (int)ScoreType.Star, -1 * _starAmount));
             _tasksPopup.Close();
             // The callback checks the state again because the timer may already have finished by
             // the time it runs.
@@ -329,14 +329,14 @@ public class TaskItem : MonoBehaviour
     {
         // If the balance is too low, nothing is spent and the "not enough stars" popup replaces
         // this one. In that case the callback never runs.
-        if (ExchangeManager.Instance.CheckExchangeValidity(new ExchangeData(ExchangeType.BUY, (int)ScoreType.Star, -1 * _startAmount)).isValid)
+        if (ExchangeManager.Instance.CheckExchangeValidity(new ExchangeData(ExchangeType.BUY, (int)ScoreType.Star, -1 * _starAmount)).isValid)
         {
             soundManager.PlaySound("3");
             int starIndex = 0;
             // One star flies per unit of price. The first price minus 1 are decorative, and each
             // starts 0.2 s after the previous one. With a price of 4, three stars start at 0, 0.2
             // and 0.4 s.
-            for (starIndex = 0; starIndex < _startAmount - 1; starIndex++)
+            for (starIndex = 0; starIndex < _starAmount - 1; starIndex++)
             {
                 GameObject starTweenUI = UnityEngine.Object.Instantiate(StarTweenUIObjectPrefab, _tasksPopup.transform, worldPositionStays: false);
                 starTweenUI.transform.position = DropFloatController.Terminals[DropFloatTerminalType.Star].transform.position;
