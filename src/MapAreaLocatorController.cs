@@ -70,11 +70,11 @@ public class MapAreaLocatorController : MonoBehaviour
     {
         if (mapLocatorDict.ContainsKey(type))
         {
-            foreach (var l in mapLocatorDict[type])
+            foreach (var locator in mapLocatorDict[type])
             {
-                if (l.gameObject.name == name)
+                if (locator.gameObject.name == name)
                 {
-                    return l;
+                    return locator;
                 }
             }
         }

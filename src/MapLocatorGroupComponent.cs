@@ -100,8 +100,8 @@ public class MapLocatorGroupComponent : MonoBehaviour
     /// True if any single reservable locator is taken, even when others in the group are free.
     /// </summary>
     public bool IsReserved() {
-        foreach (var l in LocatorList) {
-            if (l is ReservableMapLocator && (l as ReservableMapLocator).IsReserved()) {
+        foreach (var locator in LocatorList) {
+            if (locator is ReservableMapLocator && (locator as ReservableMapLocator).IsReserved()) {
                 return true;
             }
         }
