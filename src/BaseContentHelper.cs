@@ -14,10 +14,10 @@ public class BaseContentHelper
     }
     public void Get<T>(string path, Action<T> callback, Action<string> error, params string[] queryList)
     {
-        GetRaw(path, (st) =>
+        GetRaw(path, (body) =>
         {
             // A response body that fails to deserialize is not routed to the error callback.
-            callback(JsonSupport.LoadFromString<T>(st));
+            callback(JsonSupport.LoadFromString<T>(body));
         } , error, queryList);
     }
 
@@ -25,19 +25,19 @@ public class BaseContentHelper
     {
         var request = new RestRequest(path);
         request.AddQueryList(queryList);
-        restClient.ExecuteAsync(request, rr =>
+        restClient.ExecuteAsync(request, response =>
         {
             // Any status below 400 counts as success, including redirects; zero, where the client
             // reports no status, is a failure.
-            if (rr.StatusCode != 0 && rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
+            if (response.StatusCode != 0 && response.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
             {
-                callback(rr.Content);
+                callback(response.Content);
             }
             else
             {
                 // The raw body is passed to the error callback. Callers that pass a null error
                 // handler will throw here on a failed request.
-                error(rr.Content);
+                error(response.Content);
             }
         });
     }
@@ -50,15 +50,15 @@ public class BaseContentHelper
         {
             request.AddParameter("application/json", JsonSupport.Serialize(PostBody), ParameterType.RequestBody);
         }
-        restClient.ExecuteAsync(request, rr =>
+        restClient.ExecuteAsync(request, response =>
         {
-            if (rr.StatusCode != 0 && rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
+            if (response.StatusCode != 0 && response.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
             {
-                callback(JsonSupport.LoadFromString<T>(rr.Content));
+                callback(JsonSupport.LoadFromString<T>(response.Content));
             }
             else
             {
-                error(rr.Content);
+                error(response.Content);
             }
         });
     }
@@ -71,15 +71,15 @@ public class BaseContentHelper
         {
             request.AddParameter("application/json", JsonSupport.Serialize(PostBody), ParameterType.RequestBody);
         }
-        restClient.ExecuteAsync(request, rr =>
+        restClient.ExecuteAsync(request, response =>
         {
-            if (rr.StatusCode != 0 && rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
+            if (response.StatusCode != 0 && response.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
             {
-                callback(JsonSupport.LoadFromString<T>(rr.Content));
+                callback(JsonSupport.LoadFromString<T>(response.Content));
             }
             else
             {
-                error(rr.Content);
+                error(response.Content);
             }
         });
     }
@@ -89,15 +89,15 @@ public class BaseContentHelper
         var request = new RestRequest(path, Method.DELETE);
         request.AddQueryList(queryList);
 
-        restClient.ExecuteAsync(request, rr =>
+        restClient.ExecuteAsync(request, response =>
         {
-            if (rr.StatusCode != 0 && rr.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
+            if (response.StatusCode != 0 && response.StatusCode < (FluxCore.Adaptors.HttpStatusCode)400)
             {
-                callback(JsonSupport.LoadFromString<T>(rr.Content));
+                callback(JsonSupport.LoadFromString<T>(response.Content));
             }
             else
             {
-                error(rr.Content);
+                error(response.Content);
             }
         });
     }

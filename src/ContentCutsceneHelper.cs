@@ -15,9 +15,9 @@ public class ContentCutsceneHelper : BaseContentHelper
     {
         // The id is appended to the endpoint path. The payload is unwrapped from the response
         // envelope's data field.
-        Get<CutsceneResponse>(BaseEndPoint + "/" + id, (lr) =>
+        Get<CutsceneResponse>(BaseEndPoint + "/" + id, (response) =>
         {
-            callback(lr.data);
+            callback(response.data);
         }, error, queryList);
     }
     /// <summary>
@@ -26,35 +26,35 @@ public class ContentCutsceneHelper : BaseContentHelper
     /// </summary>
     public void Get(Action<List<CutsceneContent>> callback, Action<string> error, params string[] queryList)
     {
-        Get<CutsceneListResponse>(BaseEndPoint, (lr) =>
+        Get<CutsceneListResponse>(BaseEndPoint, (response) =>
         {
-            callback(lr.data);
+            callback(response.data);
         }, error, queryList);
     }
 
     public void Post(CutsceneContent PostBody, Action<CutsceneContent> callback, Action<string> error, params string[] queryList)
     {
-        Post<CutsceneResponse>(BaseEndPoint, PostBody, (lr) =>
+        Post<CutsceneResponse>(BaseEndPoint, PostBody, (response) =>
         {
-            callback(lr.data);
+            callback(response.data);
         }, error, queryList);
     }
 
     public void Put(int id, CutsceneContent PostBody, Action<bool> callback, Action<string> error, params string[] queryList)
     {
-        Put<IntListResponse>(BaseEndPoint + "/" + id, PostBody, (lr) =>
+        Put<IntListResponse>(BaseEndPoint + "/" + id, PostBody, (response) =>
         {
             // The update is taken as successful when the first number in the response data is
             // above zero. An empty list throws here.
-            callback(lr.data[0] > 0 ? true : false);
+            callback(response.data[0] > 0 ? true : false);
         }, error, queryList);
     }
 
     public void Delete(int id, Action<string> callback, Action<string> error, params string[] queryList)
     {
-        Delete<CommonResponse>(BaseEndPoint + "/" + id, (lr) =>
+        Delete<CommonResponse>(BaseEndPoint + "/" + id, (response) =>
         {
-            callback(lr.message);
+            callback(response.message);
         }, error, queryList);
     }
 }

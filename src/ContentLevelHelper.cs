@@ -13,16 +13,16 @@ public class ContentLevelHelper : BaseContentHelper
 
     public void Get(int id, Action<Level> callback, Action<string> error, params string[] queryList)
     {
-        Get<LevelResponse>(BaseEndPoint + "/" + id, (lr) =>
+        Get<LevelResponse>(BaseEndPoint + "/" + id, (response) =>
         {
-            callback(lr.data);
+            callback(response.data);
         }, error, queryList);
     }
     public void Get(Action<List<Level>> callback, Action<string> error, params string[] queryList)
     {
-        Get<LevelListResponse>(BaseEndPoint, (lr) =>
+        Get<LevelListResponse>(BaseEndPoint, (response) =>
         {
-            callback(lr.data);
+            callback(response.data);
         }, error, queryList);
     }
 
@@ -31,9 +31,9 @@ public class ContentLevelHelper : BaseContentHelper
     /// </summary>
     public void Post(Level PostBody, Action<Level> callback, Action<string> error, params string[] queryList)
     {
-        Post<LevelResponse>(BaseEndPoint, PostBody, (lr) =>
+        Post<LevelResponse>(BaseEndPoint, PostBody, (response) =>
         {
-            callback(lr.data);
+            callback(response.data);
         }, error, queryList);
     }
 
@@ -49,9 +49,9 @@ public class ContentLevelHelper : BaseContentHelper
 
     public void Delete(int id, Action<string> callback, Action<string> error, params string[] queryList)
     {
-        Delete<CommonResponse>(BaseEndPoint + "/" + id, (lr) =>
+        Delete<CommonResponse>(BaseEndPoint + "/" + id, (response) =>
         {
-            callback(lr.message);
+            callback(response.message);
         }, error, queryList);
     }
 }

@@ -53,9 +53,9 @@ public class GenericBackendHelper
 
         // The raw body is passed through whatever the status code, so callers must tell an error
         // body from data themselves.
-        restClient.ExecuteAsync(request, rr =>
+        restClient.ExecuteAsync(request, response =>
         {
-            callback(rr.Content);
+            callback(response.Content);
         });
     }
 
@@ -66,9 +66,9 @@ public class GenericBackendHelper
         {
             request.AddParameter("application/json", PostBody, ParameterType.RequestBody);
         }
-        restClient.ExecuteAsync(request, rr =>
+        restClient.ExecuteAsync(request, response =>
         {
-            callback(rr.Content);
+            callback(response.Content);
         });
     }
 
@@ -79,9 +79,9 @@ public class GenericBackendHelper
         {
             request.AddParameter("application/json", PostBody, ParameterType.RequestBody);
         }
-        restClient.ExecuteAsync(request, rr =>
+        restClient.ExecuteAsync(request, response =>
         {
-            callback(rr.Content);
+            callback(response.Content);
         });
     }
 
@@ -91,9 +91,9 @@ public class GenericBackendHelper
         // Both query parameters are always added here, unlike in Get, which skips empty ones.
         request.AddQueryParameter(TYPE, type);
         request.AddQueryParameter(ITEMID, itemId);
-        restClient.ExecuteAsync(request, rr =>
+        restClient.ExecuteAsync(request, response =>
         {
-            callback(rr.Content);
+            callback(response.Content);
         });
     }
 }

@@ -66,18 +66,18 @@ public class LevelApiRequester
     }
 }
 
-public class ContentApiData<T2>
+public class ContentApiData<T>
 {
     public string type;
     public string itemId;
-    public T2 data;
+    public T data;
 
     public ContentApiData()
     {
 
     }
 
-    public ContentApiData(string type, string itemId, T2 data)
+    public ContentApiData(string type, string itemId, T data)
     {
         this.type = type;
         this.itemId = itemId;
