@@ -102,8 +102,8 @@ internal class CSECutsceneDataHandler : MonoBehaviour {
         // A null promise means a timeout only closes the overlay and the returned list promise
         // never settles.
         FreezeUI(null);
-        requester.Read(GetApiTypeName(), null, (string dataList) => {
-            List<ContentApiData<CutsceneData>> cutsceneDataList = JsonConvert.DeserializeObject<List<ContentApiData<CutsceneData>>>(dataList);
+        requester.Read(GetApiTypeName(), null, (string json) => {
+            List<ContentApiData<CutsceneData>> cutsceneDataList = JsonConvert.DeserializeObject<List<ContentApiData<CutsceneData>>>(json);
             listPromise.Resolve(cutsceneDataList);
             UnfreezeUI();
         });
@@ -132,10 +132,10 @@ internal class CSECutsceneDataHandler : MonoBehaviour {
         // Not given to FreezeUI: a timeout only closes the overlay and the check never settles, so
         // an unanswered check is not taken for a missing cutscene.
         FreezeUI(null);
-        requester.Read(GetApiTypeName(), cutsceneData.name, (string dataList) => {
+        requester.Read(GetApiTypeName(), cutsceneData.name, (string json) => {
             // Only the number of entries is used, so the element type does not affect the
             // existence check.
-            List<ContentApiData<Match3.LevelData>> resultList = JsonConvert.DeserializeObject<List<ContentApiData<Match3.LevelData>>>(dataList);
+            List<ContentApiData<Match3.LevelData>> resultList = JsonConvert.DeserializeObject<List<ContentApiData<Match3.LevelData>>>(json);
             
             UnfreezeUI();
 

@@ -156,11 +156,11 @@ class CSETaskDataHandler : MonoBehaviour
     {
         Promise<List<ContentApiData<TaskCommandGroupData>>> listPromise = new Promise<List<ContentApiData<TaskCommandGroupData>>>();
         FreezeUI(null);
-        requester.Read(GetApiTypeName(), null, (dataList) => 
+        requester.Read(GetApiTypeName(), null, (json) => 
         {
             // The response is expected to be a JSON array of wrapped entries; the promise is
             // resolved before the prompt is closed.
-            List<ContentApiData<TaskCommandGroupData>> result = JsonConvert.DeserializeObject< List<ContentApiData<TaskCommandGroupData>> >(dataList);
+            List<ContentApiData<TaskCommandGroupData>> result = JsonConvert.DeserializeObject< List<ContentApiData<TaskCommandGroupData>> >(json);
             listPromise.Resolve(result);
             UnfreezeUI();
         });
@@ -200,11 +200,11 @@ class CSETaskDataHandler : MonoBehaviour
         // Not given to FreezeUI: a timeout only closes the prompt and the check never settles, so
         // an unanswered check is not taken for a missing set.
         FreezeUI(null);
-        requester.Read(GetApiTypeName(), taskCommandGroupData.name, (dataList) => 
+        requester.Read(GetApiTypeName(), taskCommandGroupData.name, (json) => 
         {
             // Only the item count is used, so the element type of the deserialized list does not
             // matter here.
-            List<ContentApiData<Match3.LevelData>> contentApiData = JsonConvert.DeserializeObject< List<ContentApiData<Match3.LevelData>> >(dataList);
+            List<ContentApiData<Match3.LevelData>> contentApiData = JsonConvert.DeserializeObject< List<ContentApiData<Match3.LevelData>> >(json);
             UnfreezeUI();
 
             if(contentApiData.Count > 0)
@@ -246,7 +246,7 @@ class CSETaskDataHandler : MonoBehaviour
                     {
                         promptOverlay.Close();
                     },
-                    onExtra: null).Show("update için emin misiniz", 2);
+                    onExtra: null).Show("update için emin misiniz", PromptType.Dual);
                 }
                 else 
                 {
@@ -277,7 +277,7 @@ class CSETaskDataHandler : MonoBehaviour
                 return;
             }
             UnfreezeUI();
-            promptOverlay.SetOk().Show("saved.", 1);
+            promptOverlay.SetOk().Show("saved.", PromptType.Single);
             promise.Resolve(true);
         });
 
@@ -298,7 +298,7 @@ class CSETaskDataHandler : MonoBehaviour
                 return;
             }
             UnfreezeUI();
-            promptOverlay.SetOk().Show("updated.", 1);
+            promptOverlay.SetOk().Show("updated.", PromptType.Single);
             promise.Resolve(true);
         });
 
@@ -331,11 +331,11 @@ class CSETaskDataHandler : MonoBehaviour
                     {
                         promptOverlay.Close();
                     },
-                    onExtra: null).Show("silmek istediginize emin misiniz?", 2);
+                    onExtra: null).Show("silmek istediginize emin misiniz?", PromptType.Dual);
                 }
                 else
                 {
-                    promptOverlay.SetOk().Show("bulunamadi.", 1);
+                    promptOverlay.SetOk().Show("bulunamadi.", PromptType.Single);
                 }
             });          
     }
@@ -354,7 +354,7 @@ class CSETaskDataHandler : MonoBehaviour
             // UnfreezeUI closes the overlay, so the result prompt is shown after it, as in Save and
             // UpdateSave.
             UnfreezeUI();
-            promptOverlay.SetOk().Show("deleted.", 1);
+            promptOverlay.SetOk().Show("deleted.", PromptType.Single);
             promise.Resolve(true);
         });
 
@@ -369,7 +369,7 @@ class CSETaskDataHandler : MonoBehaviour
     {
         freezePromise = promise;
         Invoke("FreezeTimeout", 5);
-        promptOverlay.Show("Waiting..", 0);
+        promptOverlay.Show("Waiting..", PromptType.None);
     }
 
     void UnfreezeUI()
@@ -391,6 +391,6 @@ class CSETaskDataHandler : MonoBehaviour
             freezePromise.Resolve(false);
         }
         promptOverlay.Close();
-        promptOverlay.SetOk().Show("Serverdan beklenen cevap gelmedi. Son yaptiginiz islem basarisiz olmus olabilir.", 1);
+        promptOverlay.SetOk().Show("Serverdan beklenen cevap gelmedi. Son yaptiginiz islem basarisiz olmus olabilir.", PromptType.Single);
     }
 }
