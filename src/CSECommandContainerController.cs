@@ -40,7 +40,7 @@ public class CSECommandContainerController : MonoBehaviour
         view.addButton.gameObject.SetActive(false);
 
         InitCommandTypes();
-        FillCommandTypeDrowdown();
+        FillCommandTypeDropdown();
     }
 
     void InitCommandTypes() 
@@ -192,7 +192,7 @@ public class CSECommandContainerController : MonoBehaviour
         view.addButton.gameObject.SetActive(false);
     }
 
-    void FillCommandTypeDrowdown()
+    void FillCommandTypeDropdown()
     {
         view.commandTypeDropdown.ClearOptions();
         List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();

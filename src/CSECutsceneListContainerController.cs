@@ -33,7 +33,7 @@ public class CSECutsceneListContainerController : MonoBehaviour
 
     public CSECommandListContainerController commandListController;
 
-    private CSECutsceneListItemController currentEditCommandItem;
+    private CSECutsceneListItemController currentEditCutsceneItem;
 
     private void Start()
     {
@@ -93,13 +93,13 @@ public class CSECutsceneListContainerController : MonoBehaviour
     public void AddCutsceneItem(CutsceneData cutsceneData)
     {
         // The new item is remembered as the one being edited, just as with EditCutsceneItem.
-        currentEditCommandItem = CreateCutsceneListItem(cutsceneData);
-        cutsceneItemList.Add(currentEditCommandItem);
+        currentEditCutsceneItem = CreateCutsceneListItem(cutsceneData);
+        cutsceneItemList.Add(currentEditCutsceneItem);
     }
 
     public void EditCutsceneItem(CSECutsceneListItemController cutsceneItem)
     {
-        currentEditCommandItem = cutsceneItem;
+        currentEditCutsceneItem = cutsceneItem;
         commandListController.EditCutscene(cutsceneItem.cutsceneData);
     }
 

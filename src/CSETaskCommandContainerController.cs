@@ -44,7 +44,7 @@ public class CSETaskCommandContainerController : MonoBehaviour
 
         // Types must be registered before the dropdown is filled, or only "None" would be listed.
         InitCommandTypes();
-        FillCommandTypeDrowdown();
+        FillCommandTypeDropdown();
     }
 
     private void InitCommandTypes()
@@ -150,17 +150,17 @@ public class CSETaskCommandContainerController : MonoBehaviour
         view.saveButton.gameObject.SetActive(false);
     }
 
-    private void FillCommandTypeDrowdown()
+    private void FillCommandTypeDropdown()
     {
         view.commandTypeDropdown.ClearOptions();
         List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
         options.Add(new Dropdown.OptionData() { text = "None" });
 
-        foreach (Type item in taskCommandTypes)
+        foreach (Type type in taskCommandTypes)
         {
             options.Add(new Dropdown.OptionData()
             {
-                text = item.ToString()
+                text = type.ToString()
             });
         }
 

@@ -18,7 +18,7 @@ public class CSETaskCommandGroupListContainerController : MonoBehaviour
     public CSETaskCommandGroupListContainerView view;
     public CSETaskCommandListContainerController commandListController;
 
-    private CSETaskCommandGroupListItemController currentEditCommandItem;
+    private CSETaskCommandGroupListItemController currentEditGroupItem;
     private List<CSETaskCommandGroupListItemController> commandGroupItemList = new List<CSETaskCommandGroupListItemController>();
 
     private string path = "Prefabs/CutsceneEditor/TaskCommandEditor/TaskGroupListItem";
@@ -69,13 +69,13 @@ public class CSETaskCommandGroupListContainerController : MonoBehaviour
     {
         // The new item becomes the current edit target, matching how the item is opened for
         // editing.
-        currentEditCommandItem = CreateTaskCommandGroupListItem(data);
-        commandGroupItemList.Add(currentEditCommandItem);
+        currentEditGroupItem = CreateTaskCommandGroupListItem(data);
+        commandGroupItemList.Add(currentEditGroupItem);
     }
 
     public void EditTaskCommandGroupItem(CSETaskCommandGroupListItemController item)
     {
-        currentEditCommandItem = item;
+        currentEditGroupItem = item;
         commandListController.EditTaskCommandGroup(item.commandGroupData);
     }
 
@@ -99,8 +99,8 @@ public class CSETaskCommandGroupListContainerController : MonoBehaviour
     private CSETaskCommandGroupListItemController CreateTaskCommandGroupListItem(TaskCommandGroupData data)
     {
         Object prefab = Resources.Load(path);
-        GameObject prefabGo = Instantiate(prefab, view.content.gameObject.transform) as GameObject;
-        CSETaskCommandGroupListItemController listItem = prefabGo.GetComponent<CSETaskCommandGroupListItemController>();
+        GameObject listItemGo = Instantiate(prefab, view.content.gameObject.transform) as GameObject;
+        CSETaskCommandGroupListItemController listItem = listItemGo.GetComponent<CSETaskCommandGroupListItemController>();
         listItem.SetTaskCommandGroupData(data);
         listItem.containerController = this;
 
@@ -110,13 +110,13 @@ public class CSETaskCommandGroupListContainerController : MonoBehaviour
     /// <summary>
     /// Groups are matched by name. Every listed item with the same name gets the new data.
     /// </summary>
-    public void Refresh(TaskCommandGroupData tcgd)
+    public void Refresh(TaskCommandGroupData groupData)
     {
         foreach (CSETaskCommandGroupListItemController item in commandGroupItemList)
         {
-            if(item.commandGroupData.name == tcgd.name)
+            if(item.commandGroupData.name == groupData.name)
             {
-                item.SetTaskCommandGroupData(tcgd);
+                item.SetTaskCommandGroupData(groupData);
             }
         }
     }

@@ -41,9 +41,9 @@ public class CSETaskCommandListContainerController : MonoBehaviour
         int currentIndex = listItemController.gameObject.transform.GetSiblingIndex();
         // childCount is the number of rows, for example 3 rows give valid indexes 0..2, so the
         // last row cannot move down.
-        int maxSernorIndex = listItemController.gameObject.transform.parent.childCount;
+        int rowCount = listItemController.gameObject.transform.parent.childCount;
 
-        if (currentIndex < maxSernorIndex - 1)
+        if (currentIndex < rowCount - 1)
         {
             int nextIndex = currentIndex + 1;
             listItemController.gameObject.transform.SetSiblingIndex(nextIndex);
@@ -57,16 +57,16 @@ public class CSETaskCommandListContainerController : MonoBehaviour
 
     public void ItemUp(CSETaskCommandListItemController listItemController)
     {
-        int currentSerno = listItemController.gameObject.transform.GetSiblingIndex();
-        int maxSerno = listItemController.gameObject.transform.parent.childCount;
+        int currentIndex = listItemController.gameObject.transform.GetSiblingIndex();
+        int rowCount = listItemController.gameObject.transform.parent.childCount;
 
-        if (currentSerno > 0)
+        if (currentIndex > 0)
         {
-            int prevSerno = currentSerno - 1;
-            listItemController.gameObject.transform.SetSiblingIndex(prevSerno);
+            int previousIndex = currentIndex - 1;
+            listItemController.gameObject.transform.SetSiblingIndex(previousIndex);
             commandItemList.Remove(listItemController);
             // Mirrors the sibling move so the list order matches the displayed order.
-            commandItemList.Insert(prevSerno, listItemController);
+            commandItemList.Insert(previousIndex, listItemController);
         }
     }
 
@@ -128,9 +128,9 @@ public class CSETaskCommandListContainerController : MonoBehaviour
     private CSETaskCommandListItemController CreateCommandListItem(TaskCommandData commandData)
     {
         Object prefab = Resources.Load(path);
-        GameObject prefabGo = Instantiate(prefab, view.content.gameObject.transform) as GameObject;
+        GameObject listItemGo = Instantiate(prefab, view.content.gameObject.transform) as GameObject;
         CSETaskCommandListItemController commandListItem =
-            prefabGo.GetComponent<CSETaskCommandListItemController>();
+            listItemGo.GetComponent<CSETaskCommandListItemController>();
 
         commandListItem.containerController = this;
         commandListItem.SetCommandData(commandData);
@@ -187,8 +187,7 @@ public class CSETaskCommandListContainerController : MonoBehaviour
         CSETaskCommandListItemController[] itemList = commandItemList.ToArray();
         for (int i = 0; i < itemList.Length; i++)
         {
-            CSETaskCommandListItemController item = itemList[i];
-            DeleteCommandItem(item);
+            DeleteCommandItem(itemList[i]);
         }
         view.taskCommandGroupName.text = "Enter Task Group Name";
         commandGroupData = null;

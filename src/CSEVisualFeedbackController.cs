@@ -37,12 +37,12 @@ public class CSEVisualFeedbackController : MonoBehaviour
     {
         locatorSelectionController.OnAreaChangedAction += OnAreaChanged;
         locatorSelectionController.OnLocatorChangedAction += OnLocatorChanged;
-        locatorSelectionController.OnLocatorTypeChangedAction += OnLocatorTypeChangedAction;
+        locatorSelectionController.OnLocatorTypeChangedAction += OnLocatorTypeChanged;
         
         view.itemDropdown.onValueChanged.AddListener(OnItemChanged);
     }
 
-    private void OnLocatorTypeChangedAction(LocatorTypeDefinitions.LocatorTypes locatorType)
+    private void OnLocatorTypeChanged(LocatorTypeDefinitions.LocatorTypes locatorType)
     {
         // None keeps the current locators shown. Any other type hides the old set before showing
         // the new one, so only one type is visible at a time. Without an area none are shown.

@@ -41,8 +41,8 @@ public class CopyLocalEditorDataToRemote : MonoBehaviour {
 
 			// Tasks go through their own handler after every cutscene save has been started,
 			// without waiting for them.
-			foreach (TaskCommandGroupData taskCommandData in taskCommandDataManager.dataCollection.taskCommandGroupList) {
-				taskDataHandler.SaveOrUpdate(taskCommandData, null);
+			foreach (TaskCommandGroupData taskCommandGroupData in taskCommandDataManager.dataCollection.taskCommandGroupList) {
+				taskDataHandler.SaveOrUpdate(taskCommandGroupData, null);
 			}
 		}
 	}

@@ -35,17 +35,17 @@ public class CopyRemoteEditorDataToLocal : MonoBehaviour {
 
 			// These wrappers let both remote reads be awaited together, whatever list type each
 			// returns.
-			Promise cutsceneData = new Promise();
-			Promise taskData = new Promise();
+			Promise cutscenesLoaded = new Promise();
+			Promise tasksLoaded = new Promise();
 
-			Promise[] promises = new Promise[] { cutsceneData, taskData };
+			Promise[] promises = new Promise[] { cutscenesLoaded, tasksLoaded };
 
 			cutsceneDataHandler.UpdateDataFromRemote().Then((List<CutsceneData> data) => {
-				cutsceneData.Resolve();
+				cutscenesLoaded.Resolve();
 			});
 
 			taskDataHandler.UpdateDataFromRemote().Then((List<TaskCommandGroupData> data) => {
-				taskData.Resolve();
+				tasksLoaded.Resolve();
 			});
 
 			// Local files are written only after both lists have arrived, so a read that never

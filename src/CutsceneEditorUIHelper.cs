@@ -3,15 +3,15 @@ using UnityEngine.UI;
 public class CutsceneEditorUIHelper
 {
     /// <summary>
-    /// Returns the first index whose text matches. With no match it returns dd.options.Count, which
+    /// Returns the first index whose text matches. With no match it returns dropdown.options.Count, which
     /// is one past the last option.
     /// </summary>
-    public static int GetDropdownIndex(Dropdown dd, string value)
+    public static int GetDropdownIndex(Dropdown dropdown, string value)
     {
         int index = 0;
-        foreach (var et in dd.options)
+        foreach (var option in dropdown.options)
         {
-            if (et.text == value)
+            if (option.text == value)
             {
                 break;
             }

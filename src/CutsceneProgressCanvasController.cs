@@ -30,7 +30,7 @@ public class CutsceneProgressCanvasController : MonoBehaviour {
 		ResetCanvas();
 	}
 
-	public void OnClickPlayCutscnene() {
+	public void OnClickPlayCutscene() {
 		if (string.IsNullOrEmpty(JumpCommandIndex.text) == false)
 		{
 			// The input text is used as a cutscene name, not as a command index.

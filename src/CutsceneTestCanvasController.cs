@@ -51,7 +51,7 @@ public class CutsceneTestCanvasController : MonoBehaviour
         cutsceneDataManager.RefreshCutsceneDataFromAssets();
         loadCutsceneDataButton.onClick.AddListener(OnLoadCutsceneDataButtonClicked);
         
-        playCutsceneButton.onClick.AddListener(OnClickPlayCutscnene);
+        playCutsceneButton.onClick.AddListener(OnClickPlayCutscene);
         playTaskGroupButton.onClick.AddListener(OnClickPlayTaskGroup);
         loadCutsceneEditorButton.onClick.AddListener(OnClickLoadCutsceneEditor);
         reloadSceneButton.onClick.AddListener(OnClickReloadScene);
@@ -118,7 +118,7 @@ public class CutsceneTestCanvasController : MonoBehaviour
         SceneManager.LoadScene("CutsceneTestScene");
     }
 
-    public void OnClickPlayCutscnene()
+    public void OnClickPlayCutscene()
     {
         if (!String.IsNullOrEmpty(cutsceneId.text))
         {

@@ -51,14 +51,14 @@ public class CutsceneTestSceneInstaller : Zenject.MonoInstaller<MainSceneInstall
         Container.DeclareSignal<CutsceneSignal>();
         // DialogManager, ExtendedQuestManager and ItemInteractionManager resolve to their static
         // instances whenever they are injected.
-        Container.Bind<DialogManager>().FromMethod(ctx => DialogManager.Instance as DialogManager).AsSingle().NonLazy();
+        Container.Bind<DialogManager>().FromMethod(ctx => DialogManager.Instance).AsSingle().NonLazy();
         Container.BindFactory<GameObject, GameObjectInjector.Factory>();
         Container.Bind<GameObjectInjector>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
         Container.Bind<SkinSelectionUIHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
         Container.Bind<UITweenHelper>().FromNewComponentOnNewGameObject().AsSingle().NonLazy();
         Container.Bind<AtlasManager>().FromNewComponentOnNewGameObject().AsSingle();
         Container.Bind<LoadingManager>().AsSingle().NonLazy();
-        Container.Bind<ExtendedQuestManager>().FromMethod(ctx => ExtendedQuestManager.Instance as ExtendedQuestManager).AsSingle().NonLazy();
-        Container.Bind<ItemInteractionManager>().FromMethod(ctx => ItemInteractionManager.Instance as ItemInteractionManager).AsSingle().NonLazy();
+        Container.Bind<ExtendedQuestManager>().FromMethod(ctx => ExtendedQuestManager.Instance).AsSingle().NonLazy();
+        Container.Bind<ItemInteractionManager>().FromMethod(ctx => ItemInteractionManager.Instance).AsSingle().NonLazy();
     }
 }

@@ -27,13 +27,13 @@ public class PrefabLoaderTesterComponent : MonoBehaviour
 
     void OnInsProcessedClicked()
     {
-        GameObject gameObject = Instantiate(processed) as GameObject;
+        GameObject instance = Instantiate(processed) as GameObject;
         Debug.Log("*** OnInsProcessedClicked : " + TimerHelper.GetElapsedTime("OnInsProcessedClicked"));
     }
 
     void OnInsRawClicked()
     {
-        GameObject gameObject = Instantiate(raw) as GameObject;
+        GameObject instance = Instantiate(raw) as GameObject;
         Debug.Log("*** OnInsRawClicked : " + TimerHelper.GetElapsedTime("OnInsRawClicked"));
     }
 
