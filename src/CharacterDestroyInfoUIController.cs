@@ -18,8 +18,7 @@ public class CharacterDestroyInfoUIController : MonoBehaviour, ICutsceneCommandI
         var commandData = new CutsceneCommandData();
         commandData.commandType = typeof(CharacterDestroy);
 
-        var target = characterName.text;
-        commandData.AddParam(CharacterDestroy.Params.CharacterName.ToString(), target);
+        commandData.AddParam(CharacterDestroy.Params.CharacterName.ToString(), characterName.text);
 
         return commandData;
     }

@@ -128,11 +128,11 @@ public class CharacterKeepAfterCutsceneInfoUIController : MonoBehaviour, ITaskCo
         List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
         options.Add(new Dropdown.OptionData() { text = "None" });
 
-        foreach (AreaData item in areaDataManager.GetAreaList())
+        foreach (AreaData area in areaDataManager.GetAreaList())
         {
             options.Add(new Dropdown.OptionData()
             {
-                text = item.templateName
+                text = area.templateName
             });
         }
         areaId.AddOptions(options);
@@ -167,25 +167,25 @@ public class CharacterKeepAfterCutsceneInfoUIController : MonoBehaviour, ITaskCo
 
     public TaskCommandData GetCommandData()
     {
-        TaskCommandData cd = new TaskCommandData();
-        cd.commandType = typeof(CharacterKeepAfterCutscene);
+        TaskCommandData commandData = new TaskCommandData();
+        commandData.commandType = typeof(CharacterKeepAfterCutscene);
 
-        cd.AddParam(CharacterKeepAfterCutscene.Params.CharacterName.ToString(),
+        commandData.AddParam(CharacterKeepAfterCutscene.Params.CharacterName.ToString(),
             characterDropdown.options[characterDropdown.value].text);
 
-        cd.AddParam(CharacterKeepAfterCutscene.Params.CutsceneName.ToString(),
+        commandData.AddParam(CharacterKeepAfterCutscene.Params.CutsceneName.ToString(),
             cutsceneName.text);
 
-        cd.AddParam(CharacterKeepAfterCutscene.Params.Keep.ToString(),
+        commandData.AddParam(CharacterKeepAfterCutscene.Params.Keep.ToString(),
             keepToggle.isOn.ToString());
 
-        cd.AddParam(CharacterKeepAfterCutscene.Params.KeepType.ToString(),
+        commandData.AddParam(CharacterKeepAfterCutscene.Params.KeepType.ToString(),
             keepTypeDropdown.options[keepTypeDropdown.value].text);
 
         // Without keep the runtime reads no target and no rotation, so none is stored.
         if (!keepToggle.isOn)
         {
-            return cd;
+            return commandData;
         }
 
         // Sit stores an item id; any other keep type stores the locator serialized as JSON.
@@ -194,20 +194,20 @@ public class CharacterKeepAfterCutsceneInfoUIController : MonoBehaviour, ITaskCo
         {
             int areaIdInt = areaDataManager.GetAreaByTemplateName(areaId.options[areaId.value].text).id;
 
-            cd.AddParam(CharacterKeepAfterCutscene.Params.ItemId.ToString(),
+            commandData.AddParam(CharacterKeepAfterCutscene.Params.ItemId.ToString(),
                 itemDataManager.GetItemByTemplateName(itemId.options[itemId.value].text, areaIdInt).id.ToString());
         }
         else
         {
             LocatorData locatorData = locatorSelectionController.GetLocatorData();
-            cd.AddParam(CharacterKeepAfterCutscene.Params.TargetLocator.ToString(),
+            commandData.AddParam(CharacterKeepAfterCutscene.Params.TargetLocator.ToString(),
                 JsonSupport.Serialize(locatorData));
         }
 
-        cd.AddParam(CharacterKeepAfterCutscene.Params.RotationY.ToString(),
+        commandData.AddParam(CharacterKeepAfterCutscene.Params.RotationY.ToString(),
             float.Parse(rotationY.text).ToString());
 
-        return cd;
+        return commandData;
     }
 
     public void SetCommandData(TaskCommandData commandData)

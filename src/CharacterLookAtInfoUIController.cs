@@ -18,11 +18,9 @@ public class CharacterLookAtInfoUIController : MonoBehaviour, ICutsceneCommandIn
         var commandData = new CutsceneCommandData();
         commandData.commandType = typeof(CharacterLookAt);
 
-        var target = characterName.text;
-        commandData.AddParam(CharacterLookAt.Params.CharacterName.ToString(), target);
+        commandData.AddParam(CharacterLookAt.Params.CharacterName.ToString(), characterName.text);
 
-        var targetLocator = this.targetLocator.text;
-        commandData.AddParam(CharacterLookAt.Params.TargetLocator.ToString(), targetLocator);
+        commandData.AddParam(CharacterLookAt.Params.TargetLocator.ToString(), targetLocator.text);
 
         return commandData;
     }

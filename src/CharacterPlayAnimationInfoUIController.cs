@@ -40,7 +40,7 @@ public class CharacterPlayAnimationInfoUIController : MonoBehaviour, ICutsceneCo
     /// </summary>
     public void OnAnimationChanged(int animationIndex)
     {
-        var currentAnimData = animationList.Find(b=> b.name == animDropdown.options[animationIndex].text);
+        var currentAnimData = animationList.Find(anim => anim.name == animDropdown.options[animationIndex].text);
         // Looping animations need an explicit duration; the visibility of this field decides
         // whether GetCommandData reads it.
         duration.gameObject.SetActive(currentAnimData.isLoopable);
@@ -67,8 +67,7 @@ public class CharacterPlayAnimationInfoUIController : MonoBehaviour, ICutsceneCo
     /// </summary>
     public void FillAnimationDropdown()
     {
-        var animationList = CSECharacterHelper.GetAnimationListOfCharacter(characterDropdown.options[characterDropdown.value].text);
-        this.animationList = animationList;
+        animationList = CSECharacterHelper.GetAnimationListOfCharacter(characterDropdown.options[characterDropdown.value].text);
 
         animDropdown.ClearOptions();
 
@@ -89,10 +88,7 @@ public class CharacterPlayAnimationInfoUIController : MonoBehaviour, ICutsceneCo
         var character = characterDropdown.options[characterDropdown.value].text;
         commandData.AddParam(CharacterPlayAnimation.Params.CharacterName.ToString(), character);
 
-        string animation;
-        animation = animDropdown.options[animDropdown.value].text;
-
-        commandData.AddParam(CharacterPlayAnimation.Params.AnimationName.ToString(), animation);
+        commandData.AddParam(CharacterPlayAnimation.Params.AnimationName.ToString(), animDropdown.options[animDropdown.value].text);
         // A hidden duration field is saved as "0". A visible one must parse as a float, or
         // float.Parse throws.
         commandData.AddParam(CharacterPlayAnimation.Params.Duration.ToString(), duration.gameObject.activeSelf ? float.Parse(duration.text).ToString() : "0");

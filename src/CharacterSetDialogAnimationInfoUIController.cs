@@ -33,7 +33,7 @@ public class CharacterSetDialogAnimationInfoUIController : MonoBehaviour, ICutsc
 
     public void OnAnimationChanged(int animationIndex)
     {
-        var currentAnimData = animationList.Find(b => b.name == animDropdown.options[animationIndex].text);
+        var currentAnimData = animationList.Find(anim => anim.name == animDropdown.options[animationIndex].text);
     }
 
     public void FillCharacterDropdown()
@@ -56,7 +56,7 @@ public class CharacterSetDialogAnimationInfoUIController : MonoBehaviour, ICutsc
         var animationList = CSECharacterHelper.GetAnimationListOfCharacter(characterDropdown.options[characterDropdown.value].text);
         // Keeps only loopable animations, so the list of choices differs from the full list used
         // by CharacterPlayAnimation.
-        this.animationList = animationList.FindAll(d => d.isLoopable);
+        this.animationList = animationList.FindAll(anim => anim.isLoopable);
         // The appended empty name gives an extra last option. When it is chosen, an empty
         // AnimationName is saved.
         this.animationList.Add(new CSECharacterHelper.CSECharacterAnimData(){name=string.Empty, isLoopable = true});
@@ -82,10 +82,7 @@ public class CharacterSetDialogAnimationInfoUIController : MonoBehaviour, ICutsc
         var character = characterDropdown.options[characterDropdown.value].text;
         commandData.AddParam(CharacterSetDialogAnimation.Params.CharacterName.ToString(), character);
 
-        string animation;
-        animation = animDropdown.options[animDropdown.value].text;
-
-        commandData.AddParam(CharacterSetDialogAnimation.Params.AnimationName.ToString(), animation);
+        commandData.AddParam(CharacterSetDialogAnimation.Params.AnimationName.ToString(), animDropdown.options[animDropdown.value].text);
         return commandData;
     }
 

@@ -40,8 +40,7 @@ public class CharacterSpeechBalloonInfoUIController : MonoBehaviour, ICutsceneCo
         var character = characterDropdown.options[characterDropdown.value].text;
         commandData.AddParam(CharacterSpeechBalloon.Params.CharacterName.ToString(), character);
 
-        var translationKey = this.translationKey.text;
-        commandData.AddParam(CharacterSpeechBalloon.Params.TranslationKey.ToString(), translationKey);
+        commandData.AddParam(CharacterSpeechBalloon.Params.TranslationKey.ToString(), translationKey.text);
 
         // A hidden duration field is saved as "0". A visible one must parse as a float.
         commandData.AddParam(CharacterSpeechBalloon.Params.Duration.ToString(),
@@ -56,13 +55,13 @@ public class CharacterSpeechBalloonInfoUIController : MonoBehaviour, ICutsceneCo
     /// </summary>
     public void SetCommandData(CutsceneCommandData commandData)
     {
-        var characterCode = commandData.GetParam(CharacterSpeechBalloon.Params.CharacterName.ToString());
+        var characterName = commandData.GetParam(CharacterSpeechBalloon.Params.CharacterName.ToString());
 
         this.translationKey.text = commandData.GetParam(CharacterSpeechBalloon.Params.TranslationKey.ToString());
         this.duration.text = commandData.GetParam(CharacterSpeechBalloon.Params.Duration.ToString());
 
         FillCharacterDropdown();
-        characterDropdown.value = CutsceneEditorUIHelper.GetDropdownIndex(characterDropdown, characterCode);
+        characterDropdown.value = CutsceneEditorUIHelper.GetDropdownIndex(characterDropdown, characterName);
     }
 
     public GameObject GetGameObject()

@@ -23,17 +23,17 @@ public class CharacterUnlockInfoUIController : MonoBehaviour, ITaskCommandInfoUI
     {
         characters.ClearOptions();
 
-        List<Dropdown.OptionData> items = new List<Dropdown.OptionData>();
+        List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
 
-        foreach (var c in characterInfoManager.GetCharacters())
+        foreach (var character in characterInfoManager.GetCharacters())
         {
-            items.Add(new Dropdown.OptionData()
+            options.Add(new Dropdown.OptionData()
             {
-                text = c.TemplateName
+                text = character.TemplateName
             });
         }
 
-        characters.AddOptions(items);
+        characters.AddOptions(options);
     }
 
     public TaskCommandData GetCommandData()
@@ -53,13 +53,13 @@ public class CharacterUnlockInfoUIController : MonoBehaviour, ITaskCommandInfoUI
     {
         // The stored value is the character id, which is mapped back to its template name for the
         // dropdown.
-        string charTemplateName = commandData.GetParam(CharacterUnlock.Params.CharacterId.ToString());
+        string characterId = commandData.GetParam(CharacterUnlock.Params.CharacterId.ToString());
 
         // Refilled here because SetCommandData may run before Start.
         FillCharactersDropdown();
 
         characters.value = CutsceneEditorUIHelper.GetDropdownIndex(characters,
-            characterInfoManager.GetCharacterById(charTemplateName).TemplateName);
+            characterInfoManager.GetCharacterById(characterId).TemplateName);
     }
 
     public GameObject GetGameObject()

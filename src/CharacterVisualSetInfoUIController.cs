@@ -26,17 +26,17 @@ public class CharacterVisualSetInfoUIController : MonoBehaviour, ICutsceneComman
 
         // Only groups that contain at least one CharacterKeepAfterCutscene command are listed. The
         // break keeps each group from being added more than once.
-        foreach (TaskCommandGroupData tcgd in taskCommandDataManager.dataCollection.taskCommandGroupList)
+        foreach (TaskCommandGroupData groupData in taskCommandDataManager.dataCollection.taskCommandGroupList)
         {
-            foreach (TaskCommandData tcd in tcgd.commandDataList)
+            foreach (TaskCommandData commandData in groupData.commandDataList)
             {
                 // For each CharacterSetVisual cutscene command, we expect to receive at least one 
                 // CharacterKeepAfterCutscence command in the Task Commands.
-                if (tcd.commandType == typeof(CharacterKeepAfterCutscene))
+                if (commandData.commandType == typeof(CharacterKeepAfterCutscene))
                 {
                     dropdownOptions.Add(new Dropdown.OptionData()
                     {
-                        text = tcgd.name
+                        text = groupData.name
                     });
                     break;
                 }
@@ -51,22 +51,22 @@ public class CharacterVisualSetInfoUIController : MonoBehaviour, ICutsceneComman
         CutsceneCommandData data = new CutsceneCommandData();
         data.commandType = typeof(CharacterVisualSet);
 
-        string tcgName = taskCommandGroup.options[taskCommandGroup.value].text;
+        string groupName = taskCommandGroup.options[taskCommandGroup.value].text;
         // The group name is stored under TaskGroupId.
-        data.AddParam(CharacterVisualSet.Params.TaskGroupId.ToString(), tcgName);
+        data.AddParam(CharacterVisualSet.Params.TaskGroupId.ToString(), groupName);
 
         return data;
     }
 
     public void SetCommandData(CutsceneCommandData commandData)
     {
-        string tcgName = commandData.GetParam(CharacterVisualSet.Params.TaskGroupId.ToString());
+        string groupName = commandData.GetParam(CharacterVisualSet.Params.TaskGroupId.ToString());
 
         // Refilled before selecting, because SetCommandData may run before Start.
         FillTaskCommandGroupDropdown();
 
         taskCommandGroup.value =
-            CutsceneEditorUIHelper.GetDropdownIndex(taskCommandGroup, tcgName);
+            CutsceneEditorUIHelper.GetDropdownIndex(taskCommandGroup, groupName);
     }
 
     public GameObject GetGameObject()

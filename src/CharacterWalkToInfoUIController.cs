@@ -26,8 +26,7 @@ public class CharacterWalkToInfoUIController : MonoBehaviour, ICutsceneCommandIn
         var commandData = new CutsceneCommandData();
         commandData.commandType = typeof(CharacterWalkTo);
 
-        var cname = characterName.text;
-        commandData.AddParam(CharacterWalkTo.Params.CharacterName.ToString(), cname);
+        commandData.AddParam(CharacterWalkTo.Params.CharacterName.ToString(), characterName.text);
 
         // The locator is stored as a JSON string inside a single param.
         commandData.AddParam(CharacterWalkTo.Params.TargetLocator.ToString(), JsonSupport.Serialize(locatorData));

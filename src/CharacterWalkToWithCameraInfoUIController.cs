@@ -27,8 +27,7 @@ public class CharacterWalkToWithCameraInfoUIController : MonoBehaviour, ICutscen
         var commandData = new CutsceneCommandData();
         commandData.commandType = typeof(CharacterWalkToWithCamera);
 
-        var cname = characterName.text;
-        commandData.AddParam(CharacterWalkToWithCamera.Params.CharacterName.ToString(), cname);
+        commandData.AddParam(CharacterWalkToWithCamera.Params.CharacterName.ToString(), characterName.text);
 
         // The locator is saved as serialized JSON under TargetLocator.
         commandData.AddParam(CharacterWalkToWithCamera.Params.TargetLocator.ToString(), JsonSupport.Serialize(locatorData));

@@ -16,8 +16,7 @@ public class CharacterWaveInfoUIController : MonoBehaviour, ICutsceneCommandInfo
         var commandData = new CutsceneCommandData();
         commandData.commandType = typeof(CharacterWave);
 
-        var target = characterName.text;
-        commandData.AddParam(CharacterWave.Params.CharacterName.ToString(), target);
+        commandData.AddParam(CharacterWave.Params.CharacterName.ToString(), characterName.text);
 
         return commandData;
     }

@@ -23,11 +23,11 @@ public class FoodUnlockInfoUIController : MonoBehaviour, ITaskCommandInfoUIContr
         foods.ClearOptions();
         var options = new List<Dropdown.OptionData>();
 
-        foreach (FoodInfo product in foodManager.GetFoods())
+        foreach (FoodInfo food in foodManager.GetFoods())
         {
             options.Add(new Dropdown.OptionData()
             {
-                text = product.Name
+                text = food.Name
             });
         }
         foods.AddOptions(options);
@@ -58,11 +58,11 @@ public class FoodUnlockInfoUIController : MonoBehaviour, ITaskCommandInfoUIContr
 
     private FoodInfo GetFoodInfoByName(string name)
     {
-        foreach (FoodInfo productInfo in foodManager.GetFoods())
+        foreach (FoodInfo foodInfo in foodManager.GetFoods())
         {
-            if (productInfo.Name == name)
+            if (foodInfo.Name == name)
             {
-                return productInfo;
+                return foodInfo;
             }
         }
         return null;

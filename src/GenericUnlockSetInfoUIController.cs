@@ -47,8 +47,8 @@ public class GenericUnlockSetInfoUIController : MonoBehaviour, ICutsceneCommandI
         commandData.commandType = typeof(GenericUnlockSet);
 
         // The group name is stored under the TaskGroupId key.
-        var taskCommandGroup = this.taskCommandGroup.options[this.taskCommandGroup.value].text;
-        commandData.AddParam(GenericUnlockSet.Params.TaskGroupId.ToString(), taskCommandGroup);
+        var taskCommandGroupName = taskCommandGroup.options[taskCommandGroup.value].text;
+        commandData.AddParam(GenericUnlockSet.Params.TaskGroupId.ToString(), taskCommandGroupName);
 
         return commandData;
     }

@@ -20,9 +20,7 @@ public class ItemVisualSetInfoUIController : MonoBehaviour, ICutsceneCommandInfo
         taskCommandGroup.ClearOptions();
         var options = new List<Dropdown.OptionData>();
 
-        var taskCommandGroupDataList = taskCommandDataManager.dataCollection;
-
-        foreach (TaskCommandGroupData taskCommandGroupData in taskCommandGroupDataList.taskCommandGroupList)
+        foreach (TaskCommandGroupData taskCommandGroupData in taskCommandDataManager.dataCollection.taskCommandGroupList)
         {
             options.Add(new Dropdown.OptionData()
             {
@@ -34,16 +32,16 @@ public class ItemVisualSetInfoUIController : MonoBehaviour, ICutsceneCommandInfo
 
     public CutsceneCommandData GetCommandData()
     {
-        CutsceneCommandData taskCommandData = new CutsceneCommandData();
-        taskCommandData.commandType = typeof(ItemVisualSet);
+        CutsceneCommandData commandData = new CutsceneCommandData();
+        commandData.commandType = typeof(ItemVisualSet);
         // Reads the selected option's text, so an empty dropdown has no option at index 0 and this
         // throws.
         string taskCommandGroupName = taskCommandGroup.options[taskCommandGroup.value].text;
         // The group's display name is stored under TaskGroupId, so loading depends on names
         // matching exactly.
-        taskCommandData.AddParam(ItemVisualSet.Params.TaskGroupId.ToString(), taskCommandGroupName);
+        commandData.AddParam(ItemVisualSet.Params.TaskGroupId.ToString(), taskCommandGroupName);
 
-        return taskCommandData;
+        return commandData;
     }
 
     public void SetCommandData(CutsceneCommandData commandData)

@@ -62,7 +62,7 @@ public class PlayCustomMapAnimationInfoUIController : MonoBehaviour, ICutsceneCo
     public void SetCommandData(CutsceneCommandData commandData)
     {
         var prefabName = commandData.GetParam(PlayCustomMapAnimation.Params.PrefabName.ToString());
-        var duration = commandData.GetParam(CharacterPlayAnimation.Params.Duration.ToString());
+        var duration = commandData.GetParam(PlayCustomMapAnimation.Params.Duration.ToString());
 
         FillAnimationsDropdown();
         animations.value = CutsceneEditorUIHelper.GetDropdownIndex(animations, prefabName);

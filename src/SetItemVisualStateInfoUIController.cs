@@ -30,15 +30,15 @@ public class SetItemVisualStateInfoUIController : MonoBehaviour, ITaskCommandInf
         visualCommandType.onValueChanged.AddListener(OnVisualCommandTypeChanged);
     }
 
-    private void OnVisualCommandTypeChanged(int arg0)
+    private void OnVisualCommandTypeChanged(int index)
     {
     }
 
-    private void OnVisualStateChanged(int arg0)
+    private void OnVisualStateChanged(int index)
     {
     }
 
-    private void OnItemChanged(int arg0)
+    private void OnItemChanged(int index)
     {
     }
 
@@ -145,7 +145,7 @@ public class SetItemVisualStateInfoUIController : MonoBehaviour, ITaskCommandInf
         taskCommandData.AddParam(SetItemVisualState.Params.MapItemVisualState.ToString(), mapItemVisualState.options[mapItemVisualState.value].text);
         taskCommandData.AddParam(SetItemVisualState.Params.VisualCommandType.ToString(), visualCommandType.options[visualCommandType.value].text);
         // Stores one extra free-form parameter under whatever name the user typed.
-        taskCommandData.AddParam(paramName.text, paramValue.text.ToString());
+        taskCommandData.AddParam(paramName.text, paramValue.text);
 
         return taskCommandData;
     }

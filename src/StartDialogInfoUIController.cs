@@ -13,8 +13,7 @@ public class StartDialogInfoUIController : MonoBehaviour, ICutsceneCommandInfoUI
         var commandData = new CutsceneCommandData();
         commandData.commandType = typeof(StartDialog);
 
-        var target = characterName.text;
-        commandData.AddParam(StartDialog.Params.DialogId.ToString(), target);
+        commandData.AddParam(StartDialog.Params.DialogId.ToString(), characterName.text);
 
         return commandData;
     }
