@@ -36,15 +36,15 @@ namespace DG.Tweening
 
         internal override void Startup()
         {
-            var list = new List<Vector3> { getter() };
+            var pathPoints = new List<Vector3> { getter() };
             foreach (Vector3 waypoint in waypoints)
             {
-                if ((waypoint - list[list.Count - 1]).sqrMagnitude > 1e-10f)
+                if ((waypoint - pathPoints[pathPoints.Count - 1]).sqrMagnitude > 1e-10f)
                 {
-                    list.Add(waypoint);
+                    pathPoints.Add(waypoint);
                 }
             }
-            points = list.ToArray();
+            points = pathPoints.ToArray();
 
             int segments = points.Length - 1;
             sampleDistances = new float[segments * SamplesPerSegment + 1];

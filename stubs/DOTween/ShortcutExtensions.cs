@@ -169,19 +169,5 @@ namespace DG.Tweening
             s -= Mathf.Floor(s);
             return 4f * s * (1f - s);
         }
-
-        private static float PunchOffset(float p, int vibrato, float elasticity)
-        {
-            if (p <= 0f || p >= 1f)
-            {
-                return 0f;
-            }
-            float wave = Mathf.Sin(p * Mathf.PI * Math.Max(vibrato, 1));
-            if (wave < 0f)
-            {
-                wave *= Mathf.Clamp01(elasticity);
-            }
-            return wave * (1f - p);
-        }
     }
 }

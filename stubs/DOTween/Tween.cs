@@ -56,8 +56,8 @@ namespace DG.Tweening
         {
             get
             {
-                int l = EffectiveLoops;
-                return l < 0 ? double.PositiveInfinity : (double)duration * l;
+                int loopCount = EffectiveLoops;
+                return loopCount < 0 ? double.PositiveInfinity : (double)duration * loopCount;
             }
         }
 
@@ -173,9 +173,7 @@ namespace DG.Tweening
                 time = 1f - time;
             }
 
-            int index = loopIndex;
-            float t = time;
-            if (!Guard(() => ApplyLoop(index, t)) || !active)
+            if (!Guard(() => ApplyLoop(loopIndex, time)) || !active)
             {
                 return;
             }

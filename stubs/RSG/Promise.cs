@@ -53,19 +53,19 @@ namespace RSG
             if (promises == null)
                 throw new ArgumentNullException(nameof(promises));
 
-            List<IPromise> list = new List<IPromise>(promises);
-            for (int i = 0; i < list.Count; i++)
+            List<IPromise> promiseList = new List<IPromise>(promises);
+            for (int i = 0; i < promiseList.Count; i++)
             {
-                if (list[i] == null)
+                if (promiseList[i] == null)
                     throw new ArgumentException("Promise.All: the promise at index " + i + " is null.", nameof(promises));
             }
 
-            if (list.Count == 0)
+            if (promiseList.Count == 0)
                 return Resolved();
 
             Promise result = new Promise();
-            int remaining = list.Count;
-            foreach (IPromise promise in list)
+            int remaining = promiseList.Count;
+            foreach (IPromise promise in promiseList)
             {
                 promise.Then(() =>
                 {

@@ -114,13 +114,13 @@ namespace Zenject
             _bindings.Add(info);
             foreach (Type contract in contracts)
             {
-                List<BindInfo> list;
-                if (!_byContract.TryGetValue(contract, out list))
+                List<BindInfo> contractBindings;
+                if (!_byContract.TryGetValue(contract, out contractBindings))
                 {
-                    list = new List<BindInfo>();
-                    _byContract[contract] = list;
+                    contractBindings = new List<BindInfo>();
+                    _byContract[contract] = contractBindings;
                 }
-                list.Add(info);
+                contractBindings.Add(info);
             }
             return info;
         }
@@ -235,13 +235,13 @@ namespace Zenject
         {
             for (DiContainer container = this; container != null; container = container._parent)
             {
-                List<BindInfo> list;
-                if (!container._byContract.TryGetValue(type, out list))
+                List<BindInfo> contractBindings;
+                if (!container._byContract.TryGetValue(type, out contractBindings))
                 {
                     continue;
                 }
                 BindInfo found = null;
-                foreach (BindInfo info in list)
+                foreach (BindInfo info in contractBindings)
                 {
                     if (!Equals(info.Identifier, id))
                     {

@@ -58,14 +58,13 @@ namespace Zenject
                     {
                         continue;
                     }
-                    FieldInfo f = field;
                     Members.Add(new Member
                     {
                         DeclaringType = t,
                         Name = field.Name,
                         MemberType = field.FieldType,
                         Id = attribute.Id,
-                        Setter = (target, value) => f.SetValue(target, value)
+                        Setter = (target, value) => field.SetValue(target, value)
                     });
                 }
                 foreach (PropertyInfo property in t.GetProperties(DeclaredInstance))
