@@ -49,7 +49,7 @@ namespace UnityEngine
         internal static RuntimeAnimatorController Parse(string json, string name)
         {
             JObject root = JObject.Parse(json);
-            var c = new RuntimeAnimatorController { name = name, m_Default = (string)root["default"] };
+            var controller = new RuntimeAnimatorController { name = name, m_Default = (string)root["default"] };
             foreach (JObject s in root["states"] ?? new JArray()) {
                 var state = new State {
                     name = (string)s["name"], next = (string)s["next"],
@@ -58,11 +58,11 @@ namespace UnityEngine
                 };
                 foreach (JObject b in s["behaviours"] ?? new JArray()) state.behaviours.Add(ViewLoader.LoadAsset(b.ToString(), null) as StateMachineBehaviour);
                 foreach (JObject e in s["events"] ?? new JArray()) state.events.Add(new Event { function = (string)e["function"], time = (float?)e["time"], parameter = e["parameter"]?.ToObject<object>() });
-                c.m_States.Add(state);
+                controller.m_States.Add(state);
             }
-            foreach (KeyValuePair<string, string> t in root["any"]?.ToObject<Dictionary<string, string>>() ?? new Dictionary<string, string>()) c.m_Any[t.Key] = t.Value;
-            if (c.m_Default == null && c.m_States.Count > 0) c.m_Default = c.m_States[0].name;
-            return c;
+            foreach (KeyValuePair<string, string> t in root["any"]?.ToObject<Dictionary<string, string>>() ?? new Dictionary<string, string>()) controller.m_Any[t.Key] = t.Value;
+            if (controller.m_Default == null && controller.m_States.Count > 0) controller.m_Default = controller.m_States[0].name;
+            return controller;
         }
     }
 
@@ -111,9 +111,9 @@ namespace UnityEngine
         public static int StringToHash(string name)
         {
             unchecked {
-                int h = (int)2166136261;
-                foreach (char c in name) h = (h ^ c) * 16777619;
-                return h;
+                int hash = (int)2166136261;
+                foreach (char c in name) hash = (hash ^ c) * 16777619;
+                return hash;
             }
         }
 
@@ -177,10 +177,10 @@ namespace UnityEngine
         private string ParameterTarget(Dictionary<string, string> transitions)
         {
             foreach (KeyValuePair<string, string> t in transitions) {
-                string p = t.Key.TrimStart('!');
+                string parameter = t.Key.TrimStart('!');
                 bool wanted = !t.Key.StartsWith("!");
-                if (wanted && m_Triggers.Remove(p)) return t.Value;
-                if (m_Params.TryGetValue(p, out object v) && v is bool b && b == wanted && m_Current?.name != t.Value) return t.Value;
+                if (wanted && m_Triggers.Remove(parameter)) return t.Value;
+                if (m_Params.TryGetValue(parameter, out object v) && v is bool b && b == wanted && m_Current?.name != t.Value) return t.Value;
             }
             return null;
         }

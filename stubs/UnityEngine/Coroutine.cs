@@ -74,9 +74,9 @@ namespace UnityEngine
         internal void Complete()
         {
             isDone = true;
-            Action<AsyncOperation> c = m_Completed;
+            Action<AsyncOperation> callbacks = m_Completed;
             m_Completed = null;
-            c?.Invoke(this);
+            callbacks?.Invoke(this);
         }
     }
 }

@@ -76,12 +76,12 @@ namespace UnityEngine
                 if (!componentType.IsInstanceOfType(m_Transform)) Engine.ChangeTransform(this, componentType);
                 return m_Transform;
             }
-            var c = (Component)Activator.CreateInstance(componentType, true);
-            Serialization.FillEmpty(c);
-            c.m_GameObject = this;
-            m_Components.Add(c);
-            Engine.OnComponentAdded(c);
-            return c;
+            var component = (Component)Activator.CreateInstance(componentType, true);
+            Serialization.FillEmpty(component);
+            component.m_GameObject = this;
+            m_Components.Add(component);
+            Engine.OnComponentAdded(component);
+            return component;
         }
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
@@ -164,9 +164,9 @@ namespace UnityEngine
 
         private bool HierarchyPathEndsWith(string path)
         {
-            string p = path.TrimStart('/');
+            string relativePath = path.TrimStart('/');
             string full = string.Join("/", transform.SelfAndAncestors().Reverse().Select(t => t.name));
-            return path.StartsWith("/") ? full == p : full == p || full.EndsWith("/" + p);
+            return path.StartsWith("/") ? full == relativePath : full == relativePath || full.EndsWith("/" + relativePath);
         }
 
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }

@@ -41,9 +41,9 @@ namespace UnityEngine.Headless
             s_Running.RemoveAll(c => c.m_Done);
         }
 
-        private static bool IsWaiting(object w)
+        private static bool IsWaiting(object instruction)
         {
-            switch (w) {
+            switch (instruction) {
                 case null: return false;
                 case WaitForSeconds s: return Time.time < s.m_End;
                 case WaitForSecondsRealtime r: return Time.realtimeSinceStartup < r.m_End;
@@ -69,11 +69,11 @@ namespace UnityEngine.Headless
                     if (co.m_Stack.Count == 0) { co.m_Done = true; return; }
                     continue;
                 }
-                object y = top.Current;
-                if (y is WaitForSeconds ws) { ws.m_End = Time.time + ws.m_Seconds; co.m_Waiting = ws; return; }
-                if (y is WaitForSecondsRealtime wr) { wr.m_End = Time.realtimeSinceStartup + wr.m_Seconds; co.m_Waiting = wr; return; }
-                if (y is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
-                co.m_Waiting = y is Coroutine || y is AsyncOperation || y is WaitForEndOfFrame ? y : null;
+                object yielded = top.Current;
+                if (yielded is WaitForSeconds ws) { ws.m_End = Time.time + ws.m_Seconds; co.m_Waiting = ws; return; }
+                if (yielded is WaitForSecondsRealtime wr) { wr.m_End = Time.realtimeSinceStartup + wr.m_Seconds; co.m_Waiting = wr; return; }
+                if (yielded is IEnumerator nested) { co.m_Stack.Push(nested); continue; }
+                co.m_Waiting = yielded is Coroutine || yielded is AsyncOperation || yielded is WaitForEndOfFrame ? yielded : null;
                 return;
             }
         }

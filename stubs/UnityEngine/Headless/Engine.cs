@@ -326,15 +326,15 @@ namespace UnityEngine.Headless
         #endregion
 
         #region Messages
-        private static MethodInfo Find(Type type, string name, int args)
+        private static MethodInfo Find(Type type, string name, int parameterCount)
         {
-            if (s_Methods.TryGetValue((type, name + args), out MethodInfo cached)) return cached;
+            if (s_Methods.TryGetValue((type, name + parameterCount), out MethodInfo cached)) return cached;
             MethodInfo found = null;
             for (Type t = type; t != null && found == null; t = t.BaseType) {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args && !m.IsGenericMethod);
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameterCount && !m.IsGenericMethod);
             }
-            return s_Methods[(type, name + args)] = found;
+            return s_Methods[(type, name + parameterCount)] = found;
         }
 
         /// <summary>Sends a message by name, as Unity does; an exception is logged and the frame goes on.</summary>

@@ -19,15 +19,15 @@ namespace UnityEngine.Headless
         internal static FieldInfo[] Fields(Type type)
         {
             if (s_Fields.TryGetValue(type, out FieldInfo[] cached)) return cached;
-            var list = new List<FieldInfo>();
+            var fields = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType) {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
                     if (f.IsInitOnly || f.IsNotSerialized) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (IsSerializable(f.FieldType)) list.Add(f);
+                    if (IsSerializable(f.FieldType)) fields.Add(f);
                 }
             }
-            return s_Fields[type] = list.ToArray();
+            return s_Fields[type] = fields.ToArray();
         }
 
         internal static Type ElementType(Type t)
@@ -40,8 +40,8 @@ namespace UnityEngine.Headless
         internal static bool IsSerializable(Type t, bool inCollection = false)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
-            Type e = ElementType(t);
-            if (e != null) return !inCollection && IsSerializable(e, true);
+            Type elementType = ElementType(t);
+            if (elementType != null) return !inCollection && IsSerializable(elementType, true);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract || t.IsGenericTypeDefinition) return false;
             if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
             return t.IsSerializable || (t.IsValueType && t.Namespace == "UnityEngine");
@@ -60,9 +60,9 @@ namespace UnityEngine.Headless
             Type t = value.GetType();
             if (t.IsPrimitive || t.IsEnum || value is string) return value;
             if (value is Array a) {
-                Type et = t.GetElementType();
-                Array copy = Array.CreateInstance(et, a.Length);
-                for (int i = 0; i < a.Length; i++) copy.SetValue(CloneValue(a.GetValue(i), et, map, depth + 1), i);
+                Type elementType = t.GetElementType();
+                Array copy = Array.CreateInstance(elementType, a.Length);
+                for (int i = 0; i < a.Length; i++) copy.SetValue(CloneValue(a.GetValue(i), elementType, map, depth + 1), i);
                 return copy;
             }
             if (value is IList list && ElementType(t) != null) {
@@ -73,8 +73,8 @@ namespace UnityEngine.Headless
             if (!IsSerializable(t)) return null;
             if (value is IDictionary dict) {
                 var dictCopy = (IDictionary)Create(t);
-                Type[] kv = DictionaryTypes(t);
-                foreach (DictionaryEntry e in dict) dictCopy[CloneValue(e.Key, kv[0], map, depth + 1)] = CloneValue(e.Value, kv[1], map, depth + 1);
+                Type[] keyValueTypes = DictionaryTypes(t);
+                foreach (DictionaryEntry e in dict) dictCopy[CloneValue(e.Key, keyValueTypes[0], map, depth + 1)] = CloneValue(e.Value, keyValueTypes[1], map, depth + 1);
                 return dictCopy;
             }
             object clone = t.IsValueType ? value : Create(t);

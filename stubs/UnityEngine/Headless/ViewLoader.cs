@@ -77,8 +77,7 @@ namespace UnityEngine.Headless
                 Component c = typeof(Transform).IsAssignableFrom(type) ? go.AddComponent(type) : go.GetComponent(type) != null && node["view"] != null ? go.GetComponent(type) : go.AddComponent(type);
                 if (comp["enabled"] != null && c is Behaviour b) b.enabled = (bool)comp["enabled"];
                 foreach (JProperty p in comp.Properties().Where(p => p.Name != "type" && p.Name != "enabled")) {
-                    JProperty prop = p;
-                    pending.Add(() => SetMember(c, prop.Name, prop.Value, root()));
+                    pending.Add(() => SetMember(c, p.Name, p.Value, root()));
                 }
             }
             foreach (JObject child in node["children"] ?? new JArray()) Build(child, t, "GameObject", pending, root);
@@ -130,8 +129,8 @@ namespace UnityEngine.Headless
             }
             if (value is JObject d && typeof(IDictionary).IsAssignableFrom(type) && Serialization.IsSerializable(type)) {
                 var dict = (IDictionary)Serialization.Create(type);
-                Type[] kv = Serialization.DictionaryTypes(type);
-                foreach (JProperty p in d.Properties()) dict[Convert(new JValue(p.Name), kv[0], root)] = Convert(p.Value, kv[1], root);
+                Type[] keyValueTypes = Serialization.DictionaryTypes(type);
+                foreach (JProperty p in d.Properties()) dict[Convert(new JValue(p.Name), keyValueTypes[0], root)] = Convert(p.Value, keyValueTypes[1], root);
                 return dict;
             }
             if (value is JObject o && !type.IsPrimitive && type.Namespace != "UnityEngine" && Serialization.IsSerializable(type)) {
