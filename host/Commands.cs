@@ -28,22 +28,22 @@ OBJ#N names the Nth object that matches OBJ, in the order screen prints them.";
     /// <summary>Runs one command line; false to stop.</summary>
     public static bool Run(string line)
     {
-        string[] a = Split(line);
-        switch (a[0].ToLowerInvariant()) {
-            case "frames": Engine.RunFrames(int.Parse(a[1])); break;
-            case "seconds": Engine.RunSeconds(Float(a[1])); break;
-            case "click": Player.Click(a[1]); break;
-            case "type": Player.Type(a[1], a.Length > 2 ? a[2] : ""); break;
-            case "select": Player.Select(a[1], int.Parse(a[2])); break;
-            case "toggle": Player.Toggle(a[1], a.Length > 2 ? a[2] == "on" : (bool?)null); break;
-            case "tap": Player.Tap(a[1]); break;
-            case "hold": Player.Hold(a[1], Float(a[2])); break;
-            case "drag": Player.Drag(a[1], new Vector2(Float(a[2]), Float(a[3]))); break;
-            case "key": Player.Key((KeyCode)Enum.Parse(typeof(KeyCode), a[1], true)); break;
+        string[] words = Split(line);
+        switch (words[0].ToLowerInvariant()) {
+            case "frames": Engine.RunFrames(int.Parse(words[1])); break;
+            case "seconds": Engine.RunSeconds(Float(words[1])); break;
+            case "click": Player.Click(words[1]); break;
+            case "type": Player.Type(words[1], words.Length > 2 ? words[2] : ""); break;
+            case "select": Player.Select(words[1], int.Parse(words[2])); break;
+            case "toggle": Player.Toggle(words[1], words.Length > 2 ? words[2] == "on" : (bool?)null); break;
+            case "tap": Player.Tap(words[1]); break;
+            case "hold": Player.Hold(words[1], Float(words[2])); break;
+            case "drag": Player.Drag(words[1], new Vector2(Float(words[2]), Float(words[3]))); break;
+            case "key": Player.Key((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); break;
             case "screen": Console.Write(Player.ScreenText()); break;
             case "quit": return false;
             case "help": Console.WriteLine(Help); break;
-            default: Console.WriteLine("! unknown command '" + a[0] + "' (help lists them)"); break;
+            default: Console.WriteLine("! unknown command '" + words[0] + "' (help lists them)"); break;
         }
         return !Engine.QuitRequested;
     }

@@ -25,11 +25,6 @@ public static class JsonSupport
         return text == null ? defaultValue : LoadFromString<T>(text.text);
     }
 
-    public static string Serialize(object data)
-    {
-        return JsonConvert.SerializeObject(data);
-    }
-
     public static string Serialize<T>(T data)
     {
         return JsonConvert.SerializeObject(data);

@@ -71,11 +71,11 @@ public class SceneResourceHolder : SingletonComponent<SceneResourceHolder>
     /// </summary>
     public bool DestroyGameObject(string name)
     {
-        GameObject obj = GetGameObjectOnScene(name);
+        GameObject sceneObject = GetGameObjectOnScene(name);
 
-        if (obj != null)
+        if (sceneObject != null)
         {
-            Destroy(obj);
+            Destroy(sceneObject);
 
             return true;
         }

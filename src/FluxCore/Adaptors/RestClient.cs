@@ -53,7 +53,7 @@ namespace FluxCore.Adaptors
                 {
                     return new RestResponse
                     {
-                        StatusCode = (HttpStatusCode)(int)answer.StatusCode,
+                        StatusCode = (HttpStatusCode)answer.StatusCode,
                         Content = await answer.Content.ReadAsStringAsync().ConfigureAwait(false)
                     };
                 }
