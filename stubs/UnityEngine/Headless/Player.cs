@@ -24,10 +24,10 @@ namespace UnityEngine.Headless
         /// </summary>
         public static GameObject Find(string path)
         {
-            int hash = path.LastIndexOf('#'), n;
-            if (hash <= 0 || !int.TryParse(path.Substring(hash + 1), out n)) n = 1; else path = path.Substring(0, hash);
+            int hashIndex = path.LastIndexOf('#'), matchNumber;
+            if (hashIndex <= 0 || !int.TryParse(path.Substring(hashIndex + 1), out matchNumber)) matchNumber = 1; else path = path.Substring(0, hashIndex);
             string[] parts = path.Trim('/').Split('/');
-            return Engine.AllSceneObjects().Where(go => go.activeInHierarchy && PathEndsWith(go.transform, parts)).Skip(n - 1).FirstOrDefault();
+            return Engine.AllSceneObjects().Where(go => go.activeInHierarchy && PathEndsWith(go.transform, parts)).Skip(matchNumber - 1).FirstOrDefault();
         }
 
         private static bool PathEndsWith(Transform t, string[] parts)
