@@ -1,6 +1,6 @@
 /// <summary>
 /// The buttons a PromtOverlay shows with its message: none (a wait), ok, ok and cancel, or all
-/// three. The data handlers pass it as its number too.
+/// three.
 /// </summary>
 public enum PromptType
 {

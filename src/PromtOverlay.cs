@@ -63,11 +63,6 @@ public class PromtOverlay : MonoBehaviour
         panel.SetActive(true);
     }
 
-    public void Show(string text, int type)
-    {
-        Show(text, (PromptType)type);
-    }
-
     public void Close()
     {
         panel.SetActive(false);
