@@ -9,7 +9,7 @@ using Zenject;
 /// Installs the bindings the cutscene editor scene needs, mirroring the main scene so cutscene
 /// commands resolve the same managers here as in play.
 /// </summary>
-public class CutsceneEditorSceneInstaller : MonoInstaller<MainSceneInstaller>
+public class CutsceneEditorSceneInstaller : MonoInstaller<CutsceneEditorSceneInstaller>
 {
     public override void InstallBindings()
     {
