@@ -46,7 +46,7 @@ public class ContentCutsceneHelper : BaseContentHelper
         {
             // The update is taken as successful when the first number in the response data is
             // above zero. An empty list throws here.
-            callback(response.data[0] > 0 ? true : false);
+            callback(response.data[0] > 0);
         }, error, queryList);
     }
 
